@@ -1,0 +1,119 @@
+using UnityEngine;
+
+/// <summary>
+/// スプライト用パラパラアニメーション
+/// </summary>
+public class SpriteAnimePatern : MonoBehaviour
+{
+	public bool autoPlay = true;	// 自動の開始
+
+	public bool playEndedDestroy;	// 再生終了時にオブジェクトを破棄するか
+
+	public bool  randomPatern;		// ランダムにパターンを選択する
+
+	public float startDelay;        // 開始遅延時間
+
+	public float randStartDelay;    // 最大ランダム追加開始遅延時間
+
+	public float duration;          // 再生時間
+
+	public float randDuration;      // 最大ランダム追加再生時間
+
+	public float interval;          // インターバル時間（数字が大きいほど遅い）
+
+	public float randInterval;      // 最大ランダム追加インターバル時間（数字が大きいほど遅い）
+
+	public Vector3 offsetScale = Vector3.one;
+
+	public string[] animePaternList;    // アニメーションパターンリスト
+
+	public bool enableLoop = true; // ループを有効化
+
+	private bool  playing;			// 再生中か
+
+	private float delayTime;        // 遅延時間
+
+	private float durationTime;     // 時間計測用
+
+	private float intervalTime;     // インターバル時間計測用
+
+	private int  animeFrame;		// 現在のアニメーションフレーム
+
+	private UISprite sprite;        // 対象のスプライト
+	
+	
+	/// <summary>
+	/// 開始地点に生成
+	/// </summary>
+	private void Start()
+	{
+		// 追加開始遅延時間を設定
+		startDelay += (Random.value * randStartDelay);
+
+		// 追加時間を設定
+		duration += (Random.value * randDuration);
+
+		// スプライトコンポーネントを取得
+		sprite = gameObject.GetComponent<UISprite>();
+
+		if( autoPlay )
+			playing = true;
+	}
+	
+	/// <summary>
+	/// 更新
+	/// </summary>
+	private void Update()
+	{
+		if ( playing == true )
+		{
+			delayTime += Time.deltaTime;
+
+			// 開始遅延時間を超えたら描画スタート
+			if( startDelay <= delayTime ) {
+
+				// インターバル時間を減らしていく
+				intervalTime -= Time.deltaTime;
+				if( intervalTime <= 0f ) {
+					// インターバル時間はリセット
+					intervalTime = interval + ( Random.value * randInterval );
+
+					// スプライトを入れ替える
+					if( sprite != null ) {
+						sprite.spriteName = animePaternList[ animeFrame ];
+						sprite.MakePixelPerfect();
+						transform.localScale = new Vector3( transform.localScale.x * offsetScale.x, transform.localScale.y *  offsetScale.y, transform.localScale.z * offsetScale.z);
+						animeFrame++;
+
+						// ランダムパターン選択ならランダムにフレーム増やす
+						if ( randomPatern == true ) {
+							animeFrame += Random.Range(0, animePaternList.Length);
+						}
+						
+						if( animeFrame >= animePaternList.Length ) {
+							if( enableLoop ) {
+								animeFrame = 0;
+							} else {
+								// ループを無効化している場合
+								animeFrame = animePaternList.Length - 1;
+							}
+						}
+					}
+				}
+
+				// 再生時間の計測
+				durationTime += Time.deltaTime;
+				if( duration <= durationTime ) {
+
+					if( playEndedDestroy ) {
+						// 再生終了したので自分自身を削除
+						Destroy( this.gameObject );
+					} else {
+						// コンポーネントを無効化
+						this.enabled = false;
+					}
+				}
+			}
+		}
+	}
+}

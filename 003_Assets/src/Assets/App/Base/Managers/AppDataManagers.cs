@@ -1,0 +1,15 @@
+using UnityEngine;
+
+using System.Collections;
+using LitJson;
+using ICSharpCode.SharpZipLib.GZip;
+
+using Hashtable = System.Collections.Hashtable;
+using Api;
+
+class DataManagerFunctionID
+{
+	~DataManagerFunctionID ()
+	{
+	}
+}

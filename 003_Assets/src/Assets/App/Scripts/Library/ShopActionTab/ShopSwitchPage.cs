@@ -1,0 +1,14 @@
+using UnityEngine;
+
+
+/// <summary>
+/// ショップの各ページを開く処理です
+/// </summary>
+public class ShopSwitchPage : MonoBehaviour
+{
+	public ShopManager manager;
+
+	void OnPress()
+	{
+	}
+}

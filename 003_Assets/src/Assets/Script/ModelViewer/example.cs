@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class example : MonoBehaviour
+{
+    void Start()
+    {
+    }
+
+    void Update()
+    {
+    }
+}

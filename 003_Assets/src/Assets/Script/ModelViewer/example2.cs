@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class example2 : MonoBehaviour
+{
+    void Start()
+    {
+    }
+
+    void Update()
+    {
+    }
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// ステータス画面の基底クラス.
+/// </summary>
+public class BCR_StatusRootBase : BCR_StatusRootAnimationBase
+{
+}

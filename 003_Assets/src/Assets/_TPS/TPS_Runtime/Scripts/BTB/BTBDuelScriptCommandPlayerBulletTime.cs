@@ -1,0 +1,34 @@
+using UnityEngine;
+
+/// <summary>
+/// バレットタイムを行うコマンドクラス
+/// </summary>
+public class BTBDuelScriptCommandPlayerBulletTime : BCR_TPS_ScriptCommandPlayer
+{
+    /// <summary>
+    /// コンストラクタ
+    /// </summary>
+    public BTBDuelScriptCommandPlayerBulletTime(BCR_TPS_Stage.Command a_command, int a_id) : base(a_command, a_id)
+    {
+
+    }
+
+    /// <summary>
+    /// コマンド実行
+    /// </summary>
+    protected override bool OnUpdate(float a_dt)
+    {
+        BCR_TPS_Manager.Instance.BulletTime(m_command.paramFloatArray[0]);
+
+        return true;
+    }
+
+    /// <summary>
+    /// コマンド実行を非同期で進めるコマンドかどうかを返す
+    /// </summary>
+    /// <returns></returns>
+    protected override bool IsAsyncCommand()
+    {
+        return true;
+    }
+}

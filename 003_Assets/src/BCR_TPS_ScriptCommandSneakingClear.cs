@@ -1,0 +1,90 @@
+using UnityEngine;
+
+public class BCR_TPS_ScriptCommandSneakingClear : BCR_TPS_ScriptCommand
+{
+	//--------------定数定義--------------
+
+	private enum ArgsInt
+	{
+		Max
+	}
+
+	private enum ArgsFloat
+	{
+		Max
+	}
+
+	private enum ArgsObject
+	{
+		Max
+	}
+
+	private enum ArgsString
+	{
+		Max
+	}
+
+	//--------------関数--------------
+
+	public BCR_TPS_ScriptCommandSneakingClear(Param a_param, int a_id)
+	:base(a_param, a_id)
+	{
+	}
+
+	/**
+	 * 更新処理
+	 */
+	override protected bool OnUpdate(float a_dt)
+	{
+		return true;
+	}
+
+	/**
+	 * 非同期コマンドか
+	 * @retval true 非同期コマンド
+	 * @retval false 非同期コマンドではない
+	 */
+	override protected bool IsAsyncCommand()
+	{
+		return true;
+	}
+
+	//--------以下virtual処理----------
+
+	/**
+	 * 整数型引数の数を取得
+	 * @return 整数型引数の数
+	 */
+	protected override int GetIntParamNum()
+	{
+		return (int)ArgsInt.Max;
+	}
+
+	/**
+	 * 浮動小数点型引数の数を取得
+	 * @return 浮動小数点型引数の数
+	 */
+	protected override int GetFloatParamNum()
+	{
+		return (int)ArgsFloat.Max;
+	}
+
+	/**
+	 * 文字列型引数の数を取得
+	 * @return 文字列型引数の数
+	 */
+	protected override int GetStringParamNum()
+	{
+		return (int)ArgsString.Max;
+	}
+
+	/**
+	 * オブジェクト型引数の数を取得
+	 * @return オブジェクト型引数の数
+	 */
+	protected override int GetObjectParamNum()
+	{
+		return (int)ArgsObject.Max;
+	}
+
+}

@@ -1,0 +1,27 @@
+using UnityEngine;
+
+public class BTBDuelScriptCommandPlayerEnemyEntry : BCR_TPS_ScriptCommandPlayer
+{
+	public BTBDuelScriptCommandPlayerEnemyEntry(BCR_TPS_Stage.Command a_command, int a_id)
+	: base(a_command, a_id)
+	{}
+	
+	/**
+	 * 更新処理
+	 * @param a_dt デルタ時間
+	 */
+	override protected bool OnUpdate(float a_dt)
+	{
+		BCR_TPS_PathNode node = m_command.paramObjectArray[0] as BCR_TPS_PathNode;
+		return true;
+	}
+
+	/**
+	 * 非同期コマンドか
+	 */
+	override protected bool IsAsyncCommand()
+	{
+		return true;
+	}
+	
+}

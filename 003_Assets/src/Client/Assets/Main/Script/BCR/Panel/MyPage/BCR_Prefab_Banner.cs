@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class BCR_Prefab_Banner : MonoBehaviour
+{
+	void OnBanner()
+	{
+	}
+}

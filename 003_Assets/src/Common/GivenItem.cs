@@ -1,0 +1,6 @@
+public class GivenItem : Item
+{
+    public int Category { get; set; }
+
+    public long PhotoId{ get; set; }
+}

@@ -1,0 +1,6 @@
+public class MissionOrdere
+{
+    public string OrderStr { get; set; }
+
+    public bool IsClear { get; set; }
+}

@@ -1,0 +1,36 @@
+using UnityEngine;
+
+[AddComponentMenu("BCR/Button/Prefab/SwitchButton")]
+public class BCR_Prefab_SwitchButton : BCR_ButtonPrefabBase {
+	protected bool m_select;
+	protected override void OnPress(bool isPressed){
+		switch(m_state){
+		case STATE.NORMAL:		if( m_select && isPressed )	PlayAnimation(ANIMATION_TYPE.GP02R	,false);	else if( isPressed )PlayAnimation(ANIMATION_TYPE.GP01	,false);	break;
+		case STATE.DISENABLE:	if( m_select && isPressed )	PlayAnimation(ANIMATION_TYPE.GP02R	,false);	else if( isPressed )PlayAnimation(ANIMATION_TYPE.GP01	,false);	break;
+		case STATE.LOCK:		if( isPressed )	PlayAnimation(ANIMATION_TYPE.GP03		,true);		break;
+		}
+	}
+	protected override void OnDragOver(){
+		switch(m_state){
+		case STATE.NORMAL:		if( m_select )PlayAnimation(ANIMATION_TYPE.GP02	,false);	else PlayAnimation(ANIMATION_TYPE.GP01R	,false);	break;
+		case STATE.DISENABLE:	if( m_select )PlayAnimation(ANIMATION_TYPE.GP02	,false);	else PlayAnimation(ANIMATION_TYPE.GP01R	,false);	break;
+		case STATE.LOCK:		PlayAnimation(ANIMATION_TYPE.GP03R	,false);	break;
+		}
+	}
+	protected override void OnDragOut(){
+		switch(m_state){
+		case STATE.NORMAL:		if( m_select )PlayAnimation(ANIMATION_TYPE.GP02	,false);	else PlayAnimation(ANIMATION_TYPE.GP01R	,false);	break;
+		case STATE.DISENABLE:	if( m_select )PlayAnimation(ANIMATION_TYPE.GP02	,false);	else PlayAnimation(ANIMATION_TYPE.GP01R	,false);	break;
+		case STATE.LOCK:		PlayAnimation(ANIMATION_TYPE.GP03R	,false);	break;
+		}
+	}
+	protected override void OnClick(){
+		switch(m_state){
+		case STATE.NORMAL:		if( m_select )PlayAnimation(ANIMATION_TYPE.GP01R	,false);	else PlayAnimation(ANIMATION_TYPE.GP02	,false);	break;
+		case STATE.DISENABLE:	if( m_select )PlayAnimation(ANIMATION_TYPE.GP01R	,false);	else PlayAnimation(ANIMATION_TYPE.GP02	,false);	break;
+		case STATE.LOCK:		PlayAnimation(ANIMATION_TYPE.GP03R	,false);	break;
+		}
+		m_select = !m_select;
+		if( onClickCall != null )onClickCall.Execute();
+	}
+}

@@ -1,0 +1,21 @@
+using BCR.Panel.RootAnimation;
+using BCR.True;
+
+public class BCR_OutPanel_MyPageRoot : BCR_PanelRootBase
+{
+    #region OVERRIDE METHOD
+
+    protected override void AnimationEnd()
+    {
+    }
+
+    protected override void FromAnimationEnd()
+    {
+    }
+
+    protected override void ToAnimationEnd()
+    {
+    }
+
+    #endregion
+}

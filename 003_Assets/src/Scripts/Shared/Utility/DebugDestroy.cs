@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class DebugDestroy : MonoBehaviour
+{
+	private void Awake() {
+		DestroyImmediate( this.gameObject );
+	}
+}
