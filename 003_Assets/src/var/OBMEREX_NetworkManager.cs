@@ -1,6 +1,6 @@
 using UnityEngine;
 
-using OBMEREX.Security.Cryptography;
+using static OBMEREX.Security.Cryptography;
 using OBMEREX.Network;
 using OBMEREX.Network.Task;
 

@@ -1,9 +1,7 @@
 using BCR.Network.Task;
 using BCR.Panel.RootAnimation;
-using Dialog;
 using OBMEREX.Network;
 using OBMEREX.Network.Task;
-using OBMEREX.Network.Task.Result;
 using System;
 using UnityEngine;
 using OBMEREX;

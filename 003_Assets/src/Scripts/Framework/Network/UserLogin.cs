@@ -1,9 +1,7 @@
 using BCR.Network.Task;
 using BCR.Panel.RootAnimation;
-using Dialog;
 using OBMEREX.Network;
 using OBMEREX.Network.Task;
-using OBMEREX.Network.Task.Result;
 using System;
 using UnityEngine;
 using OBMEREX;
@@ -402,7 +400,7 @@ namespace BCR.Network.Task
         public class HttpResponseParam : HttpConnection.ResponseParamBase
         {
             public int current_time; //!< 現在時刻
-            public UserData udata; //!< ユーザデータ
+            public UserData udata = new UserData(); //!< ユーザデータ
             public override string ToString()
             {
                 return LitJson.JsonMapper.ToJson(this);

@@ -14,6 +14,7 @@ public class BCR_Title : MonoBehaviour
 		
 		OBMEREX.Network.VirtualServer.Setup(new BCR_NetworkVirtualServer());
 		OBMEREX.Network.VirtualServer.SetVirtualServer(true);
+		OBMEREX_SingletonMonoBehaviour<BCR_LoginManager>.Instance.RequestLogin();
 
 		mEnd = false;
 		StartCoroutine(Coroutine_Start());

@@ -5,7 +5,7 @@ using System;
 using OBMEREX;
 using OBMEREX.Security;
 using OBMEREX.Network;
-using OBMEREX.Network.HttpConnection;
+using static OBMEREX.Network.HttpConnection;
 using OBMEREX.Network.Task;
 
 using BCR.Network.Task;

@@ -3,7 +3,7 @@ using UnityEngine;
 using OBMEREX;
 using OBMEREX.Security;
 using OBMEREX.Network;
-using OBMEREX.Network.HttpConnection;
+using static OBMEREX.Network.HttpConnection;
 using OBMEREX.Network.Task;
 
 using BCR.Network.Task;

@@ -5,14 +5,12 @@ using System.Security.Cryptography;
 using OBMEREX;
 using OBMEREX.Security;
 using OBMEREX.Network;
-using OBMEREX.Network.HttpConnection;
+using static OBMEREX.Network.HttpConnection;
 
 using BCR.Network.Task;
 using BCR_VAL = BCR_NetworkVirtualServerDatabase;
 
-using BCR.Sound;
 
-using BCR.Value;
 
 using Holoville.HOTween;
 
@@ -66,7 +64,7 @@ public class BCR_NetworkVirtualServer : VirtualServer {
 	private VirtualServerResult __API__Start(RequestParamBase _request){
 		var req					= (TaskStartSession.HttpRequestParam)_request;
 		var res					= new TaskStartSession.HttpResponseParam();
-		var data				= OBMEREX_SingletonMonoBehaviour<BCR_NetworkVirtualServerDatabase>.Instance.GetUserData(req.uid);
+		var data				= OBMEREX_SingletonMonoBehaviour<BCR_NetworkVirtualServerDatabase>.Instance.GetUserData(req.uid) ?? OBMEREX_SingletonMonoBehaviour<BCR_NetworkVirtualServerDatabase>.Instance.CreateNewUser(req.uid);
 		
 		res.error				= "0";
 		

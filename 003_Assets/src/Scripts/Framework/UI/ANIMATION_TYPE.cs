@@ -1,0 +1,13 @@
+namespace BCR.Panel.RootAnimation
+{
+    /// <summary>
+    /// パネルの出入りのアニメーション
+    /// </summary>
+    public enum ANIMATION_TYPE
+    {
+        FROM_LEFT,
+        FROM_RIGHT,
+        TO_LEFT,
+        TO_RIGHT,
+    }
+}

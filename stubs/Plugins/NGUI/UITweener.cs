@@ -1,0 +1,83 @@
+// Stand-in for NGUI's UITweener and TweenAlpha (Tasharen's NGUI asset, not served): tweens move their value over time in Update and
+// tell the receiver when they finish.
+using UnityEngine;
+
+public abstract class UITweener : MonoBehaviour
+{
+	public float duration = 1f;
+	public bool ignoreTimeScale = true;
+	public GameObject eventReceiver;
+	public string callWhenFinished;
+
+	private float mFactor;
+	private bool mForward = true;
+
+	protected abstract void OnUpdate(float factor, bool isFinished);
+
+	public void Play(bool forward)
+	{
+		mForward = forward;
+		enabled = true;
+	}
+
+	private void Update()
+	{
+		float delta = ignoreTimeScale ? Time.unscaledDeltaTime : Time.deltaTime;
+		float step = duration > 0f ? delta / duration : 1f;
+		mFactor = Mathf.Clamp01(mFactor + (mForward ? step : -step));
+		bool finished = mForward ? mFactor >= 1f : mFactor <= 0f;
+		OnUpdate(mFactor, finished);
+		if (!finished) return;
+		enabled = false;
+		if (eventReceiver != null && !string.IsNullOrEmpty(callWhenFinished))
+			eventReceiver.SendMessage(callWhenFinished, this, SendMessageOptions.DontRequireReceiver);
+	}
+
+	public static T Begin<T>(GameObject go, float duration) where T : UITweener
+	{
+		T comp = go.GetComponent<T>();
+		if (comp == null) comp = go.AddComponent<T>();
+		comp.duration = duration;
+		comp.mForward = true;
+		comp.mFactor = 0f;
+		comp.eventReceiver = null;
+		comp.callWhenFinished = null;
+		comp.enabled = true;
+		return comp;
+	}
+}
+
+public class TweenAlpha : UITweener
+{
+	public float from = 1f;
+	public float to = 1f;
+
+	private UIWidget mWidget;
+
+	public float value
+	{
+		get { return Widget().alpha; }
+		set { Widget().alpha = value; }
+	}
+
+	private UIWidget Widget()
+	{
+		if (mWidget == null) mWidget = GetComponent<UIWidget>();
+		return mWidget;
+	}
+
+	protected override void OnUpdate(float factor, bool isFinished) { value = Mathf.Lerp(from, to, factor); }
+
+	public static TweenAlpha Begin(GameObject go, float duration, float alpha)
+	{
+		TweenAlpha comp = Begin<TweenAlpha>(go, duration);
+		comp.from = comp.value;
+		comp.to = alpha;
+		if (duration <= 0f)
+		{
+			comp.value = alpha;
+			comp.enabled = false;
+		}
+		return comp;
+	}
+}

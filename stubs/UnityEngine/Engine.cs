@@ -1,0 +1,70 @@
+// Plain stand-ins for the parts of the Unity engine that drive a device (cameras, audio, animation, asset bundles, the Android bridge,
+// the immediate-mode GUI, Game Center): they keep the state that the code sets and answer as a machine with no such device would.
+using System;
+
+namespace UnityEngine
+{
+	public class Camera : Behaviour { }
+
+	public class AudioListener : Behaviour { }
+
+	public class Animation : Behaviour { }
+
+	public class AssetBundle : Object
+	{
+		private readonly byte[] m_Bytes;
+		public AssetBundle(byte[] bytes) { m_Bytes = bytes; }
+
+		// A bundle's contents are built by the Unity editor; none can be read here.
+		public bool Contains(string name) { return false; }
+		public Object Load(string name, Type type) { return null; }
+		public AssetBundleRequest LoadAsync(string name, Type type) { return new AssetBundleRequest { isDone = true, progress = 1f }; }
+		public void Unload(bool unloadAllLoadedObjects) { }
+	}
+
+	public class AssetBundleRequest : AsyncOperation
+	{
+		public Object asset { get { return null; } }
+	}
+
+	public static class Caching
+	{
+		public static bool ready { get { return true; } }
+		public static bool IsVersionCached(string url, int version) { return false; }
+		public static bool MarkAsUsed(string url, int version) { return false; }
+	}
+
+	public class AndroidJavaObject : IDisposable
+	{
+		// No Java VM runs here: a call answers an empty Java object, or the default of any other type.
+		public AndroidJavaObject(string className, params object[] args) { }
+		public T Call<T>(string methodName, params object[] args) { return Answer<T>(); }
+		public T GetStatic<T>(string fieldName) { return Answer<T>(); }
+		public T CallStatic<T>(string methodName, params object[] args) { return Answer<T>(); }
+		private static T Answer<T>() { return typeof(T) == typeof(AndroidJavaObject) ? (T)(object)new AndroidJavaObject("java/lang/Object") : default(T); }
+		public void Dispose() { }
+	}
+
+	public class AndroidJavaClass : AndroidJavaObject
+	{
+		public AndroidJavaClass(string className) : base(className) { }
+	}
+
+	public sealed class GUILayoutOption { }
+
+	public static class GUI
+	{
+		public static Color color { get; set; } = Color.white;
+	}
+
+	public static class GUILayout
+	{
+		public static GUILayoutOption Height(float h) { return new GUILayoutOption(); }
+		public static void Box(string text, params GUILayoutOption[] options) { }
+		public static bool Button(string text, params GUILayoutOption[] options) { return false; }
+		public static void BeginHorizontal(params GUILayoutOption[] options) { }
+		public static void EndHorizontal() { }
+		public static void BeginVertical(params GUILayoutOption[] options) { }
+		public static void EndVertical() { }
+	}
+}

@@ -1,0 +1,58 @@
+// Stand-in for Unity's WWW (Unity engine, not rebuilt): real HTTP through HttpClient; file:// reads the file.
+using System;
+using System.IO;
+using System.Net.Http;
+using System.Text;
+using System.Threading.Tasks;
+
+namespace UnityEngine
+{
+	public class WWW : CustomYieldInstruction, IDisposable
+	{
+		private static readonly HttpClient s_Client = new HttpClient { Timeout = TimeSpan.FromSeconds(30) };
+		private readonly Task m_Task;
+		private byte[] m_Bytes = new byte[0];
+
+		public string url { get; private set; }
+		public string error { get; private set; }
+		public bool isDone { get { return m_Task.IsCompleted; } }
+		public float progress { get { return isDone ? 1f : 0f; } }
+		public byte[] bytes { get { return m_Bytes; } }
+		public string text { get { return Encoding.UTF8.GetString(m_Bytes); } }
+		public AssetBundle assetBundle { get { return error == null ? new AssetBundle(m_Bytes) : null; } }
+		public override bool keepWaiting { get { return !isDone; } }
+
+		public WWW(string url) : this(url, (byte[])null) { }
+
+		public WWW(string url, byte[] postData)
+		{
+			this.url = url;
+			m_Task = Fetch(url, postData);
+		}
+
+		public static WWW LoadFromCacheOrDownload(string url, int version) { return new WWW(url); }
+
+		private async Task Fetch(string address, byte[] postData)
+		{
+			try
+			{
+				if (address.StartsWith("file://"))
+				{
+					m_Bytes = await Task.Run(() => File.ReadAllBytes(new Uri(address).LocalPath));
+					return;
+				}
+				HttpResponseMessage res = postData == null
+					? await s_Client.GetAsync(address)
+					: await s_Client.PostAsync(address, new ByteArrayContent(postData));
+				m_Bytes = await res.Content.ReadAsByteArrayAsync();
+				if (!res.IsSuccessStatusCode) error = (int)res.StatusCode + " " + res.ReasonPhrase;
+			}
+			catch (Exception e)
+			{
+				error = e.Message;
+			}
+		}
+
+		public void Dispose() { }
+	}
+}
