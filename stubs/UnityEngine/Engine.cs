@@ -4,7 +4,10 @@ using System;
 
 namespace UnityEngine
 {
-	public class Camera : Behaviour { }
+	public class Camera : Behaviour
+	{
+		public float orthographicSize { get; set; } = 5f;
+	}
 
 	public class AudioListener : Behaviour { }
 
@@ -66,5 +69,30 @@ namespace UnityEngine
 		public static void EndHorizontal() { }
 		public static void BeginVertical(params GUILayoutOption[] options) { }
 		public static void EndVertical() { }
+	}
+}
+
+namespace UnityEngine
+{
+	public class Rigidbody : Component
+	{
+		public Vector3 velocity { get; set; }
+		public Vector3 angularVelocity { get; set; }
+	}
+
+	public class Collider : Component { }
+
+	public class Animator : Behaviour { }
+
+	public class ParticleSystem : Component { }
+
+	public class Renderer : Component
+	{
+		public bool enabled { get; set; } = true;
+	}
+
+	public class SpriteRenderer : Renderer
+	{
+		public Color color { get; set; } = Color.white;
 	}
 }

@@ -3,7 +3,26 @@ using UnityEngine;
 
 public class UIWidget : MonoBehaviour
 {
+	public delegate void OnPostFillCallback(UIWidget widget, int bufferOffset, BetterList<Vector3> verts, BetterList<Vector2> uvs, BetterList<Color32> cols);
+
 	[SerializeField] protected Color mColor = Color.white;
+	[SerializeField] protected int mWidth = 100;
+	[SerializeField] protected int mHeight = 100;
+
+	/// <summary>Called after the widget's geometry is filled; nothing is drawn here, so nothing fills it.</summary>
+	public OnPostFillCallback onPostFill;
+	public bool fillGeometry = true;
+
+	public int width { get { return mWidth; } set { mWidth = value; } }
+	public int height { get { return mHeight; } set { mHeight = value; } }
+
+	public void SetDimensions(int w, int h)
+	{
+		mWidth = w;
+		mHeight = h;
+	}
+
+	public void MarkAsChanged() { }
 
 	public Color color
 	{
@@ -18,6 +37,35 @@ public class UIWidget : MonoBehaviour
 	}
 }
 
-public class UISprite : UIWidget
+public class UIBasicSprite : UIWidget
 {
+	[SerializeField] protected float mFillAmount = 1f;
+	[SerializeField] protected bool mInvert;
+
+	public float fillAmount
+	{
+		get { return mFillAmount; }
+		set { mFillAmount = Mathf.Clamp01(value); }
+	}
+
+	public bool invert
+	{
+		get { return mInvert; }
+		set { mInvert = value; }
+	}
+}
+
+public class UISprite : UIBasicSprite
+{
+}
+
+public class UILabel : UIWidget
+{
+	[SerializeField] private string mText = string.Empty;
+
+	public string text
+	{
+		get { return mText; }
+		set { mText = value ?? string.Empty; }
+	}
 }
