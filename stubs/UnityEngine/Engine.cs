@@ -80,7 +80,29 @@ namespace UnityEngine
 		public Vector3 angularVelocity { get; set; }
 	}
 
-	public class Collider : Component { }
+	public class Collider : Component
+	{
+		// No physics world runs here: a ray hits nothing.
+		public bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
+		{
+			hitInfo = new RaycastHit();
+			return false;
+		}
+	}
+
+	public struct Ray
+	{
+		public Vector3 origin;
+		public Vector3 direction;
+		public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; this.direction = direction.normalized; }
+	}
+
+	public struct RaycastHit
+	{
+		public Vector3 point;
+		public Vector3 normal;
+		public float distance;
+	}
 
 	public class Animator : Behaviour { }
 
@@ -95,4 +117,32 @@ namespace UnityEngine
 	{
 		public Color color { get; set; } = Color.white;
 	}
+}
+
+namespace UnityEngine
+{
+	public class Mesh : Object
+	{
+		public Vector3[] vertices { get; set; } = new Vector3[0];
+		public Color[] colors { get; set; } = new Color[0];
+		public Vector2[] uv { get; set; } = new Vector2[0];
+		public int[] triangles { get; set; } = new int[0];
+
+		public void Clear()
+		{
+			vertices = new Vector3[0];
+			colors = new Color[0];
+			uv = new Vector2[0];
+			triangles = new int[0];
+		}
+
+		public void RecalculateNormals() { }
+	}
+
+	public class MeshFilter : Component
+	{
+		public Mesh mesh { get; set; }
+	}
+
+	public class MeshRenderer : Renderer { }
 }

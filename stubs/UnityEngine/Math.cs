@@ -64,6 +64,7 @@ namespace UnityEngine
 		public static Vector3 zero { get { return new Vector3(0, 0, 0); } }
 		public static Vector3 one { get { return new Vector3(1, 1, 1); } }
 		public static Vector3 up { get { return new Vector3(0, 1, 0); } }
+		public static Vector3 down { get { return new Vector3(0, -1, 0); } }
 		public static Vector3 right { get { return new Vector3(1, 0, 0); } }
 		public static Vector3 forward { get { return new Vector3(0, 0, 1); } }
 
@@ -109,6 +110,15 @@ namespace UnityEngine
 			Vector3 n = axis.normalized;
 			float h = angle * Mathf.Deg2Rad * 0.5f, s = Mathf.Sin(h);
 			return new Quaternion(n.x * s, n.y * s, n.z * s, Mathf.Cos(h));
+		}
+
+		public static Quaternion LookRotation(Vector3 forward)
+		{
+			Vector3 f = forward.normalized;
+			if (f == Vector3.zero) return identity;
+			float yaw = Mathf.Atan2(f.x, f.z) * Mathf.Rad2Deg;
+			float pitch = -Mathf.Asin(Mathf.Clamp(f.y, -1f, 1f)) * Mathf.Rad2Deg;
+			return Euler(pitch, yaw, 0f);
 		}
 
 		public static Quaternion Inverse(Quaternion q) { return new Quaternion(-q.x, -q.y, -q.z, q.w); }

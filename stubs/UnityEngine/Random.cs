@@ -7,6 +7,10 @@ namespace UnityEngine
 
 		public static float value { get { return (float)s_Random.NextDouble(); } }
 
+		public static float Range(float min, float max) { return min + (max - min) * value; }
+
+		public static int Range(int min, int max) { return max <= min ? min : s_Random.Next(min, max); }
+
 		public static Vector2 insideUnitCircle
 		{
 			get

@@ -20,6 +20,12 @@ public abstract class UITweener : MonoBehaviour
 		enabled = true;
 	}
 
+	public void ResetToBeginning()
+	{
+		mFactor = mForward ? 0f : 1f;
+		OnUpdate(mFactor, false);
+	}
+
 	private void Update()
 	{
 		float delta = ignoreTimeScale ? Time.unscaledDeltaTime : Time.deltaTime;

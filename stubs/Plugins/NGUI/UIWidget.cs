@@ -57,6 +57,16 @@ public class UIBasicSprite : UIWidget
 
 public class UISprite : UIBasicSprite
 {
+	[SerializeField] private string mSpriteName;
+
+	public string spriteName
+	{
+		get { return mSpriteName; }
+		set { mSpriteName = value; }
+	}
+
+	/// <summary>Sizes the widget to its sprite's pixels; no atlas art is loaded here, so the size stays.</summary>
+	public void MakePixelPerfect() { }
 }
 
 public class UILabel : UIWidget

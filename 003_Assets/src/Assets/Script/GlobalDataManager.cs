@@ -10,4 +10,12 @@ public class GlobalDataManager : Singleton<GlobalDataManager>
 
 	/// <summary>ダウンロードサーバのパス（この端末のサーバを指す設定）</summary>
 	public static string DL_SERVER_PATH = "http://localhost/";
+
+	/// <summary>ボタン演出のクリック中か</summary>
+	private bool buttonEffectClick;
+
+	public void SetButtomEffectClick(bool flag)
+	{
+		buttonEffectClick = flag;
+	}
 }
