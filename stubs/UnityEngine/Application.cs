@@ -72,6 +72,7 @@ namespace UnityEngine
 
 		public static string loadedLevelName { get; private set; } = string.Empty;
 		public static int loadedLevel { get; private set; } = -1;
+		public static bool isPlaying { get { return true; } }
 		public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
 
 		public static string persistentDataPath { get { return Folder("persistent"); } }
@@ -106,8 +107,9 @@ namespace UnityEngine
 
 	public static class Screen
 	{
-		public static int width { get; set; } = 1136;
-		public static int height { get; set; } = 640;
+		public static int width { get; set; } = 640;
+		public static int height { get; set; } = 1136;
+		public static float dpi { get { return 326f; } }
 	}
 
 	public static class SystemInfo

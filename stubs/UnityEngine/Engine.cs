@@ -7,6 +7,7 @@ namespace UnityEngine
 	public class Camera : Behaviour
 	{
 		public float orthographicSize { get; set; } = 5f;
+		public Rect rect { get; set; } = new Rect(0f, 0f, 1f, 1f);
 	}
 
 	public class AudioListener : Behaviour { }
