@@ -11,7 +11,11 @@ namespace UnityEngine
 namespace UnityEngine
 {
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
-	public sealed class RequireComponent : Attribute { public RequireComponent(Type type) { } }
+	public sealed class RequireComponent : Attribute
+	{
+		internal readonly Type m_Type;
+		public RequireComponent(Type type) { m_Type = type; }
+	}
 }
 
 namespace UnityEngine

@@ -12,7 +12,29 @@ namespace UnityEngine
 
 	public class AudioListener : Behaviour { }
 
-	public class Animation : Behaviour { }
+	public class Animation : Behaviour
+	{
+		// Clips are made in the Unity editor: here a clip plays by name and is done at once, nothing moves.
+		private string m_Playing;
+
+		public AnimationClip clip { get; set; }
+		public bool playAutomatically { get; set; } = true;
+
+		public bool Play(string animation)
+		{
+			m_Playing = animation;
+			return true;
+		}
+
+		// The form that OBMEREX_PopupController calls: reverse plays the clip from its end.
+		public bool Play(string animation, bool reverse) { return Play(animation); }
+
+		public void Stop() { m_Playing = null; }
+
+		public bool IsPlaying(string name) { return m_Playing == name; }
+	}
+
+	public class AnimationClip : Object { }
 
 	public class AssetBundle : Object
 	{

@@ -108,7 +108,10 @@ namespace UnityEngine
 
 		internal Component CreateComponent(Type type)
 		{
+			foreach (RequireComponent required in type.GetCustomAttributes(typeof(RequireComponent), true))
+				if (GetComponent(required.m_Type) == null) CreateComponent(required.m_Type);
 			Component c = (Component)Activator.CreateInstance(type, true);
+			Cloner.InitSerialized(c);
 			c.m_GameObject = this;
 			m_Components.Add(c);
 			return c;

@@ -1,10 +1,15 @@
 // Stand-in for NGUI's UITweener and TweenAlpha (Tasharen's NGUI asset, not served): tweens move their value over time in Update and
 // tell the receiver when they finish.
+using System.Collections.Generic;
 using UnityEngine;
 
 public abstract class UITweener : MonoBehaviour
 {
+	public enum Method { Linear, EaseIn, EaseOut, EaseInOut }
+
+	public Method method = Method.Linear;
 	public float duration = 1f;
+	public List<EventDelegate> onFinished = new List<EventDelegate>();
 	public bool ignoreTimeScale = true;
 	public GameObject eventReceiver;
 	public string callWhenFinished;
@@ -32,12 +37,26 @@ public abstract class UITweener : MonoBehaviour
 		float step = duration > 0f ? delta / duration : 1f;
 		mFactor = Mathf.Clamp01(mFactor + (mForward ? step : -step));
 		bool finished = mForward ? mFactor >= 1f : mFactor <= 0f;
-		OnUpdate(mFactor, finished);
+		OnUpdate(Sample(mFactor), finished);
 		if (!finished) return;
 		enabled = false;
+		EventDelegate.Execute(onFinished);
 		if (eventReceiver != null && !string.IsNullOrEmpty(callWhenFinished))
 			eventReceiver.SendMessage(callWhenFinished, this, SendMessageOptions.DontRequireReceiver);
 	}
+
+	private float Sample(float f)
+	{
+		switch (method)
+		{
+			case Method.EaseIn: return 1f - Mathf.Sin(0.5f * Mathf.PI * (1f - f));
+			case Method.EaseOut: return Mathf.Sin(0.5f * Mathf.PI * f);
+			case Method.EaseInOut: return f - Mathf.Sin(f * 2f * Mathf.PI) / (2f * Mathf.PI);
+			default: return f;
+		}
+	}
+
+	public void AddOnFinished(EventDelegate del) { onFinished.Add(del); }
 
 	public static T Begin<T>(GameObject go, float duration) where T : UITweener
 	{
@@ -84,6 +103,22 @@ public class TweenAlpha : UITweener
 			comp.value = alpha;
 			comp.enabled = false;
 		}
+		return comp;
+	}
+}
+
+public class TweenPosition : UITweener
+{
+	public Vector3 from;
+	public Vector3 to;
+
+	protected override void OnUpdate(float factor, bool isFinished) { transform.localPosition = Vector3.Lerp(from, to, factor); }
+
+	public static TweenPosition Begin(GameObject go, float duration, Vector3 pos)
+	{
+		TweenPosition comp = Begin<TweenPosition>(go, duration);
+		comp.from = go.transform.localPosition;
+		comp.to = pos;
 		return comp;
 	}
 }

@@ -1,5 +1,4 @@
 using UnityEngine;
-using BCR.Bind;
 using BCR.Button;
 using BCR.Panel.RootLayout;
 using BCR.Panel.RootAnimation;

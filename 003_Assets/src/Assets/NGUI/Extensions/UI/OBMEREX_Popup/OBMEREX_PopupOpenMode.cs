@@ -1,0 +1,7 @@
+/// <summary>
+/// ポップアップの開き方
+/// </summary>
+public enum OBMEREX_PopupOpenMode
+{
+    Normal,
+}

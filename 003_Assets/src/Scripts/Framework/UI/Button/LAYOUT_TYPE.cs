@@ -1,0 +1,10 @@
+namespace BCR.Button.RootLayout
+{
+    /// <summary>
+    /// ボタンのレイアウト
+    /// </summary>
+    public enum LAYOUT_TYPE
+    {
+        NONE,
+    }
+}
