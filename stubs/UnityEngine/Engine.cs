@@ -8,6 +8,11 @@ namespace UnityEngine
 	{
 		public float orthographicSize { get; set; } = 5f;
 		public Rect rect { get; set; } = new Rect(0f, 0f, 1f, 1f);
+
+		public Vector3 ScreenToViewportPoint(Vector3 position)
+		{
+			return new Vector3((position.x / Screen.width - rect.x) / rect.width, (position.y / Screen.height - rect.y) / rect.height, position.z);
+		}
 	}
 
 	public class AudioListener : Behaviour { }
@@ -29,12 +34,22 @@ namespace UnityEngine
 		// The form that OBMEREX_PopupController calls: reverse plays the clip from its end.
 		public bool Play(string animation, bool reverse) { return Play(animation); }
 
+		public bool Play() { return clip != null && Play(clip.name); }
+
 		public void Stop() { m_Playing = null; }
+
+		public void Rewind() { }
 
 		public bool IsPlaying(string name) { return m_Playing == name; }
 	}
 
 	public class AnimationClip : Object { }
+
+	public class Texture : Object { }
+
+	public class Texture2D : Texture { }
+
+	public class Material : Object { }
 
 	public class AssetBundle : Object
 	{
@@ -113,6 +128,12 @@ namespace UnityEngine
 		}
 	}
 
+	public class BoxCollider : Collider
+	{
+		public Vector3 center { get; set; }
+		public Vector3 size { get; set; } = Vector3.one;
+	}
+
 	public struct Ray
 	{
 		public Vector3 origin;
@@ -134,6 +155,17 @@ namespace UnityEngine
 	public class Renderer : Component
 	{
 		public bool enabled { get; set; } = true;
+		public Material material { get; set; }
+	}
+
+	public class SkinnedMeshRenderer : Renderer
+	{
+		public Mesh sharedMesh { get; set; }
+	}
+
+	public static class GL
+	{
+		public static bool wireframe { get; set; }
 	}
 
 	public class SpriteRenderer : Renderer
@@ -147,6 +179,7 @@ namespace UnityEngine
 	public class Mesh : Object
 	{
 		public Vector3[] vertices { get; set; } = new Vector3[0];
+		public int vertexCount { get { return vertices.Length; } }
 		public Color[] colors { get; set; } = new Color[0];
 		public Vector2[] uv { get; set; } = new Vector2[0];
 		public int[] triangles { get; set; } = new int[0];

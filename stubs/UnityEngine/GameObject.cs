@@ -37,6 +37,8 @@ namespace UnityEngine
 		}
 
 		public GameObject gameObject { get { return this; } }
+		public bool isStatic { get; set; }
+		public Animation animation { get { return GetComponent<Animation>(); } }
 		public Transform transform { get { return m_Transform; } }
 
 		public bool activeSelf { get { return m_ActiveSelf; } }

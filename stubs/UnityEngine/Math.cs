@@ -90,6 +90,14 @@ namespace UnityEngine
 	}
 
 	[Serializable]
+	public struct Vector4
+	{
+		public float x, y, z, w;
+		public Vector4(float x, float y, float z, float w) { this.x = x; this.y = y; this.z = z; this.w = w; }
+		public static Vector4 zero { get { return new Vector4(0, 0, 0, 0); } }
+	}
+
+	[Serializable]
 	public struct Quaternion
 	{
 		public float x, y, z, w;
@@ -165,6 +173,7 @@ namespace UnityEngine
 		public Color(float r, float g, float b) : this(r, g, b, 1f) { }
 
 		public static Color white { get { return new Color(1, 1, 1, 1); } }
+		public static Color yellow { get { return new Color(1f, 0.92156863f, 0.015686275f, 1f); } }
 
 		public static Color Lerp(Color a, Color b, float t)
 		{

@@ -3,8 +3,29 @@ using UnityEngine;
 
 public class UICamera : MonoBehaviour
 {
+	public class MouseOrTouch
+	{
+		public Vector2 pos;
+	}
+
 	public LayerMask eventReceiverMask = -1;
 	public bool allowMultiTouch = true;
+
+	/// <summary>The touch that the current event came from (-1 is the left mouse button).</summary>
+	public static int currentTouchID = -1;
+
+	private static readonly System.Collections.Generic.Dictionary<int, MouseOrTouch> mTouches = new System.Collections.Generic.Dictionary<int, MouseOrTouch>();
+	private static GameObject mHover;
+
+	public static MouseOrTouch GetTouch(int id)
+	{
+		MouseOrTouch touch;
+		if (!mTouches.TryGetValue(id, out touch)) mTouches[id] = touch = new MouseOrTouch();
+		return touch;
+	}
+
+	/// <summary>Whether the object is the one under the pointer; a host's taps leave nothing hovered.</summary>
+	public static bool IsHighlighted(GameObject go) { return mHover != null && mHover == go; }
 
 	/// <summary>Sends an NGUI event (OnPress, OnClick...) to the object, as NGUI does when it is touched.</summary>
 	public static void Notify(GameObject go, string funcName, object obj)

@@ -6,8 +6,11 @@ using UnityEngine;
 public abstract class UITweener : MonoBehaviour
 {
 	public enum Method { Linear, EaseIn, EaseOut, EaseInOut }
+	public enum Style { Once, Loop, PingPong }
 
 	public Method method = Method.Linear;
+	public Style style = Style.Once;
+	public float delay = 0f;
 	public float duration = 1f;
 	public List<EventDelegate> onFinished = new List<EventDelegate>();
 	public bool ignoreTimeScale = true;
@@ -15,6 +18,7 @@ public abstract class UITweener : MonoBehaviour
 	public string callWhenFinished;
 
 	private float mFactor;
+	private float mDelayLeft;
 	private bool mForward = true;
 
 	protected abstract void OnUpdate(float factor, bool isFinished);
@@ -34,9 +38,17 @@ public abstract class UITweener : MonoBehaviour
 	private void Update()
 	{
 		float delta = ignoreTimeScale ? Time.unscaledDeltaTime : Time.deltaTime;
+		if (mDelayLeft > 0f) { mDelayLeft -= delta; return; }
 		float step = duration > 0f ? delta / duration : 1f;
-		mFactor = Mathf.Clamp01(mFactor + (mForward ? step : -step));
-		bool finished = mForward ? mFactor >= 1f : mFactor <= 0f;
+		mFactor = mFactor + (mForward ? step : -step);
+		if (style == Style.Loop && mFactor > 1f) mFactor -= 1f;
+		if (style == Style.PingPong && (mFactor > 1f || mFactor < 0f))
+		{
+			mForward = !mForward;
+			mFactor = Mathf.Clamp01(mFactor);
+		}
+		mFactor = Mathf.Clamp01(mFactor);
+		bool finished = style == Style.Once && (mForward ? mFactor >= 1f : mFactor <= 0f);
 		OnUpdate(Sample(mFactor), finished);
 		if (!finished) return;
 		enabled = false;
@@ -65,6 +77,7 @@ public abstract class UITweener : MonoBehaviour
 		comp.duration = duration;
 		comp.mForward = true;
 		comp.mFactor = 0f;
+		comp.mDelayLeft = comp.delay;
 		comp.eventReceiver = null;
 		comp.callWhenFinished = null;
 		comp.enabled = true;
@@ -119,6 +132,22 @@ public class TweenPosition : UITweener
 		TweenPosition comp = Begin<TweenPosition>(go, duration);
 		comp.from = go.transform.localPosition;
 		comp.to = pos;
+		return comp;
+	}
+}
+
+public class TweenScale : UITweener
+{
+	public Vector3 from = Vector3.one;
+	public Vector3 to = Vector3.one;
+
+	protected override void OnUpdate(float factor, bool isFinished) { transform.localScale = Vector3.Lerp(from, to, factor); }
+
+	public static TweenScale Begin(GameObject go, float duration, Vector3 scale)
+	{
+		TweenScale comp = Begin<TweenScale>(go, duration);
+		comp.from = go.transform.localScale;
+		comp.to = scale;
 		return comp;
 	}
 }

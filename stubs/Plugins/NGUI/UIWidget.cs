@@ -72,6 +72,12 @@ public class UISprite : UIBasicSprite
 public class UILabel : UIWidget
 {
 	[SerializeField] private string mText = string.Empty;
+	[SerializeField] private int mFontSize = 16;
+
+	public int fontSize { get { return mFontSize; } set { mFontSize = value; } }
+
+	/// <summary>The printed size: no font is rasterized here, so each character takes the font size in width.</summary>
+	public Vector2 printedSize { get { return new Vector2(mText.Length * mFontSize, mFontSize); } }
 
 	public string text
 	{

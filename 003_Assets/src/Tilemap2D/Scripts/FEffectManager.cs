@@ -53,7 +53,7 @@ namespace CynoLor
 
 				for (int j = 0; j < loaderTable[i].num; j++)
 				{
-                    GameObject o = Instantiate(loaderTable[i].prefabs) as GameObject;
+                    GameObject o = Object.Instantiate(loaderTable[i].prefabs) as GameObject;
                     FEffectBehaviour effect = o.GetComponent<FEffectBehaviour>();
 					if (effect == null)
 					{
@@ -80,7 +80,7 @@ namespace CynoLor
 				}
 				for (int j = 0, j_max = effectList[i].Length; j < j_max; j++)
 				{
-					Destroy(effectList[i][j]);
+					Object.Destroy(effectList[i][j]);
 				}
 			}
 			effectList = null;

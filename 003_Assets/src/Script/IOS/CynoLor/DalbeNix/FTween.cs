@@ -30,7 +30,7 @@ namespace CynoLor
 		public FTweenCallback onFinished;
 
 		// 0~1 진행도 (easing 전)
-		protected float timeLine = 0f;
+		public float timeLine = 0f;
 
 		private float elapsed = 0f;
 		private bool playing = false;

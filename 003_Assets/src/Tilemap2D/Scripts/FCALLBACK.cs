@@ -1,0 +1,7 @@
+namespace CynoLor
+{
+	/// <summary>
+	/// 引数なしのコールバック
+	/// </summary>
+	public delegate void FCALLBACK();
+}
