@@ -197,7 +197,14 @@ namespace UnityEngine
 
 	public class MeshFilter : Component
 	{
-		public Mesh mesh { get; set; }
+		private Mesh m_Mesh;
+
+		// As in Unity: with no mesh assigned, a new empty mesh is made and assigned.
+		public Mesh mesh
+		{
+			get { return m_Mesh ?? (m_Mesh = new Mesh()); }
+			set { m_Mesh = value; }
+		}
 	}
 
 	public class MeshRenderer : Renderer { }
