@@ -12,12 +12,12 @@ public sealed class SaveDataClassSerializer : ProtoBuf.Meta.TypeModel{
 			ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(SaveDataClass.BitchState), instance.GetType());
 		int x__ = instance.bid;
 		if(x__ != 0) {
-			ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.Varint, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.Variant, writer);
 			ProtoBuf.ProtoWriter.WriteInt32(x__, writer);
 		}
 		bool x__1 = instance.isBitch;
 		if(x__1) {
-			ProtoBuf.ProtoWriter.WriteFieldHeader(2, ProtoBuf.WireType.Varint, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(2, ProtoBuf.WireType.Variant, writer);
 			ProtoBuf.ProtoWriter.WriteBoolean(x__1, writer);
 		}
 		string x__2 = instance.name;
@@ -81,7 +81,7 @@ public sealed class SaveDataClassSerializer : ProtoBuf.Meta.TypeModel{
 			ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(SaveDataClass.SaveDataTestClass), instance.GetType());
 		bool x__ = instance.sdcb;
 		if(x__) {
-			ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.Varint, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.Variant, writer);
 			ProtoBuf.ProtoWriter.WriteBoolean(x__, writer);
 		}
 		float x__1 = instance.sdcf;
@@ -96,19 +96,19 @@ public sealed class SaveDataClassSerializer : ProtoBuf.Meta.TypeModel{
 		}
 		int x__3 = instance.sdci;
 		if(x__3 != 0) {
-			ProtoBuf.ProtoWriter.WriteFieldHeader(4, ProtoBuf.WireType.Varint, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(4, ProtoBuf.WireType.Variant, writer);
 			ProtoBuf.ProtoWriter.WriteInt32(x__3, writer);
 		}
 		long x__4 = instance.sdcl;
 		if(x__4 != 0) {
-			ProtoBuf.ProtoWriter.WriteFieldHeader(5, ProtoBuf.WireType.Varint, writer);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(5, ProtoBuf.WireType.Variant, writer);
 			ProtoBuf.ProtoWriter.WriteInt64(x__4, writer);
 		}
 		var x__5 = instance.sdcil;
 		if(x__5 != null) {
 			var items = x__5;
 			foreach(int x in items) {
-				ProtoBuf.ProtoWriter.WriteFieldHeader(6, ProtoBuf.WireType.Varint, writer);
+				ProtoBuf.ProtoWriter.WriteFieldHeader(6, ProtoBuf.WireType.Variant, writer);
 				ProtoBuf.ProtoWriter.WriteInt32(x, writer);
 			}
 		}
@@ -192,7 +192,7 @@ public sealed class SaveDataClassSerializer : ProtoBuf.Meta.TypeModel{
 						} while (reader.TryReadFieldHeader(field));
 					} else {
 						ProtoBuf.SubItemToken token__5 = ProtoBuf.ProtoReader.StartSubItem(reader);
-						while (ProtoBuf.ProtoReader.HasSubValue(ProtoBuf.WireType.Varint, reader)) {
+						while (ProtoBuf.ProtoReader.HasSubValue(ProtoBuf.WireType.Variant, reader)) {
 							x__5.Add(reader.ReadInt32());
 						}
 						ProtoBuf.ProtoReader.EndSubItem(token__5, reader);
@@ -232,7 +232,7 @@ public sealed class SaveDataClassSerializer : ProtoBuf.Meta.TypeModel{
 		return System.Array.IndexOf(knownTypes, type);
 	}
 
-	protected internal override void Serialize(int key, object value, ProtoBuf.ProtoWriter writer) {
+	protected override void Serialize(int key, object value, ProtoBuf.ProtoWriter writer) {
 		switch (key) {
 			case 0: Write((SaveDataClass.BitchState)value, writer); break;
 			case 1: Write((SaveDataClass.SaveDataTestClass)value, writer); break;
@@ -240,7 +240,7 @@ public sealed class SaveDataClassSerializer : ProtoBuf.Meta.TypeModel{
 		}
 	}
 
-	protected internal override object Deserialize(int key, object value, ProtoBuf.ProtoReader reader) {
+	protected override object Deserialize(int key, object value, ProtoBuf.ProtoReader reader) {
 		switch (key) {
 			case 0: return Read((SaveDataClass.BitchState)value, reader);
 			case 1: return Read((SaveDataClass.SaveDataTestClass)value, reader);

@@ -170,7 +170,7 @@ public class BCR_TPS_Player : BCR_TPS_Target
 	//---近接開始
 	private void setPauseAllEnemy( bool bpause, BCR_TPS_Enemy ignoreEnemy )
 	{
-		List<BCR_TPS_Target> targetList = m_manager.GetTargetList();
+		LinkedList<BCR_TPS_Target> targetList = m_manager.GetTargetList();
 		foreach( BCR_TPS_Target target in targetList )
 		{
 			if( target == null || !target.IsIncludeAttribute( BCR_TPS_Target.Attribute.Enemy ) )
@@ -251,7 +251,7 @@ public class BCR_TPS_Player : BCR_TPS_Target
 	{
 		BCR_TPS_EnemySoldier enemy = m_meleeTarget.GetComponent<BCR_TPS_EnemySoldier>();
 
-		if( type == BlowGaugeOther.eGaugeType.BLUE || type == BlowGaugeOther.eGaugeType.RED )
+		if( type == BlowGaugeOther.eGaugeType.YELLOW || type == BlowGaugeOther.eGaugeType.RED )
 		{
 			// 成功
 			Vector3 dir = enemy.transform.position - transform.position;
@@ -981,7 +981,7 @@ public class BCR_TPS_Player : BCR_TPS_Target
 		if( m_canAutoLockOn )
 		{
 			float shortest = float.MaxValue;
-			List<BCR_TPS_Target> targetList = m_manager.GetTargetList();
+			LinkedList<BCR_TPS_Target> targetList = m_manager.GetTargetList();
 			foreach( BCR_TPS_Target target in targetList )
 			{
 				if( ! target.IsIncludeAttribute( BCR_TPS_Target.Attribute.Enemy ) )
@@ -1031,7 +1031,7 @@ public class BCR_TPS_Player : BCR_TPS_Target
 		float farthest = float.MaxValue;
 		BCR_TPS_Target farthestTarget = null;
 		
-		List<BCR_TPS_Target> targetList = m_manager.GetTargetList();
+		LinkedList<BCR_TPS_Target> targetList = m_manager.GetTargetList();
 		foreach( BCR_TPS_Target target in targetList )
 		{
 			if( ! target.IsIncludeAttribute( BCR_TPS_Target.Attribute.Enemy ) )
@@ -1212,7 +1212,7 @@ public class BCR_TPS_Player : BCR_TPS_Target
 		int currentCount = node.CountStayPoint( BCR_TPS_PathNode.MoveDirection.Left );
 		int destCount = node.CountStayPoint( BCR_TPS_PathNode.MoveDirection.Right );
 		
-		if( node.m_nodeType == BCR_TPS_PathNode.NodeType.Independent )
+		if( node.m_nodeType == BCR_TPS_PathNode.NodeType.Stay )
 		{
 			a_currentPoint = (float)currentCount;
 			a_pointNum = currentCount + destCount + 1;
@@ -1849,7 +1849,7 @@ public class BCR_TPS_Player : BCR_TPS_Target
 	
 	private void CheckScanedLockedEnemy( BCR_TPS_Target i_Target )
 	{
-		List<BCR_TPS_Target> targetList = m_manager.GetTargetList();
+		LinkedList<BCR_TPS_Target> targetList = m_manager.GetTargetList();
 		foreach( BCR_TPS_Target target in targetList )
 		{
 			if( target == null || !target.IsIncludeAttribute( BCR_TPS_Target.Attribute.Enemy ) )

@@ -4,7 +4,7 @@ using System.IO;
 
 namespace UnityEngine
 {
-	public static class Time
+	public static partial class Time
 	{
 		public static float deltaTime { get; private set; }
 		public static float time { get; private set; }
@@ -31,7 +31,7 @@ namespace UnityEngine
 		}
 	}
 
-	public static class Input
+	public static partial class Input
 	{
 		private static bool s_Pending, s_Down, s_Held, s_Up, s_Release;
 
@@ -63,9 +63,9 @@ namespace UnityEngine
 
 	public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13 }
 
-	public enum SystemLanguage { Chinese = 6, English = 10, French = 14, German = 15, Japanese = 22, Korean = 23, Unknown = 42 }
+	public enum SystemLanguage { Chinese = 6, English = 10, French = 14, German = 15, Japanese = 22, Korean = 23, ChineseSimplified = 40, Unknown = 42 }
 
-	public static class Application
+	public static partial class Application
 	{
 		private static readonly string s_Root = Environment.GetEnvironmentVariable("UNITY_STUB_DATA")
 			?? Path.Combine(Path.GetTempPath(), "unity-stub-" + Guid.NewGuid().ToString("N"));
@@ -105,14 +105,14 @@ namespace UnityEngine
 		public static AsyncOperation LoadLevelAdditiveAsync(string name) { return EngineHost.LoadScene(name, true); }
 	}
 
-	public static class Screen
+	public static partial class Screen
 	{
 		public static int width { get; set; } = 640;
 		public static int height { get; set; } = 1136;
 		public static float dpi { get { return 326f; } }
 	}
 
-	public static class SystemInfo
+	public static partial class SystemInfo
 	{
 		public static string deviceModel { get { return "PC"; } }
 	}

@@ -3,15 +3,16 @@ using System;
 
 namespace UnityEngine
 {
-	[AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
-	[AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
-	[AttributeUsage(AttributeTargets.Class)] public sealed class AddComponentMenu : Attribute { public AddComponentMenu(string menuName) { } }
+	[AttributeUsage(AttributeTargets.Field)] public sealed partial class SerializeField : Attribute { }
+	[AttributeUsage(AttributeTargets.Field)] public sealed partial class HideInInspector : Attribute { }
+	[AttributeUsage(AttributeTargets.Field)] public sealed partial class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
+	[AttributeUsage(AttributeTargets.Class)] public sealed partial class AddComponentMenu : Attribute { public AddComponentMenu(string menuName) { } }
 }
 
 namespace UnityEngine
 {
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
-	public sealed class RequireComponent : Attribute
+	public sealed partial class RequireComponent : Attribute
 	{
 		internal readonly Type m_Type;
 		public RequireComponent(Type type) { m_Type = type; }
@@ -20,5 +21,5 @@ namespace UnityEngine
 
 namespace UnityEngine
 {
-	[AttributeUsage(AttributeTargets.Class)] public sealed class ExecuteInEditMode : Attribute { }
+	[AttributeUsage(AttributeTargets.Class)] public sealed partial class ExecuteInEditMode : Attribute { }
 }

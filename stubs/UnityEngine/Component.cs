@@ -5,7 +5,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public class Component : Object
+	public partial class Component : Object
 	{
 		internal GameObject m_GameObject;
 
@@ -51,7 +51,7 @@ namespace UnityEngine
 		public void SendMessageUpwards(string methodName, SendMessageOptions options) { m_GameObject.SendMessageUpwards(methodName, options); }
 	}
 
-	public class Behaviour : Component
+	public partial class Behaviour : Component
 	{
 		[SerializeField] internal bool m_Enabled = true;
 		internal bool m_Awoken;
@@ -71,7 +71,7 @@ namespace UnityEngine
 		}
 	}
 
-	public class MonoBehaviour : Behaviour
+	public partial class MonoBehaviour : Behaviour
 	{
 		internal bool m_Started;
 		internal readonly List<Coroutine> m_Coroutines = new List<Coroutine>();

@@ -4,9 +4,9 @@ using System.Collections;
 
 namespace UnityEngine
 {
-	public class YieldInstruction { }
+	public partial class YieldInstruction { }
 
-	public abstract class CustomYieldInstruction : IEnumerator
+	public abstract partial class CustomYieldInstruction : IEnumerator
 	{
 		public abstract bool keepWaiting { get; }
 		public object Current { get { return null; } }
@@ -14,24 +14,24 @@ namespace UnityEngine
 		public void Reset() { }
 	}
 
-	public sealed class WaitForSeconds : YieldInstruction
+	public sealed partial class WaitForSeconds : YieldInstruction
 	{
 		internal float m_Seconds;
 		public WaitForSeconds(float seconds) { m_Seconds = seconds; }
 	}
 
-	public class WaitForSecondsRealtime : CustomYieldInstruction
+	public partial class WaitForSecondsRealtime : CustomYieldInstruction
 	{
 		private readonly float m_End;
 		public WaitForSecondsRealtime(float time) { m_End = Time.realtimeSinceStartup + time; }
 		public override bool keepWaiting { get { return Time.realtimeSinceStartup < m_End; } }
 	}
 
-	public sealed class WaitForEndOfFrame : YieldInstruction { }
+	public sealed partial class WaitForEndOfFrame : YieldInstruction { }
 
-	public sealed class WaitForFixedUpdate : YieldInstruction { }
+	public sealed partial class WaitForFixedUpdate : YieldInstruction { }
 
-	public class AsyncOperation : YieldInstruction
+	public partial class AsyncOperation : YieldInstruction
 	{
 		internal int m_StartFrame;
 		internal Action m_Complete;
@@ -39,7 +39,7 @@ namespace UnityEngine
 		public float progress { get; internal set; }
 	}
 
-	public sealed class Coroutine : YieldInstruction
+	public sealed partial class Coroutine : YieldInstruction
 	{
 		internal readonly MonoBehaviour m_Owner;
 		internal readonly IEnumerator m_Routine;

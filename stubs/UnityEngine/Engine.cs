@@ -4,7 +4,7 @@ using System;
 
 namespace UnityEngine
 {
-	public class Camera : Behaviour
+	public partial class Camera : Behaviour
 	{
 		public float orthographicSize { get; set; } = 5f;
 		public Rect rect { get; set; } = new Rect(0f, 0f, 1f, 1f);
@@ -15,9 +15,9 @@ namespace UnityEngine
 		}
 	}
 
-	public class AudioListener : Behaviour { }
+	public partial class AudioListener : Behaviour { }
 
-	public class Animation : Behaviour
+	public partial class Animation : Behaviour
 	{
 		// Clips are made in the Unity editor: here a clip plays by name and is done at once, nothing moves.
 		private string m_Playing;
@@ -43,15 +43,15 @@ namespace UnityEngine
 		public bool IsPlaying(string name) { return m_Playing == name; }
 	}
 
-	public class AnimationClip : Object { }
+	public partial class AnimationClip : Object { }
 
-	public class Texture : Object { }
+	public partial class Texture : Object { }
 
-	public class Texture2D : Texture { }
+	public partial class Texture2D : Texture { }
 
-	public class Material : Object { }
+	public partial class Material : Object { }
 
-	public class AssetBundle : Object
+	public partial class AssetBundle : Object
 	{
 		private readonly byte[] m_Bytes;
 		public AssetBundle(byte[] bytes) { m_Bytes = bytes; }
@@ -63,19 +63,19 @@ namespace UnityEngine
 		public void Unload(bool unloadAllLoadedObjects) { }
 	}
 
-	public class AssetBundleRequest : AsyncOperation
+	public partial class AssetBundleRequest : AsyncOperation
 	{
 		public Object asset { get { return null; } }
 	}
 
-	public static class Caching
+	public static partial class Caching
 	{
 		public static bool ready { get { return true; } }
 		public static bool IsVersionCached(string url, int version) { return false; }
 		public static bool MarkAsUsed(string url, int version) { return false; }
 	}
 
-	public class AndroidJavaObject : IDisposable
+	public partial class AndroidJavaObject : IDisposable
 	{
 		// No Java VM runs here: a call answers an empty Java object, or the default of any other type.
 		public AndroidJavaObject(string className, params object[] args) { }
@@ -86,19 +86,19 @@ namespace UnityEngine
 		public void Dispose() { }
 	}
 
-	public class AndroidJavaClass : AndroidJavaObject
+	public partial class AndroidJavaClass : AndroidJavaObject
 	{
 		public AndroidJavaClass(string className) : base(className) { }
 	}
 
-	public sealed class GUILayoutOption { }
+	public sealed partial class GUILayoutOption { }
 
-	public static class GUI
+	public static partial class GUI
 	{
 		public static Color color { get; set; } = Color.white;
 	}
 
-	public static class GUILayout
+	public static partial class GUILayout
 	{
 		public static GUILayoutOption Height(float h) { return new GUILayoutOption(); }
 		public static void Box(string text, params GUILayoutOption[] options) { }
@@ -112,13 +112,13 @@ namespace UnityEngine
 
 namespace UnityEngine
 {
-	public class Rigidbody : Component
+	public partial class Rigidbody : Component
 	{
 		public Vector3 velocity { get; set; }
 		public Vector3 angularVelocity { get; set; }
 	}
 
-	public class Collider : Component
+	public partial class Collider : Component
 	{
 		// No physics world runs here: a ray hits nothing.
 		public bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
@@ -128,47 +128,47 @@ namespace UnityEngine
 		}
 	}
 
-	public class BoxCollider : Collider
+	public partial class BoxCollider : Collider
 	{
 		public Vector3 center { get; set; }
 		public Vector3 size { get; set; } = Vector3.one;
 	}
 
-	public struct Ray
+	public partial struct Ray
 	{
 		public Vector3 origin;
 		public Vector3 direction;
 		public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; this.direction = direction.normalized; }
 	}
 
-	public struct RaycastHit
+	public partial struct RaycastHit
 	{
 		public Vector3 point;
 		public Vector3 normal;
 		public float distance;
 	}
 
-	public class Animator : Behaviour { }
+	public partial class Animator : Behaviour { }
 
-	public class ParticleSystem : Component { }
+	public partial class ParticleSystem : Component { }
 
-	public class Renderer : Component
+	public partial class Renderer : Component
 	{
 		public bool enabled { get; set; } = true;
 		public Material material { get; set; }
 	}
 
-	public class SkinnedMeshRenderer : Renderer
+	public partial class SkinnedMeshRenderer : Renderer
 	{
 		public Mesh sharedMesh { get; set; }
 	}
 
-	public static class GL
+	public static partial class GL
 	{
 		public static bool wireframe { get; set; }
 	}
 
-	public class SpriteRenderer : Renderer
+	public partial class SpriteRenderer : Renderer
 	{
 		public Color color { get; set; } = Color.white;
 	}
@@ -176,7 +176,7 @@ namespace UnityEngine
 
 namespace UnityEngine
 {
-	public class Mesh : Object
+	public partial class Mesh : Object
 	{
 		public Vector3[] vertices { get; set; } = new Vector3[0];
 		public int vertexCount { get { return vertices.Length; } }
@@ -195,7 +195,7 @@ namespace UnityEngine
 		public void RecalculateNormals() { }
 	}
 
-	public class MeshFilter : Component
+	public partial class MeshFilter : Component
 	{
 		private Mesh m_Mesh;
 
@@ -207,5 +207,5 @@ namespace UnityEngine
 		}
 	}
 
-	public class MeshRenderer : Renderer { }
+	public partial class MeshRenderer : Renderer { }
 }

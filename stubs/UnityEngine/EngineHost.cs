@@ -8,9 +8,9 @@ using System.Reflection;
 
 namespace UnityEngine
 {
-	public static class EngineHost
+	public static partial class EngineHost
 	{
-		public class InvokeEntry
+		public partial class InvokeEntry
 		{
 			public string method;
 			public float at;
@@ -56,7 +56,7 @@ namespace UnityEngine
 			BuildScene(name, false);
 		}
 
-		/// <summary>One frame: Start, FixedUpdate, Update, coroutines, Invoke, LateUpdate, scene loads, end of frame.</summary>
+		/// <summary>One frame: Start, FixedUpdate, Update, coroutines, Invoke, LateUpdate, OnGUI, scene loads, end of frame.</summary>
 		public static void Step(float deltaTime)
 		{
 			Time.Advance(deltaTime);
@@ -69,6 +69,7 @@ namespace UnityEngine
 			foreach (MonoBehaviour b in AllBehaviours().ToList()) RunCoroutines(b, false);
 			foreach (MonoBehaviour b in AllBehaviours().ToList()) RunInvokes(b);
 			foreach (MonoBehaviour b in Behaviours().ToList()) if (IsLive(b) && b.m_Started) Call(b, "LateUpdate", null);
+			foreach (MonoBehaviour b in Behaviours().ToList()) if (IsLive(b) && b.m_Started) Call(b, "OnGUI", null);
 
 			foreach (AsyncOperation op in s_Loads.ToList())
 			{

@@ -7,7 +7,7 @@ namespace UnityEngine
 {
 	public enum SendMessageOptions { RequireReceiver = 0, DontRequireReceiver = 1 }
 
-	public sealed class GameObject : Object
+	public sealed partial class GameObject : Object
 	{
 		internal readonly List<Component> m_Components = new List<Component>();
 		internal bool m_ActiveSelf = true;
@@ -115,6 +115,21 @@ namespace UnityEngine
 			Component c = (Component)Activator.CreateInstance(type, true);
 			Cloner.InitSerialized(c);
 			c.m_GameObject = this;
+			Transform t = c as Transform;
+			if (t != null)
+			{
+				// A RectTransform takes the place of the object's Transform, as in Unity.
+				t.m_Parent = m_Transform.m_Parent;
+				if (t.m_Parent != null) t.m_Parent.m_Children[t.m_Parent.m_Children.IndexOf(m_Transform)] = t;
+				t.m_Children.AddRange(m_Transform.m_Children);
+				foreach (Transform child in t.m_Children) child.m_Parent = t;
+				t.localPosition = m_Transform.localPosition;
+				t.localRotation = m_Transform.localRotation;
+				t.localScale = m_Transform.localScale;
+				m_Components[m_Components.IndexOf(m_Transform)] = t;
+				m_Transform = t;
+				return c;
+			}
 			m_Components.Add(c);
 			return c;
 		}

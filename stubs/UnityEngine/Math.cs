@@ -3,7 +3,7 @@ using System;
 
 namespace UnityEngine
 {
-	public static class Mathf
+	public static partial class Mathf
 	{
 		public const float PI = (float)Math.PI;
 		public const float Deg2Rad = PI / 180f;
@@ -33,7 +33,7 @@ namespace UnityEngine
 	}
 
 	[Serializable]
-	public struct Vector2
+	public partial struct Vector2
 	{
 		public float x, y;
 		public Vector2(float x, float y) { this.x = x; this.y = y; }
@@ -55,7 +55,7 @@ namespace UnityEngine
 	}
 
 	[Serializable]
-	public struct Vector3
+	public partial struct Vector3
 	{
 		public float x, y, z;
 		public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
@@ -90,7 +90,7 @@ namespace UnityEngine
 	}
 
 	[Serializable]
-	public struct Vector4
+	public partial struct Vector4
 	{
 		public float x, y, z, w;
 		public Vector4(float x, float y, float z, float w) { this.x = x; this.y = y; this.z = z; this.w = w; }
@@ -98,7 +98,7 @@ namespace UnityEngine
 	}
 
 	[Serializable]
-	public struct Quaternion
+	public partial struct Quaternion
 	{
 		public float x, y, z, w;
 		public Quaternion(float x, float y, float z, float w) { this.x = x; this.y = y; this.z = z; this.w = w; }
@@ -166,13 +166,14 @@ namespace UnityEngine
 	}
 
 	[Serializable]
-	public struct Color
+	public partial struct Color
 	{
 		public float r, g, b, a;
 		public Color(float r, float g, float b, float a) { this.r = r; this.g = g; this.b = b; this.a = a; }
 		public Color(float r, float g, float b) : this(r, g, b, 1f) { }
 
 		public static Color white { get { return new Color(1, 1, 1, 1); } }
+		public static Color gray { get { return new Color(0.5f, 0.5f, 0.5f, 1f); } }
 		public static Color yellow { get { return new Color(1f, 0.92156863f, 0.015686275f, 1f); } }
 
 		public static Color Lerp(Color a, Color b, float t)
@@ -194,7 +195,7 @@ namespace UnityEngine
 	}
 
 	[Serializable]
-	public struct Color32
+	public partial struct Color32
 	{
 		public byte r, g, b, a;
 		public Color32(byte r, byte g, byte b, byte a) { this.r = r; this.g = g; this.b = b; this.a = a; }
@@ -202,7 +203,7 @@ namespace UnityEngine
 	}
 
 	[Serializable]
-	public struct Rect
+	public partial struct Rect
 	{
 		public float x, y, width, height;
 		public Rect(float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; this.height = height; }
@@ -210,7 +211,7 @@ namespace UnityEngine
 	}
 
 	[Serializable]
-	public struct LayerMask
+	public partial struct LayerMask
 	{
 		private static readonly string[] s_BuiltinLayers = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI" };
 		public int value;

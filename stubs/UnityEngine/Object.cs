@@ -5,7 +5,7 @@ using System.Linq;
 
 namespace UnityEngine
 {
-	public class Object
+	public partial class Object
 	{
 		private static int s_NextId;
 		private readonly int m_InstanceId = ++s_NextId;
@@ -127,7 +127,7 @@ namespace UnityEngine
 		public static T[] FindObjectsOfType<T>() where T : Object { return EngineHost.FindAll(typeof(T)).Cast<T>().ToArray(); }
 	}
 
-	public class ScriptableObject : Object
+	public partial class ScriptableObject : Object
 	{
 		public static T CreateInstance<T>() where T : ScriptableObject, new() { return new T(); }
 	}

@@ -1,7 +1,7 @@
 // Stand-in for UnityEngine.Random (Unity engine, not rebuilt): real pseudo-random numbers.
 namespace UnityEngine
 {
-	public static class Random
+	public static partial class Random
 	{
 		private static System.Random s_Random = new System.Random();
 

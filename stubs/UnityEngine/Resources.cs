@@ -7,7 +7,7 @@ using System.Text;
 
 namespace UnityEngine
 {
-	public class TextAsset : Object
+	public partial class TextAsset : Object
 	{
 		private readonly byte[] m_Bytes;
 		public TextAsset(byte[] bytes) { m_Bytes = bytes; }
@@ -15,14 +15,15 @@ namespace UnityEngine
 		public byte[] bytes { get { return m_Bytes; } }
 	}
 
-	public class ResourceRequest : AsyncOperation
+	public partial class ResourceRequest : AsyncOperation
 	{
 		public Object asset { get; internal set; }
 	}
 
-	public static class Resources
+	public static partial class Resources
 	{
 		private static readonly string[] s_TextExtensions = { ".txt", ".json", ".bytes", ".csv", ".xml", ".html" };
+		private static readonly Type[] s_ArtTypes = { typeof(Texture), typeof(AudioClip), typeof(Material) };
 		private static readonly Dictionary<string, Object> s_Loaded = new Dictionary<string, Object>();
 
 		public static string Root { get { return Path.Combine(AppContext.BaseDirectory, "Resources"); } }
@@ -48,6 +49,14 @@ namespace UnityEngine
 			if (type.IsAssignableFrom(typeof(TextAsset)))
 				foreach (string ext in s_TextExtensions)
 					if (File.Exists(file + ext)) return new TextAsset(File.ReadAllBytes(file + ext)) { name = Path.GetFileName(file) };
+			// Art (pictures, sounds, materials) is made in the Unity editor: a blank placeholder stands for it.
+			foreach (Type art in s_ArtTypes)
+				if (art.IsAssignableFrom(type) && !type.IsAbstract)
+				{
+					Object placeholder = (Object)Activator.CreateInstance(type, true);
+					placeholder.name = Path.GetFileName(file);
+					return placeholder;
+				}
 			return null;
 		}
 

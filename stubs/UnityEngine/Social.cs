@@ -3,7 +3,7 @@ using System;
 
 namespace UnityEngine
 {
-	public static class Social
+	public static partial class Social
 	{
 		public static SocialPlatforms.ILocalUser localUser { get; } = new SocialPlatforms.LocalUser();
 
@@ -17,7 +17,7 @@ namespace UnityEngine
 
 namespace UnityEngine.SocialPlatforms
 {
-	public interface ILocalUser
+	public partial interface ILocalUser
 	{
 		bool authenticated { get; }
 		string id { get; }
@@ -25,7 +25,7 @@ namespace UnityEngine.SocialPlatforms
 		void Authenticate(Action<bool> callback);
 	}
 
-	internal class LocalUser : ILocalUser
+	internal partial class LocalUser : ILocalUser
 	{
 		public bool authenticated { get { return false; } }
 		public string id { get { return "0"; } }
@@ -38,7 +38,7 @@ namespace UnityEngine.SocialPlatforms
 
 namespace UnityEngine.SocialPlatforms.GameCenter
 {
-	public class GameCenterPlatform
+	public partial class GameCenterPlatform
 	{
 	}
 }

@@ -10,4 +10,10 @@ public class CVMath
 		float t = (duration > 0f) ? Mathf.Clamp01(time / duration) : 1f;
 		return from + (to - from) * t * t;
 	}
+
+	public static float easeOutQuad(float time, float duration, float from, float to)
+	{
+		float t = (duration > 0f) ? Mathf.Clamp01(time / duration) : 1f;
+		return from + (to - from) * t * (2f - t);
+	}
 }

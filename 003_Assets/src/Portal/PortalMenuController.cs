@@ -51,7 +51,7 @@ public class PortalMenuController : Singleton<PortalMenuController> {
 	private bool login = true;
 	
 	private UISprite		toGameSprite;
-	private Lorroren_UIButton	toGameButton;
+	private Evac_UIButton	toGameButton;
 	
 	private GameObject		objG;
 	
@@ -99,7 +99,7 @@ public class PortalMenuController : Singleton<PortalMenuController> {
         title = mainUi.Find("Title").gameObject;
 
         toGameSprite = mainPage[TO_GAME].GetComponent<UISprite>();
-		toGameButton = mainPage[TO_GAME].GetComponent<Lorroren_UIButton>();
+		toGameButton = mainPage[TO_GAME].GetComponent<Evac_UIButton>();
 
 		// テーマ選択
 		ThemeSelect(Singleton<PlayerDataManager>.Instance.ThemeId);
@@ -232,7 +232,7 @@ public class PortalMenuController : Singleton<PortalMenuController> {
 			seq = SEQ.MOVE;
 		}
 		if (backPageInd != nowPageInd && bMove) {
-			Singleton<SoundManager>.Instance.PlaySE(Lorroren_SoundDefine.Se.fileName[0]);
+			Singleton<SoundManager>.Instance.PlaySE(Evac_SoundDefine.Se.fileName[0]);
 		}
 	}
 

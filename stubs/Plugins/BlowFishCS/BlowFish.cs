@@ -6,7 +6,7 @@ using Org.BouncyCastle.Crypto.Parameters;
 
 namespace BlowFishCS
 {
-	public class BlowFish
+	public partial class BlowFish
 	{
 		readonly byte[] key;
 

@@ -1,7 +1,7 @@
 // Stand-in for HOTween (Holoville's tween engine for Unity, not served): the namespace that the game's files import; members come as files call them.
 namespace Holoville.HOTween
 {
-	public class HOTween
+	public partial class HOTween
 	{
 	}
 }

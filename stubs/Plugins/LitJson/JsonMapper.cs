@@ -3,12 +3,12 @@ using Newtonsoft.Json;
 
 namespace LitJson
 {
-	public class JsonException : System.Exception
+	public partial class JsonException : System.Exception
 	{
 		public JsonException(string message, System.Exception inner) : base(message, inner) { }
 	}
 
-	public static class JsonMapper
+	public static partial class JsonMapper
 	{
 		public static string ToJson(object obj)
 		{

@@ -2,7 +2,7 @@
 using System.Collections;
 using System.Collections.Generic;
 
-public class BetterList<T> : IEnumerable<T>
+public partial class BetterList<T> : IEnumerable<T>
 {
 	public T[] buffer = new T[0];
 	public int size = 0;

@@ -1,7 +1,7 @@
 // Stand-in for NGUI's EventDelegate (Tasharen's NGUI asset, not served): a callback that NGUI's buttons and tweens run.
 using System.Collections.Generic;
 
-public class EventDelegate
+public partial class EventDelegate
 {
 	public delegate void Callback();
 
@@ -16,6 +16,15 @@ public class EventDelegate
 		if (mCallback == null) return false;
 		mCallback();
 		return true;
+	}
+
+	/// <summary>Makes the list hold only this callback.</summary>
+	public static EventDelegate Set(List<EventDelegate> list, Callback callback)
+	{
+		EventDelegate del = new EventDelegate(callback);
+		list.Clear();
+		list.Add(del);
+		return del;
 	}
 
 	/// <summary>Runs each delegate of the list; one-shot delegates are taken off it.</summary>

@@ -2,11 +2,24 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-public class UIButton : MonoBehaviour
+public partial class UIButton : MonoBehaviour
 {
 	public List<EventDelegate> onClick = new List<EventDelegate>();
 
-	private void OnClick()
+	public string normalSprite;
+	public string pressedSprite;
+	public string hoverSprite;
+	public string disabledSprite;
+	public GameObject tweenTarget;
+
+	/// <summary>Whether the button takes clicks.</summary>
+	public bool isEnabled
+	{
+		get { return enabled; }
+		set { enabled = value; }
+	}
+
+	protected virtual void OnClick()
 	{
 		if (enabled) EventDelegate.Execute(onClick);
 	}

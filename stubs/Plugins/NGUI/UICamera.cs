@@ -1,9 +1,14 @@
 // Stand-in for NGUI's UICamera (Tasharen's NGUI asset, not served): the event camera's settings; a host delivers taps with Notify.
 using UnityEngine;
 
-public class UICamera : MonoBehaviour
+public partial class UICamera : MonoBehaviour
 {
-	public class MouseOrTouch
+	public enum ControlScheme { Mouse, Touch, Controller }
+
+	/// <summary>The input that the current event came from; a host's taps are touches.</summary>
+	public static ControlScheme currentScheme = ControlScheme.Touch;
+
+	public partial class MouseOrTouch
 	{
 		public Vector2 pos;
 	}

@@ -3,7 +3,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-public class UIGrid : MonoBehaviour
+public partial class UIGrid : MonoBehaviour
 {
 	public enum Arrangement { Horizontal, Vertical }
 
@@ -28,7 +28,7 @@ public class UIGrid : MonoBehaviour
 	}
 }
 
-public class UIToggle : MonoBehaviour
+public partial class UIToggle : MonoBehaviour
 {
 	public static UIToggle current;
 
@@ -52,7 +52,7 @@ public class UIToggle : MonoBehaviour
 	private void OnClick() { if (enabled) value = !value; }
 }
 
-public class UIEventListener : MonoBehaviour
+public partial class UIEventListener : MonoBehaviour
 {
 	public delegate void BoolDelegate(GameObject go, bool state);
 	public delegate void VoidDelegate(GameObject go);
@@ -73,10 +73,12 @@ public class UIEventListener : MonoBehaviour
 	}
 }
 
-public class UIPanel : MonoBehaviour
+public partial class UIPanel : MonoBehaviour
 {
 	[SerializeField] private float mAlpha = 1f;
+	public int depth;
 	public Vector4 baseClipRegion = Vector4.zero;
+	public Vector4 clipRange = Vector4.zero;
 
 	public float alpha
 	{
@@ -85,23 +87,44 @@ public class UIPanel : MonoBehaviour
 	}
 }
 
-public class UITexture : UIWidget
+public partial class UITexture : UIWidget
 {
 	public Texture mainTexture;
 }
 
-public class UIFont : MonoBehaviour
+public partial class UIFont : MonoBehaviour
 {
 }
 
-/// <summary>Plays a legacy animation clip on an object; the clip is done at once here, as nothing animates.</summary>
-public class ActiveAnimation : MonoBehaviour
+/// <summary>Plays a legacy animation clip on an object; the clip is done at once here, as nothing animates, and the
+/// finish delegates run on the next frame.</summary>
+public partial class ActiveAnimation : MonoBehaviour
 {
+	public List<EventDelegate> onFinished = new List<EventDelegate>();
+	private bool mPlaying;
+
+	public bool isPlaying { get { return mPlaying; } }
+
+	public static ActiveAnimation Play(Animation anim, AnimationOrTween.Direction playDirection)
+	{
+		return Play(anim, anim == null || anim.clip == null ? null : anim.clip.name, playDirection);
+	}
+
 	public static ActiveAnimation Play(Animation anim, string clipName, AnimationOrTween.Direction playDirection)
 	{
 		if (anim == null) return null;
-		anim.Play(clipName);
-		return anim.GetComponent<ActiveAnimation>() ?? anim.gameObject.AddComponent<ActiveAnimation>();
+		if (clipName != null) anim.Play(clipName);
+		ActiveAnimation active = anim.GetComponent<ActiveAnimation>() ?? anim.gameObject.AddComponent<ActiveAnimation>();
+		active.mPlaying = true;
+		active.enabled = true;
+		return active;
+	}
+
+	private void Update()
+	{
+		if (!mPlaying) return;
+		mPlaying = false;
+		EventDelegate.Execute(onFinished);
 	}
 }
 

@@ -1,7 +1,7 @@
 // Stand-in for NGUI's UIRoot and UIAnchor (Tasharen's NGUI asset, not served): the UI root's scaling settings and an anchor's side and offsets.
 using UnityEngine;
 
-public class UIRoot : MonoBehaviour
+public partial class UIRoot : MonoBehaviour
 {
 	public enum Scaling { Flexible, Constrained, ConstrainedOnMobiles }
 
@@ -9,7 +9,7 @@ public class UIRoot : MonoBehaviour
 	public int manualHeight = 720;
 }
 
-public class UIAnchor : MonoBehaviour
+public partial class UIAnchor : MonoBehaviour
 {
 	public enum Side { BottomLeft, Left, TopLeft, Top, TopRight, Right, BottomRight, Bottom, Center }
 

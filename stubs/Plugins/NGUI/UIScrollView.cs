@@ -1,7 +1,7 @@
 // Stand-in for NGUI's UIScrollView (Tasharen's NGUI asset, not served): a scrolled panel that can go back to where it started.
 using UnityEngine;
 
-public class UIScrollView : MonoBehaviour
+public partial class UIScrollView : MonoBehaviour
 {
 	private Vector3 mStart;
 	private bool mStarted;

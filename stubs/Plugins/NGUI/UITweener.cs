@@ -3,7 +3,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-public abstract class UITweener : MonoBehaviour
+public abstract partial class UITweener : MonoBehaviour
 {
 	public enum Method { Linear, EaseIn, EaseOut, EaseInOut }
 	public enum Style { Once, Loop, PingPong }
@@ -85,7 +85,7 @@ public abstract class UITweener : MonoBehaviour
 	}
 }
 
-public class TweenAlpha : UITweener
+public partial class TweenAlpha : UITweener
 {
 	public float from = 1f;
 	public float to = 1f;
@@ -120,7 +120,7 @@ public class TweenAlpha : UITweener
 	}
 }
 
-public class TweenPosition : UITweener
+public partial class TweenPosition : UITweener
 {
 	public Vector3 from;
 	public Vector3 to;
@@ -136,7 +136,7 @@ public class TweenPosition : UITweener
 	}
 }
 
-public class TweenScale : UITweener
+public partial class TweenScale : UITweener
 {
 	public Vector3 from = Vector3.one;
 	public Vector3 to = Vector3.one;

@@ -1,18 +1,20 @@
 // Stand-in for NGUI's UIWidget and UISprite (Tasharen's NGUI asset, not served): widgets keep their state; nothing is drawn.
 using UnityEngine;
 
-public class UIWidget : MonoBehaviour
+public partial class UIWidget : MonoBehaviour
 {
 	public delegate void OnPostFillCallback(UIWidget widget, int bufferOffset, BetterList<Vector3> verts, BetterList<Vector2> uvs, BetterList<Color32> cols);
 
 	[SerializeField] protected Color mColor = Color.white;
 	[SerializeField] protected int mWidth = 100;
+	public int depth;
 	[SerializeField] protected int mHeight = 100;
 
 	/// <summary>Called after the widget's geometry is filled; nothing is drawn here, so nothing fills it.</summary>
 	public OnPostFillCallback onPostFill;
 	public bool fillGeometry = true;
 
+	public Transform cachedTransform { get { return transform; } }
 	public int width { get { return mWidth; } set { mWidth = value; } }
 	public int height { get { return mHeight; } set { mHeight = value; } }
 
@@ -37,7 +39,7 @@ public class UIWidget : MonoBehaviour
 	}
 }
 
-public class UIBasicSprite : UIWidget
+public partial class UIBasicSprite : UIWidget
 {
 	[SerializeField] protected float mFillAmount = 1f;
 	[SerializeField] protected bool mInvert;
@@ -55,7 +57,7 @@ public class UIBasicSprite : UIWidget
 	}
 }
 
-public class UISprite : UIBasicSprite
+public partial class UISprite : UIBasicSprite
 {
 	[SerializeField] private string mSpriteName;
 
@@ -69,10 +71,12 @@ public class UISprite : UIBasicSprite
 	public void MakePixelPerfect() { }
 }
 
-public class UILabel : UIWidget
+public partial class UILabel : UIWidget
 {
 	[SerializeField] private string mText = string.Empty;
 	[SerializeField] private int mFontSize = 16;
+	public Color effectColor = Color.black;
+	public NGUIText.Alignment alignment = NGUIText.Alignment.Automatic;
 
 	public int fontSize { get { return mFontSize; } set { mFontSize = value; } }
 
@@ -84,4 +88,9 @@ public class UILabel : UIWidget
 		get { return mText; }
 		set { mText = value ?? string.Empty; }
 	}
+}
+
+public static partial class NGUIText
+{
+	public enum Alignment { Automatic, Left, Center, Right, Justified }
 }

@@ -3,17 +3,17 @@ namespace UnityEngine
 {
 	public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
 
-	public class Canvas : Behaviour
+	public partial class Canvas : Behaviour
 	{
 		public int sortingOrder { get; set; }
 	}
 
-	public class CanvasGroup : Component
+	public partial class CanvasGroup : Component
 	{
 		public float alpha { get; set; } = 1f;
 	}
 
-	public class RectTransform : Component
+	public partial class RectTransform : Transform
 	{
 		public Vector2 sizeDelta { get; set; }
 	}
@@ -21,12 +21,12 @@ namespace UnityEngine
 
 namespace UnityEngine.UI
 {
-	public class CanvasScaler : Behaviour
+	public partial class CanvasScaler : Behaviour
 	{
 		public Vector2 referenceResolution { get; set; } = new Vector2(800f, 600f);
 	}
 
-	public class Text : Behaviour
+	public partial class Text : Behaviour
 	{
 		public string text { get; set; } = string.Empty;
 		public int fontSize { get; set; } = 14;
@@ -34,9 +34,9 @@ namespace UnityEngine.UI
 		public TextAnchor alignment { get; set; }
 	}
 
-	public class Button : Behaviour
+	public partial class Button : Behaviour
 	{
-		public class ButtonClickedEvent : Events.UnityEvent { }
+		public partial class ButtonClickedEvent : Events.UnityEvent { }
 
 		public ButtonClickedEvent onClick { get; } = new ButtonClickedEvent();
 
@@ -48,7 +48,7 @@ namespace UnityEngine.Events
 {
 	public delegate void UnityAction();
 
-	public class UnityEvent
+	public partial class UnityEvent
 	{
 		private readonly System.Collections.Generic.List<UnityAction> m_Calls = new System.Collections.Generic.List<UnityAction>();
 

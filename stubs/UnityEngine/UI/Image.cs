@@ -1,7 +1,7 @@
 // Stand-in for Unity's UI Image (uGUI, part of the Unity engine, not rebuilt): keeps its color and fill; nothing is drawn.
 namespace UnityEngine.UI
 {
-	public class Image : Behaviour
+	public partial class Image : Behaviour
 	{
 		public Color color { get; set; } = Color.white;
 		public float fillAmount { get; set; } = 1f;

@@ -1263,7 +1263,7 @@ public class PlayerDataManager : Singleton<PlayerDataManager>
 		if (isInitialValue) {
 			// SaveData Path Fileが在るか.
 			if (System.IO.File.Exists (path)) {
-				temp_for_save = this.LoadFromBinaryFile (path, member);
+				temp_for_save = LoadFromBinaryFile (path, member);
 				instance.data = this.AccessSaveDataFromSaveDataColumn (member, true).data;
 			}
 		} else {
@@ -1410,7 +1410,7 @@ public class PlayerDataManager : Singleton<PlayerDataManager>
 				System.Exception error;
 
 				// SHA-256ヘッダ付き、暗号化されているセーブファイルのロード
-				SaveDataManager.LoadReturn loadRes = SaveDataManager.Instance.DataLoadWithShaHeader( path, member, this.temp_filename, out saveData, out error );
+				SaveDataManager.DataLoadResult loadRes = (SaveDataManager.DataLoadResult)SaveDataManager.Instance.DataLoadWithShaHeader( path, member, this.temp_filename, out saveData, out error );
 
 				switch ( (int)loadRes ) {
 				case 1:	// 正常にロードを完了した場合
@@ -1448,7 +1448,7 @@ public class PlayerDataManager : Singleton<PlayerDataManager>
 		if (System.IO.File.Exists ( path )) {
 			
 			// SHA-256ヘッダ付き、暗号化、Zip解凍されているセーブファイルのロード
-			SaveDataManager.LoadReturn loadRes = SaveDataManager.Instance.DataLoadWithShaHeader<T>( path, ref data, serializedSaveDataFileName );
+			SaveDataManager.DataLoadResult loadRes = (SaveDataManager.DataLoadResult)SaveDataManager.Instance.DataLoadWithShaHeader<T>( path, ref data, serializedSaveDataFileName );
 			
 			switch ( (int)loadRes ) {
 			case 1:	// 正しくロードできたときの処理

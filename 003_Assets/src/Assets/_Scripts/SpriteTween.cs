@@ -19,6 +19,9 @@ public abstract class SpriteTween : MonoBehaviour
     /// <summary>再生中か</summary>
     public bool playing = false;
 
+    /// <summary>終わったら続けて再生するTween</summary>
+    public SpriteTween[] nextTweens;
+
     /// <summary>再生開始からの経過時間</summary>
     protected float time = 0f;
 
@@ -59,11 +62,19 @@ public abstract class SpriteTween : MonoBehaviour
             return;
         }
         time += ignoreTimeScale ? Time.unscaledDeltaTime : Time.deltaTime;
-        if (time >= duration)
+        if (time < duration)
         {
-            time = duration;
-            playing = false;
+            OnUpdate();
+            return;
         }
+        time = duration;
+        playing = false;
         OnUpdate();
+        enabled = false;
+        foreach (SpriteTween next in nextTweens)
+        {
+            next.enabled = true;
+            next.Play();
+        }
     }
 }

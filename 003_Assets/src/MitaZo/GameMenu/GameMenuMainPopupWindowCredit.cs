@@ -24,7 +24,7 @@ namespace GameMenu
 			yield return StartCoroutine( Singleton<SoundManager>.Instance.loader.AssetCreditDownload() );
 	
 			// クレジットBGM読み込み完了
-			Singleton<SoundManager>.Instance.PlayBGM( Evac_SoundDefine.Bgm.fileName[(int)Evac_SoundDefine.BGM_FILE.CREDIT] );
+			Singleton<SoundManager>.Instance.PlayBGM( Evac_SoundDefine.Bgm.fileName[(int)Evac_SoundDefine.Bgm.TYPE.CREDIT] );
 		}
 		
 		// 毎フレーム更新
@@ -57,7 +57,7 @@ namespace GameMenu
 		{
 			if( Singleton<SoundManager>.Instance != null )
 			{
-				Singleton<SoundManager>.Instance.PlayBGM( Evac_SoundDefine.Bgm.fileName[(int)Evac_SoundDefine.BGM_FILE.HOME] );
+				Singleton<SoundManager>.Instance.PlayBGM( Evac_SoundDefine.Bgm.fileName[(int)Evac_SoundDefine.Bgm.TYPE.DEFAULT] );
 				
 				Singleton<SoundManager>.Instance.loader.Release("dubstepArtist", Evac_SoundDefine.SOUND_TYPE.BGM);
 			}

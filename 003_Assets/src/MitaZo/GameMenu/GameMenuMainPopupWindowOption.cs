@@ -60,7 +60,7 @@ namespace GameMenu
 			
 			if( seRequestFlag == true )
 			{
-				Singleton<SoundManager>.Instance.PlaySE( Evac_SoundDefine.Se.fileName[(int)Evac_SoundDefine.SE_FILE.CHANGE_OPTION] );
+				Singleton<SoundManager>.Instance.PlaySE( Evac_SoundDefine.Se.fileName[(int)Evac_SoundDefine.Se.TYPE.OK] );
 			}
 		}
 	}

@@ -40,7 +40,7 @@ namespace GameMenu
 			}
 			if( extra == true )
 			{
-				Singleton<SoundManager>.Instance.PlaySE( Evac_SoundDefine.Se.fileName[(int)Evac_SoundDefine.SE_FILE.SYS_OK] );
+				Singleton<SoundManager>.Instance.PlaySE( Evac_SoundDefine.Se.fileName[(int)Evac_SoundDefine.Se.TYPE.OK] );
 				
 				// 下層ページ要求
 				Singleton<GameMenuManager>.Instance.RefreshPrimaryPage( MENUPRIMARYPAGE.MAIN, 2 );

@@ -32,7 +32,7 @@ namespace GameMenu
 				//アカウント ＋ "\n" ＋ パスワード
 				string clip = takeOverId.text + "\n" + takeOverPass.text;
 				//クリップボードに保存する
-				CPluginBinding.CopyPluginAndroid(clip);
+				Binding.CopyPluginAndroid(clip);
 				Singleton<Evac_PopupWindowManager>.Instance.OpenFromPrefab( copyPagePrefabs, null, null );
 				break;
 			}

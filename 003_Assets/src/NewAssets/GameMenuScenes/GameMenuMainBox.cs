@@ -248,7 +248,7 @@ namespace GameMenu
 				Task task = new Task(assetManager.Start(), true);
 				yield return StartCoroutine(assetManager.Download(task, dir, fileName, ver));
 
-				assetManager.UnloadAssetBudle();
+				assetManager.UnloadAssetBudle(false);
 			}
 		}
 

@@ -669,7 +669,7 @@ public class GameMenuPhotoPageManager : GameMenuPrimaryPage
 			Evac_PopupWindowManager.Instance.Close( window );
 		}
 		
-		Singleton<ScreenColliderManager>.Instance.SetIndicatorWithTag( "ExecuteGachaConnect" );
+		Singleton<ScreenColliderManager>.Instance.SetIndicatorWithTag( "ExecuteGachaConnect", true );
 		StartCoroutine( ExecuteGachaCoroutine() );
 	}
 	
@@ -763,7 +763,7 @@ public class GameMenuPhotoPageManager : GameMenuPrimaryPage
 		if(lastUpdateTime == DateTime.MinValue || lastUpdateTime.Hour != nowServerTime.Hour)
 		{
 			lastUpdateTime = nowServerTime;
-			Singleton<ScreenColliderManager>.Instance.SetIndicatorWithTag( "UpdateGachaList" );
+			Singleton<ScreenColliderManager>.Instance.SetIndicatorWithTag( "UpdateGachaList", true );
 			Singleton<CommunicationManager>.Instance.Send.GachaListProcess();
 			yield return StartCoroutine( this.apiProcess.Process( CONNECTION_PROCESS.GACHA_LIST_PROCESS ) );
 			if(!apiProcess.isError)
@@ -868,7 +868,7 @@ public class GameMenuPhotoPageManager : GameMenuPrimaryPage
 			yield return null;
 		}
 		
-		Singleton<ScreenColliderManager>.Instance.SetColliderWithTag( "ExecuteGacha" );
+		Singleton<ScreenColliderManager>.Instance.SetColliderWithTag( "ExecuteGacha", true );
 		Singleton<ScreenFader>.Instance.FadeOut( Color.black, 0.5f );
 		while( Singleton<ScreenFader>.Instance.IsActive() )
 		{

@@ -197,14 +197,14 @@ public class GameMenuShopPageListIndividualControl : MonoBehaviour
 			{
 				Singleton<GlobalDataManager>.Instance.DialogShopCameraControl();
 				Singleton<Evac_PopupWindowCommunicationManager>.Instance.SetOpenSeType( Evac_PopupWindowManager.SE_TYPE.NORMAL );
-				Singleton<Evac_PopupWindowCommunicationManager>.Instance.OpenFromPrefab( popAgeCheck );
+				Singleton<Evac_PopupWindowCommunicationManager>.Instance.OpenFromPrefab( popAgeCheck, null, null );
 				GlobalDataManager.shopNowPopIndx = 2;
 			}
 			else
 			{
 				Singleton<GlobalDataManager>.Instance.DialogShopCameraControl();
 				Singleton<Evac_PopupWindowCommunicationManager>.Instance.SetOpenSeType( Evac_PopupWindowManager.SE_TYPE.NORMAL );
-				Singleton<Evac_PopupWindowCommunicationManager>.Instance.OpenFromPrefab( popBuyCheck );
+				Singleton<Evac_PopupWindowCommunicationManager>.Instance.OpenFromPrefab( popBuyCheck, null, null );
 				GlobalDataManager.shopNowPopIndx = 3;
 			}
 		}

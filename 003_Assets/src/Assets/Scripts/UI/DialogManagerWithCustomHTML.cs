@@ -211,7 +211,7 @@ public class DialogManagerWithCustomHTML : DialogManager {
 
 		if (message.Equals("LoadErrorWebView"))
 		{
-            Evac_PopupWindowGeneral popup = Singleton<Evac_PopupWindowManager>.Instance.Open(Evac_PopupType.GENERAL, null, null) as Evac_PopupWindowGeneral;
+            Evac_PopupWindowGeneral popup = Singleton<Evac_PopupWindowManager>.Instance.Open(Evac_PopupWindowManager.PREFAB_TYPE.GENERAL_OK, null, null) as Evac_PopupWindowGeneral;
             popup.SetMessageLabel("読み込みに失敗しました\nインターネットに接続して\n再度お試しください");
 		}
 		else if (message.Equals("LoadEndWebView"))

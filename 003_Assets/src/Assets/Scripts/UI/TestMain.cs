@@ -80,7 +80,7 @@ public class TestMain : MonoBehaviour {
 	void OnClickUIFighting(UIBattleFighting.eButton i_Button , BlowGaugeOther.eGaugeType type)
 	{
 		switch( i_Button ) {
-		case UIBattleFighting.eButton.BLOW :
+		case UIBattleFighting.eButton.ATTACK :
 			break;
 		}
 	}

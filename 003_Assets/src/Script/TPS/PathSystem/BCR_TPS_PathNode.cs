@@ -664,9 +664,9 @@ public class BCR_TPS_PathNode : MonoBehaviour
 
 				m_ladderMoveState = LadderMoveState.UpLoop;
 				Vector3 ladderStart = m_currentNode.transform.position;
-				Vector3 ladderEnd = ladderStart;
-				ladderEnd.y = m_destinationNode.transform.position.y - 1.9f;
-				StartLadderSectionMove( ladderStart, ladderEnd, 0.0f );
+				Vector3 ladderEnd1 = ladderStart;
+				ladderEnd1.y = m_destinationNode.transform.position.y - 1.9f;
+				StartLadderSectionMove( ladderStart, ladderEnd1, 0.0f );
 				break;
 			case LadderMoveState.UpLoop:
 				if( !UpdateLadderSectionMove( a_moveSpeed ) )

@@ -24,6 +24,11 @@ public class BCR_RootAnimationBase<ANIMATION_TYPE> : MonoBehaviour
     {
     }
 
+    /// <summary>Beginで作ったTweenの終了時（派生先で実装）.</summary>
+    protected virtual void AnimationEnd()
+    {
+    }
+
     /// <summary>
     /// Tweenを開始する（終了時に破棄してonDestroyTweenerを呼ぶ）.
     /// </summary>
@@ -33,6 +38,7 @@ public class BCR_RootAnimationBase<ANIMATION_TYPE> : MonoBehaviour
         var onEnd = new EventDelegate( () =>
         {
             Destroy( tween );
+            AnimationEnd();
             if( onDestroyTweener != null ) onDestroyTweener();
         } );
         onEnd.oneShot = true;

@@ -559,7 +559,7 @@ public class BCR_TPS_EnemySoldier : BCR_TPS_Enemy, BCR_TPS_PathNode.TargetHandle
 
     void StartActionMove(BCR_TPS_PathNode.MoveDirection a_moveDirection)
     {
-        if (m_pathPlayer.MoveStart(a_moveDirection))
+        if (m_pathPlayer.MoveStart(a_moveDirection, 0.0f))
         {
             m_action = Action.Move;
         }
@@ -604,7 +604,7 @@ public class BCR_TPS_EnemySoldier : BCR_TPS_Enemy, BCR_TPS_PathNode.TargetHandle
 
     void StartActionMoveAttack(BCR_TPS_PathNode.MoveDirection a_moveDirection)
     {
-        if (m_pathPlayer.MoveStart(a_moveDirection))
+        if (m_pathPlayer.MoveStart(a_moveDirection, 0.0f))
         {
             m_action = Action.MoveAttack;
         }
@@ -1093,7 +1093,7 @@ public class BCR_TPS_EnemySoldier : BCR_TPS_Enemy, BCR_TPS_PathNode.TargetHandle
         bool isInstantDeath = false;
         if ((a_info.hitInfo.point - a_info.shootPoint).magnitude > 100)
         {
-            killBonus |= (int)BCR_TPS_Manager.KillBonus.MaxRange;
+            killBonus |= 1 << (int)BCR_TPS_KillBonus.LongShot;
         }
         Damage(a_info.damage, a_info.impact, a_info.hitInfo.point, isInstantDeath, killBonus, deadAction, force);
 
@@ -1112,7 +1112,7 @@ public class BCR_TPS_EnemySoldier : BCR_TPS_Enemy, BCR_TPS_PathNode.TargetHandle
             return;
         }
 
-        int killBonus = (int)(BCR_TPS_Manager.KillBonus.RigidWeapon);
+        int killBonus = 1 << (int)(BCR_TPS_KillBonus.Explosion);
         Vector3 eyePosition = m_soldier.GetLockOnLocator().position;
         Vector3 force = (eyePosition - a_position).normalized * 200.0f;
         Damage(a_damage, a_impact, eyePosition, false, killBonus, DeadAction.Ragdoll, force);
@@ -1127,7 +1127,7 @@ public class BCR_TPS_EnemySoldier : BCR_TPS_Enemy, BCR_TPS_PathNode.TargetHandle
 
         bool isInstantDeath = false;
         int damage = 1;
-        int killBonus = (int)(BCR_TPS_Manager.KillBonus.MaxClass);
+        int killBonus = 1 << (int)(BCR_TPS_KillBonus.DangerOverhead);
         Damage(damage, 100, a_collision.contacts[0].point, isInstantDeath, killBonus, DeadAction.Ragdoll, a_collision.relativeVelocity);
     }
 
@@ -1263,11 +1263,11 @@ public class BCR_TPS_EnemySoldier : BCR_TPS_Enemy, BCR_TPS_PathNode.TargetHandle
             if (m_pathPlayer.IsLadderMoving())
             {
                 a_deadAction = DeadAction.Ragdoll;
-                a_killBonus |= (int)BCR_TPS_Manager.KillBonus.LadderOnEnemy;
+                a_killBonus |= 1 << (int)BCR_TPS_KillBonus.FallOff;
             }
             if (m_breakableAccessoryNum > 0 && m_breakableAccessoryNum == m_breakAccessoryCount)
             {
-                a_killBonus |= (int)BCR_TPS_Manager.KillBonus.BreakCoverFinish;
+                a_killBonus |= 1 << (int)BCR_TPS_KillBonus.BreakShot;
             }
             m_manager.ReportEnemyKill(this, 0, a_killBonus, m_enemyAI.isBoss);
 
@@ -1624,7 +1624,7 @@ public class BCR_TPS_EnemySoldier : BCR_TPS_Enemy, BCR_TPS_PathNode.TargetHandle
 
     void StartActionBlow( bool bCritical )
     {
-        if (m_pathPlayer.MoveStart(BCR_TPS_PathNode.MoveDirection.Back))
+        if (m_pathPlayer.MoveStart(BCR_TPS_PathNode.MoveDirection.Back, 0.0f))
         {
             if (bCritical)
             {
@@ -1682,7 +1682,7 @@ public class BCR_TPS_EnemySoldier : BCR_TPS_Enemy, BCR_TPS_PathNode.TargetHandle
                 m_motionWaitTimer -= dt;
                 if (m_motionWaitTimer <= 0)
                 {
-                    m_pathPlayer.MoveStart(BCR_TPS_PathNode.MoveDirection.Forward);
+                    m_pathPlayer.MoveStart(BCR_TPS_PathNode.MoveDirection.Forward, 0.0f);
                     m_action = Action.Move;
                     m_bCritical = false;
                 }

@@ -3,8 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 
-using Http;
-using JSON;
 
 internal class ParseIngameResult : ParseBase {
 	public ParseIngameResult():base() {

@@ -5,7 +5,6 @@ using LitJson;
 using ICSharpCode.SharpZipLib.GZip;
 
 using Hashtable = System.Collections.Hashtable;
-using Api;
 
 class DataManagerFunctionID
 {

@@ -1,5 +1,6 @@
 using UnityEngine;
 using Evac_SoundDefine;
+using TELMERIO_PopupWindow = PSY_PopupWindow;
 
 /// <summary>
 /// バトルMenuポップアップ.

@@ -1,6 +1,5 @@
 using System.Security;
 using UnityEngine;
-using Evac;
 
 namespace GameMenu
 {

@@ -4,7 +4,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using System.Security;
-using Evac;
 
 
 public class GameMenuShopPopupWindowShop : Evac_PopupWindow
@@ -136,7 +135,7 @@ public class GameMenuShopPopupWindowShop : Evac_PopupWindow
 		yield return StartCoroutine(apiProcess.Process(CONNECTION_PROCESS.AGE_VERIFICATION_PROCESS));
 		if (!apiProcess.isError)
 		{
-			Singleton<Evac_PopupWindowCommunicationManager>.Instance.OpenFromPrefab(popBuyCheck);
+			Singleton<Evac_PopupWindowCommunicationManager>.Instance.OpenFromPrefab(popBuyCheck, null, null);
 			GlobalDataManager.shopNowPopIndx = (int)ShopPopIndx.ConfirmPop;
 		}
 		Singleton<PaymentControlManager>.Instance.isGlobalPaymentMode = false;
@@ -176,7 +175,7 @@ public class GameMenuShopPopupWindowShop : Evac_PopupWindow
 		if (!apiProcess.isError)
 		{
 			Singleton<Evac_PopupWindowCommunicationManager>.Instance.SetOpenSeType(Evac_PopupWindowManager.SE_TYPE.NORMAL);
-			Singleton<Evac_PopupWindowCommunicationManager>.Instance.OpenFromPrefab(popBuyResult);
+			Singleton<Evac_PopupWindowCommunicationManager>.Instance.OpenFromPrefab(popBuyResult, null, null);
 			GlobalDataManager.shopNowPopIndx = (int)ShopPopIndx.ResultPop;
 			if(Application.loadedLevelName == "GameMenu" && GameMenuShopPageManager.iconLabel.Count != 0){
 				for(int i=0; i < GameMenuShopPageManager.iconLabel.Count;i++){

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Evac;
 
 public class GameMenuShopPopupWindowWarning : Evac_PopupWindow 
 {
@@ -45,12 +44,12 @@ public class GameMenuShopPopupWindowWarning : Evac_PopupWindow
 		}else if (Singleton<PlayerDataManager>.Instance.Player.AgeVerification == (int)AGE_VERIFICATION_STATUS.UNVERIFICATED){
 			// ※自分でカメラを操作するためカメラを操作していない処理をオフ
 			Singleton<GlobalDataManager>.Instance.DialogShopCameraControl();
-			Singleton<Evac_PopupWindowCommunicationManager>.Instance.OpenFromPrefab(Singleton<GlobalDataManager>.Instance.popShopAgeCheck);
+			Singleton<Evac_PopupWindowCommunicationManager>.Instance.OpenFromPrefab(Singleton<GlobalDataManager>.Instance.popShopAgeCheck, null, null);
 			GlobalDataManager.shopNowPopIndx = (int)ShopPopIndx.AgeCheckPop;
 		}else{
 			// ※自分でカメラを操作するためカメラを操作していない処理をオフ
 			Singleton<GlobalDataManager>.Instance.DialogShopCameraControl();
-			Singleton<Evac_PopupWindowCommunicationManager>.Instance.OpenFromPrefab(Singleton<GlobalDataManager>.Instance.popShopBuyCheck);
+			Singleton<Evac_PopupWindowCommunicationManager>.Instance.OpenFromPrefab(Singleton<GlobalDataManager>.Instance.popShopBuyCheck, null, null);
 			GlobalDataManager.shopNowPopIndx = (int)ShopPopIndx.ConfirmPop;
 		}
 	}

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Evac;
 using GameMenu;
 
 public class GameMenuSupportCharacterIcon : MonoBehaviour 

@@ -351,8 +351,8 @@ public class DownloadingLoad : MonoBehaviour
 		}
 		
 		
-		Lorroren_PopupWindowGeneral window = Singleton<Lorroren_PopupWindowCommunicationManager>.Instance.Open(1, null,
-		    new Lorroren_PopupWindowManager.CloseCallback(ErrorDialogEndCallback)) as Lorroren_PopupWindowGeneral;
+		Evac_PopupWindowGeneral window = Singleton<Evac_PopupWindowCommunicationManager>.Instance.Open(1, null,
+		    new Evac_PopupWindowManager.CloseCallback(ErrorDialogEndCallback)) as Evac_PopupWindowGeneral;
 		window.SetTitleLabel("エラー", "Error");
 		window.SetButtonLabel(0, "リトライ");
 		
@@ -372,7 +372,7 @@ public class DownloadingLoad : MonoBehaviour
 		window.enableAutoClose = true;
 	}
 	
-	private void ErrorDialogEndCallback(Lorroren_PopupWindow window)
+	private void ErrorDialogEndCallback(Evac_PopupWindow window)
 	{
 		seq = prevSeq;
 		dlMode = DL_MODE.RETRY;

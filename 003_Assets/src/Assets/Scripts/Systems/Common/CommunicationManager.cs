@@ -3,9 +3,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.Networking;
 using System.Text;
-using console;
 
 /// <summary>
 /// ネットワーク通信を管理するマネージャークラス。

@@ -270,17 +270,17 @@ public class Result : MonoBehaviour
 		m_PhotoGet.goActive = false;
 
 
-		if( Singleton<MissionDataManager>.Instance.ResultData.ClearType == (int)MissionCoreManager.MissionClearType.ClearFailure )
+		if( Singleton<MissionDataManager>.Instance.ResultData.ClearType == (int)MissionClearType.FAIL )
 		{
 			// クリア失敗
 			m_ResultType = eResultType.FAIL;
 		}
-		else if( Singleton<MissionDataManager>.Instance.ResultData.ClearType == (int)MissionCoreManager.MissionClearType.NormalClear )
+		else if( Singleton<MissionDataManager>.Instance.ResultData.ClearType == (int)MissionClearType.NORMAL )
 		{
 			// ノーマルクリア
 			m_ResultType = eResultType.NORMAL_CLEAR;
 		}
-		else if( Singleton<MissionDataManager>.Instance.ResultData.ClearType == (int)MissionCoreManager.MissionClearType.BestClear )
+		else if( Singleton<MissionDataManager>.Instance.ResultData.ClearType == (int)MissionClearType.BEST )
 		{
 			// ベストクリア
 			m_ResultType = eResultType.BEST_CLEAR;
@@ -1342,7 +1342,7 @@ public class Result : MonoBehaviour
 			{
 				return;
 			}
-			Singleton<SoundManager>.Instance.PlaySE( Evac_SoundDefine.Se.fileName[(int)Evac_SoundDefine.Se.eType.PUSH00] );
+			Singleton<SoundManager>.Instance.PlaySE( Evac_SoundDefine.Se.fileName[(int)Evac_SoundDefine.Se.TYPE.OK] );
 		}
 	}
 

@@ -36,7 +36,14 @@ namespace CynoLor
 		private bool playing = false;
 		private bool paused = false;
 
+		// 動いている間（開始待ちは含まない）
 		public bool isPlaying
+		{
+			get { return playing && elapsed >= 0f; }
+		}
+
+		// Play()から終わるまで（開始・終了の待ちも含む）
+		public bool isPlayingAll
 		{
 			get { return playing; }
 		}
@@ -89,6 +96,15 @@ namespace CynoLor
 
 		public void Stop()
 		{
+			playing = false;
+		}
+
+		// すぐに終わりの状態にする（コールバックは呼ばない）
+		public void StateEnd()
+		{
+			OnPlay();
+			timeLine = (style == FTWEENSTYLE.FORWARD) ? 1f : 0f;
+			OnUpdate();
 			playing = false;
 		}
 

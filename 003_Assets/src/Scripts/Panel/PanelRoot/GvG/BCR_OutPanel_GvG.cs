@@ -1,6 +1,5 @@
 using UnityEngine;
 using BCR.Panel.RootAnimation;
-using BCR.True;
 
 public class BCR_OutPanel_GvGRoot : BCR_PanelRootBase
 {

@@ -1,5 +1,4 @@
 using BCR.Panel.RootAnimation;
-using BCR.True;
 
 
 public class BCR_OutPanel_MatchingRoot : BCR_PanelRootBase

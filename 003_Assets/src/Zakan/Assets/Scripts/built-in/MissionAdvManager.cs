@@ -24,11 +24,11 @@ public class MissionAdvManager : MonoBehaviour {
 
         switch (type)
         {
-            case (int)CommonGlobalParams.MISSION_STATE.MISSION_FAIL:
+            case (int)MissionClearType.FAIL:
                 return master.adv_id_fail;
-            case (int)CommonGlobalParams.MISSION_STATE.MISSION_NORMAL:
+            case (int)MissionClearType.NORMAL:
                 return master.adv_id_normal;
-            case (int)CommonGlobalParams.MISSION_STATE.MISSION_BEST:
+            case (int)MissionClearType.BEST:
                 return master.adv_id_best;
             default:
                 return 0;
@@ -103,7 +103,7 @@ public class MissionAdvManager : MonoBehaviour {
 
     public int GetKaranomoriBattleId(int stageId)
     {
-        AreaMaster areaMaster = MasterDataManager.Instance.AreaMaster.Find(area => area.stage_id == stageId && area.type == (int)CommonGlobalParams.MISSION_TYPE.MISSION_KARANOMORI);
+        AreaMaster areaMaster = MasterDataManager.Instance.AreaMaster.Find(area => area.stage_id == stageId && area.type == (int)MasterDataDefine.AreaType.KARANOMORI);
 
         if (areaMaster == null)
         {

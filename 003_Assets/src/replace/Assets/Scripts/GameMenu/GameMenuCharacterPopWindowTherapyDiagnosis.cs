@@ -11,6 +11,7 @@ namespace GameMenu
         public UILabel TherapyMediCertBeforeCount;
         public UILabel TherapyMediCertAfterCount;
         public UILabel TherapyMediCertDiffCount;
+        private const int PLAYER_SUPPORTCHARACTER_ID = 11001;   //サポキャラのIDではない（GameMenuCharacterPopWindowSupportCharInfoと同じ）
 
         GameMenuCommonStatusParts_StressCare[] AfterStatusParts = new GameMenuCommonStatusParts_StressCare[3];
 

@@ -6,7 +6,7 @@ using UnityEngine;
 /// </summary>
 public class ShopSwitchPage : MonoBehaviour
 {
-	public ShopManager manager;
+	public GameMenuShopPageManager manager;
 
 	void OnPress()
 	{

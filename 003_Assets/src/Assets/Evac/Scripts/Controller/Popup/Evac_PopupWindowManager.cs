@@ -18,6 +18,17 @@ public class Evac_PopupWindowManager : Singleton<Evac_PopupWindowManager>
 		OTHER_ALL,
 	};
 
+	public enum ButtonSizeType
+	{
+		ONE = 1,
+	};
+
+	public enum PREFAB_TYPE
+	{
+		GENERAL_OK = 1,
+		GENERAL_YES_NO = 2,
+	};
+
 	public enum SE_TYPE
 	{
 		NONE,
@@ -114,7 +125,7 @@ public class Evac_PopupWindowManager : Singleton<Evac_PopupWindowManager>
 	/// <summary>
 	/// 指定したプレハブから開く
 	/// </summary>
-	public Evac_PopupWindow OpenFromPrefab(string prefabName, InputCallback inputCallback, CloseCallback closeCallback)
+	public Evac_PopupWindow OpenFromPrefab(string prefabName, InputCallback inputCallback = null, CloseCallback closeCallback = null)
 	{
 		GameObject prefab =  Resources.Load(prefabName) as GameObject;
 
@@ -125,7 +136,7 @@ public class Evac_PopupWindowManager : Singleton<Evac_PopupWindowManager>
 	/// <summary>
 	/// 指定したプレハブから開く
 	/// </summary>
-	public Evac_PopupWindow OpenFromPrefab(GameObject prefab, InputCallback inputCallback, CloseCallback closeCallback)
+	public Evac_PopupWindow OpenFromPrefab(GameObject prefab, InputCallback inputCallback = null, CloseCallback closeCallback = null)
 	{
 		GameObject ret =  Instantiate(prefab) as GameObject;
 		if(ret == null){
@@ -168,6 +179,11 @@ public class Evac_PopupWindowManager : Singleton<Evac_PopupWindowManager>
 	/// <summary>
 	/// デフォルトのプレハブから開く
 	/// </summary>
+	public Evac_PopupWindow Open(PREFAB_TYPE type, InputCallback inputCallback, CloseCallback closeCallback)
+	{
+		return Open((int)type, inputCallback, closeCallback);
+	}
+
 	public Evac_PopupWindow Open(int buttonNum,InputCallback inputCallback, CloseCallback closeCallback)
 	{
 		Evac_PopupWindow ret =  null;

@@ -15,6 +15,14 @@ public abstract class BCR_TPS_Target : MonoBehaviour
 		Props			= 1 << 3,
 		Collider		= 1 << 4,
 		Lockable		= 1 << 5,
+
+		// 別名.
+		HumanEnemy			= Enemy,
+		Vehicle				= Enemy,
+		Air					= Enemy,
+		AutoLockOn			= Lockable,
+		ContinuousTarget	= Lockable,
+		Cover				= Props,
 	}
 
 	//-------------------------------------------------------------------------------

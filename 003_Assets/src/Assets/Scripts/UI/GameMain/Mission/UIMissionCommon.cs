@@ -21,8 +21,26 @@ public class UIMissionCommon
         NORMAL = 0, // 通常エリア.
         SPECIAL,    // 特別エリア.
         KARANOMORI,	// 殻の森エリア.
-        EVENT       // イベントエリア.
+        EVENT,      // イベントエリア.
+        MAX
     };
+
+    /// <summary>
+    /// ステージの種類.
+    /// </summary>
+    public enum eStageType
+    {
+        NORMAL = 0, // 通常ステージ.
+    }
+
+    /// <summary>
+    /// ステージ切り替えの方向.
+    /// </summary>
+    public enum eStageChangeDirection
+    {
+        NEXT = 0,   // 次のステージへ.
+        BACK        // 前のステージへ.
+    }
 
     /// <summary>
     /// エリアストレス値に対応する色リスト.
@@ -168,7 +186,7 @@ public class UIMissionCommon
     /// </summary>
     public static bool IsNormalAreaType( int i_AreaType )
     {
-        return i_AreaType == ( int )AreaType.NORMAL;
+        return i_AreaType == ( int )MasterDataDefine.AreaType.NORMAL;
     }
     
     /// <summary>
@@ -176,7 +194,7 @@ public class UIMissionCommon
     /// </summary>
     public static bool IsSpecialAreaType( int i_AreaType )
     {
-        return i_AreaType == ( int )AreaType.SPECIAL;
+        return i_AreaType == ( int )MasterDataDefine.AreaType.SPECIAL;
     }
 
     /// <summary>
@@ -184,7 +202,7 @@ public class UIMissionCommon
     /// </summary>
     public static bool IsKaranomoriAreaType( int i_AreaType )
     {
-        return ( i_AreaType == ( int )AreaType.KARANOMORI );
+        return ( i_AreaType == ( int )MasterDataDefine.AreaType.KARANOMORI );
     }
     
     /// <summary>

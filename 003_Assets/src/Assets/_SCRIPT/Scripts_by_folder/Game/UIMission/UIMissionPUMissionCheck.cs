@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Globalization;
-using GameDataEnum;
 using UnityEngine;
 
 public class UIMissionPUMissionCheck : Evac_PopupWindow

@@ -1854,16 +1854,16 @@ public class BCR_TPS_Manager
 		switch( GetPlayerHand().GetGunType() )
 		{
 			case BCR_TPS_PlayerHand.DominatorType.paralyzer:
-				if( a_isBoss ) rslt_enemy_type = (int)PSY_ResultEvaluationCount.CountType.KILL_PRR_BOSS;
-				else           rslt_enemy_type = (int)PSY_ResultEvaluationCount.CountType.KILL_PRR_ENEMY;
+				if( a_isBoss ) rslt_enemy_type = (int)PSY_ResultEvaluationCount.CountType.HIT_PARALYZER_BOSS;
+				else           rslt_enemy_type = (int)PSY_ResultEvaluationCount.CountType.HIT_PARALYZER;
 				break;
 			case BCR_TPS_PlayerHand.DominatorType.eliminator:
-				if( a_isBoss ) rslt_enemy_type = (int)PSY_ResultEvaluationCount.CountType.KILL_ELM_BOSS;
-				else           rslt_enemy_type = (int)PSY_ResultEvaluationCount.CountType.KILL_ELM_ENEMY;
+				if( a_isBoss ) rslt_enemy_type = (int)PSY_ResultEvaluationCount.CountType.HIT_ELIMINATOR_BOSS;
+				else           rslt_enemy_type = (int)PSY_ResultEvaluationCount.CountType.HIT_ELIMINATOR;
 				break;
 			case BCR_TPS_PlayerHand.DominatorType.decomposer:
-				if( a_isBoss ) rslt_enemy_type = (int)PSY_ResultEvaluationCount.CountType.KILL_DCP_BOSS;
-				else           rslt_enemy_type = (int)PSY_ResultEvaluationCount.CountType.KILL_DCP_ENEMY;
+				if( a_isBoss ) rslt_enemy_type = (int)PSY_ResultEvaluationCount.CountType.HIT_DECOMPOSER_BOSS;
+				else           rslt_enemy_type = (int)PSY_ResultEvaluationCount.CountType.HIT_DECOMPOSER;
 				break;
 		}
 		Singleton<MissionDataManager>.Instance.Core.CheckInstanceResultEvaluationCount().AddCount( (PSY_ResultEvaluationCount.CountType)rslt_enemy_type , 1 );

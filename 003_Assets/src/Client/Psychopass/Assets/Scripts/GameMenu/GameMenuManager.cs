@@ -1,8 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using GameMenu;
-using GlobalDef;
-using psychopass.payment;
 using UnityEngine;
 
 public class GameMenuManager : Singleton<GameMenuManager>

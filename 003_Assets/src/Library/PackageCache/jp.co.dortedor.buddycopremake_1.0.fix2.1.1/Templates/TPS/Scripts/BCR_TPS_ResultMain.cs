@@ -355,7 +355,7 @@ public class BCR_TPS_ResultKillPanel : MonoBehaviour
 		//	キル数アイコン.
 		for (int i = 0; i < a_iconTypeArray.Length;  ++i)
 		{
-			if ((a_iconTypeArray[i] & BCR_TPS_ResultMain.EnemyIconType.AllSoldier) != 0)
+			if ((a_iconTypeArray[i] & BCR_TPS_ResultMain.EnemyIconTypeSoldierMask) != 0)
 			{
 				if (iconSoldierIndex >= m_killIconSoldierArray.Length)
 				{
@@ -383,7 +383,7 @@ public class BCR_TPS_ResultKillPanel : MonoBehaviour
 				//	インクリメント.
 				iconSoldierIndex += 1;
 			}
-			else if ((a_iconTypeArray[i] & BCR_TPS_ResultMain.EnemyIconType.AllVehicle) != 0)
+			else if ((a_iconTypeArray[i] & BCR_TPS_ResultMain.EnemyIconTypeVehicleMask) != 0)
 			{
 				if (iconVehicleIndex >= m_killIconVehicleArray.Length)
 				{

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using CallbackDefs;
 using System.Collections.Generic;
 using System;
 
@@ -436,7 +435,7 @@ public class BCR_TPS_UI : MonoBehaviour {
                 break;
 
             case ControlEvent.AutoAimHold:
-                if (BCR_TPS_Input.IsSwipe() == true)
+                if (BCR_TPS_Input.IsSwipe( 0 ) == true)
                 {
                     this.m_controlEvent = ControlEvent.None;
                 }
@@ -444,7 +443,7 @@ public class BCR_TPS_UI : MonoBehaviour {
                 break;
 
             case ControlEvent.PauseButtonHold:
-                if (BCR_TPS_Input.IsSwipe() == true)
+                if (BCR_TPS_Input.IsSwipe( 0 ) == true)
                 {
                     this.m_controlEvent = ControlEvent.None;
                 }
@@ -1174,7 +1173,7 @@ public class BCR_TPS_UI : MonoBehaviour {
 
                 break;
             case UIBattlePlayer.eButton.LOCKON:
-                BCR_TPS_Manager.Instance.SightAutoTargetPlayer();
+                BCR_TPS_Manager.Instance.SightAutoTargetPlayer( true );
                 break;
         }
     }
@@ -1184,7 +1183,7 @@ public class BCR_TPS_UI : MonoBehaviour {
         switch (i_Button)
         {
 
-            case UIBattleFighting.eButton.BLOW:
+            case UIBattleFighting.eButton.ATTACK:
                 break;
 
         }

@@ -3,7 +3,7 @@ using System.Text;
 using LitJson;
 
 using OBMEREX.Network.WebSocketParam;
-using OBMEREX.Security.Cryptography;
+using static OBMEREX.Security.Cryptography;
 
 namespace OBMEREX.Network
 {

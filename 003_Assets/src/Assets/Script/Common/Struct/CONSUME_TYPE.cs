@@ -1,0 +1,7 @@
+/// <summary>
+/// 消費アイテムのタイプ.
+/// </summary>
+public enum CONSUME_TYPE
+{
+	NONE = 0,
+}

@@ -1,0 +1,9 @@
+using System;
+
+/// <summary>
+/// ショップ（ゴールド）パラメータ.
+/// </summary>
+[Serializable]
+public class BCR_List_ShopGold
+{
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// ディビジョンのリーグ（BCR_List_DivisionLeague.league の値）.
+/// </summary>
+public enum BCR_Define_Division
+{
+}

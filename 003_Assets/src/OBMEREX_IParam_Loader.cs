@@ -1,0 +1,6 @@
+/// <summary>
+/// パラメータ読み込みクラス（OBMEREX_Param_Loader）の共通インターフェース.
+/// </summary>
+public interface OBMEREX_IParam_Loader
+{
+}

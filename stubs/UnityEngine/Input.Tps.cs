@@ -1,0 +1,26 @@
+// Stand-in for Unity's touch input (Unity engine, not rebuilt): the host's taps come as mouse buttons, so no finger touches the screen here.
+namespace UnityEngine
+{
+	public enum TouchPhase { Began = 0, Moved = 1, Stationary = 2, Ended = 3, Canceled = 4 }
+
+	public partial struct Touch
+	{
+		public int fingerId { get; set; }
+		public Vector2 position { get; set; }
+		public Vector2 deltaPosition { get; set; }
+		public float deltaTime { get; set; }
+		public int tapCount { get; set; }
+		public TouchPhase phase { get; set; }
+	}
+
+	public static partial class Input
+	{
+		public static Touch[] touches { get { return new Touch[touchCount]; } }
+
+		public static Touch GetTouch(int index)
+		{
+			if (index < 0 || index >= touchCount) throw new System.ArgumentException("Index out of bounds.");
+			return new Touch();
+		}
+	}
+}
