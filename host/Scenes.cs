@@ -12,6 +12,11 @@ namespace Host
 			{
 				case "Boot": new GameObject("Boot").AddComponent<BCR_Boot>(); break;
 				case "Title": new GameObject("Title").AddComponent<BCR_Title>(); break;
+				case "TPS": Object.Instantiate(Resources.Load("Scenes/TPS")); break;
+				case "TPSSystem": Object.Instantiate(Resources.Load("Scenes/TPSSystem")); break;
+				case "OutGame": Object.Instantiate(Resources.Load("Scenes/OutGame")); break;
+				case "PortalTitle": Object.Instantiate(Resources.Load("Scenes/PortalTitle")); break;
+				case "GameMenu": Object.Instantiate(Resources.Load("Scenes/GameMenu")); break;
 				default: Debug.LogWarning("Scene '" + name + "' is not built by this host"); break;
 			}
 		}

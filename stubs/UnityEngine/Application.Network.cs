@@ -1,4 +1,5 @@
-// Stand-in for Unity's Application.internetReachability and NetworkReachability (Unity engine, not rebuilt): this machine reaches its servers over its local network.
+// Stand-in for Unity's Application.internetReachability and NetworkReachability (Unity engine, not rebuilt): this machine reaches its servers over its local network
+// unless the host (a test) sets it out of reach, as a device that loses its signal.
 namespace UnityEngine
 {
 	public enum NetworkReachability
@@ -10,6 +11,6 @@ namespace UnityEngine
 
 	public static partial class Application
 	{
-		public static NetworkReachability internetReachability { get { return NetworkReachability.ReachableViaLocalAreaNetwork; } }
+		public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
 	}
 }

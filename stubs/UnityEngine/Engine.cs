@@ -56,16 +56,16 @@ namespace UnityEngine
 		private readonly byte[] m_Bytes;
 		public AssetBundle(byte[] bytes) { m_Bytes = bytes; }
 
-		// A bundle's contents are built by the Unity editor; none can be read here.
-		public bool Contains(string name) { return false; }
-		public Object Load(string name, Type type) { return null; }
-		public AssetBundleRequest LoadAsync(string name, Type type) { return new AssetBundleRequest { isDone = true, progress = 1f }; }
+		// A bundle built by the Unity editor cannot be read here; a bundle in the stand-in's plain form can (AssetBundle.Tps.cs).
+		public bool Contains(string name) { return Entry(name) != null; }
+		public Object Load(string name, Type type) { return Read(name, type); }
+		public AssetBundleRequest LoadAsync(string name, Type type) { return new AssetBundleRequest { asset = Read(name, type), isDone = true, progress = 1f }; }
 		public void Unload(bool unloadAllLoadedObjects) { }
 	}
 
 	public partial class AssetBundleRequest : AsyncOperation
 	{
-		public Object asset { get { return null; } }
+		public Object asset { get; internal set; }
 	}
 
 	public static partial class Caching

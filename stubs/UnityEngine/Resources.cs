@@ -49,6 +49,7 @@ namespace UnityEngine
 			if (type.IsAssignableFrom(typeof(TextAsset)))
 				foreach (string ext in s_TextExtensions)
 					if (File.Exists(file + ext)) return new TextAsset(File.ReadAllBytes(file + ext)) { name = Path.GetFileName(file) };
+			if (type.IsAssignableFrom(typeof(AudioClip)) && File.Exists(file + ".wav")) return ReadWav(file + ".wav");
 			// Art (pictures, sounds, materials) is made in the Unity editor: a blank placeholder stands for it.
 			foreach (Type art in s_ArtTypes)
 				if (art.IsAssignableFrom(type) && !type.IsAbstract)

@@ -18,18 +18,10 @@ namespace BlowFishCS
 		}
 
 		public string Encrypt_ECB(string plainText) => Convert.ToHexStringLower(Encrypt_ECB(Encoding.UTF8.GetBytes(plainText)));
-		public string Decrypt_ECB(string hexCipherText) => Encoding.UTF8.GetString(Decrypt_ECB(Convert.FromHexString(hexCipherText)));
+		// 文字列で返すときだけ、詰めた 0 を取り除く
+		public string Decrypt_ECB(string hexCipherText) => Encoding.UTF8.GetString(Decrypt_ECB(Convert.FromHexString(hexCipherText))).TrimEnd('\0');
 		public byte[] Encrypt_ECB(byte[] plain) => Run(true, plain);
-
-		// 復号後、詰めた 0 を取り除く
-		public byte[] Decrypt_ECB(byte[] cipher)
-		{
-			byte[] data = Run(false, cipher);
-			int len = data.Length;
-			while (len > 0 && data[len - 1] == 0) len--;
-			Array.Resize(ref data, len);
-			return data;
-		}
+		public byte[] Decrypt_ECB(byte[] cipher) => Run(false, cipher);
 
 		// 最後のブロックを 0 で埋めて 8 バイトずつ処理する
 		byte[] Run(bool encrypt, byte[] input)

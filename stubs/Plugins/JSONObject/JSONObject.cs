@@ -33,7 +33,7 @@ public partial class JSONObject
 		_ => Type.NULL,
 	};
 	public string str => token.Type == JTokenType.String ? (string)token : null;
-	public float n => type == Type.NUMBER ? (float)token : 0f;
+	public double n => type == Type.NUMBER ? (double)token : 0d;
 	public JSONObject this[int index] => list[index];
 
 	public JSONObject GetField(string name)

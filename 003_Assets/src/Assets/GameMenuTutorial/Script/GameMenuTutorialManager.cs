@@ -164,7 +164,7 @@ public class GameMenuTutorialManager : Singleton<GameMenuTutorialManager>
 
 		entryList = new Dictionary<TutorialType, List<GameMenuTutorial.Entry>>();
 
-		for( int i = 1; i < 23; i++ )
+		for( int i = 1; i <= GameMenuTutorialData.entry.Length; i++ )
 		{
 			entryList[(TutorialType)i] = new List<GameMenuTutorial.Entry>( GameMenuTutorialData.entry[i-1] );
 		}

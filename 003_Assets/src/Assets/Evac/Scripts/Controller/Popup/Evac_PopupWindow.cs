@@ -1,3 +1,4 @@
+using System.Collections;
 using UnityEngine;
 using CynoLor;
 
@@ -72,6 +73,13 @@ public class Evac_PopupWindow : FBehaviour
 			onStartOpen();
 		}
 		cachedGameObject.SetActive(true);
+		StartCoroutine(FinishOpen());
+	}
+
+	// 開くアニメーションの終わり（次のフレーム）に通知する
+	private IEnumerator FinishOpen()
+	{
+		yield return null;
 		if (onFinishedOpen != null)
 		{
 			onFinishedOpen(this);

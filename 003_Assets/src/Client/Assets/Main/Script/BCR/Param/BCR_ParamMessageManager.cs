@@ -56,7 +56,7 @@ public class BCR_ParamMessageManager : OBMEREX_SingletonMonoBehaviour<BCR_ParamM
 	{
 		string l_value = string.Empty;
 
-		if (a_count < 1)
+		if (a_count < 0)
 		{
 			return string.Empty;
 		}

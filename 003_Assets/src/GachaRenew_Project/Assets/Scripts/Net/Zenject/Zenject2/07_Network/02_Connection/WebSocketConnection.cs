@@ -387,16 +387,15 @@ namespace OBMEREX.Network
 				if(mHandle == null){
 					return false;
 				}
+				mHandle.Opened += new EventHandler(OnOpened);
+				mHandle.Error += new EventHandler<SuperSocket.ClientEngine.ErrorEventArgs>(OnError);
+				mHandle.Closed += new EventHandler(OnClosed);
+				mHandle.MessageReceived += new EventHandler<WebSocket4Net.MessageReceivedEventArgs>(OnMessageReceived);
 			}
 			
 			//WebSocket接続開始. 
 			SetConnectionState(CONNECTION_STATE.CONNECTING);
 
-			mHandle.Opened += new EventHandler(OnOpened);
-			mHandle.Error += new EventHandler<SuperSocket.ClientEngine.ErrorEventArgs>(OnError);
-			mHandle.Closed += new EventHandler(OnClosed);
-			mHandle.MessageReceived += new EventHandler<WebSocket4Net.MessageReceivedEventArgs>(OnMessageReceived);
-			
 			mHandle.Open();
 			
 			//接続試行回数を加算.

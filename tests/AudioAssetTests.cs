@@ -1,0 +1,153 @@
+using System;
+using System.Collections.Concurrent;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using AssetBundleManagerCS;
+using UnityEngine;
+using Xunit;
+
+namespace Tests
+{
+	/// <summary>The download and game server on this machine (loopback only), set in the settings while it runs; no body is a 404.</summary>
+	internal sealed class AudioServer : IDisposable
+	{
+		private readonly HttpListener m_Listener = new HttpListener();
+		public readonly ConcurrentQueue<string> Requests = new ConcurrentQueue<string>();
+		public Func<string, string> Body = path => null;
+
+		public AudioServer()
+		{
+			TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+			probe.Start();
+			string url = "http://127.0.0.1:" + ((IPEndPoint)probe.LocalEndpoint).Port + "/";
+			probe.Stop();
+			m_Listener.Prefixes.Add(url);
+			m_Listener.Start();
+			GlobalDataManager.DL_SERVER_PATH = GlobalDataManager.GAME_SERVER_PATH = url;
+			System.Threading.Tasks.Task.Run(async () =>
+			{
+				try
+				{
+					while (true)
+					{
+						HttpListenerContext c = await m_Listener.GetContextAsync();
+						Requests.Enqueue(c.Request.RawUrl);
+						string text = Body(c.Request.RawUrl);
+						c.Response.StatusCode = text == null ? 404 : 200;
+						byte[] body = Encoding.UTF8.GetBytes(text ?? "");
+						c.Response.OutputStream.Write(body, 0, body.Length);
+						c.Response.Close();
+					}
+				}
+				catch (Exception) { }
+			});
+		}
+
+		public void Dispose()
+		{
+			m_Listener.Close();
+			GlobalDataManager.DL_SERVER_PATH = GlobalDataManager.GAME_SERVER_PATH = "http://localhost/";
+		}
+
+		public static string Hex(string name) { return new Base64str("UTF-8").EncodeHex(name); }
+	}
+
+	public class AudioAssetTests
+	{
+		[Fact]
+		public void LoadManagerFetchesABundleInTheBackgroundKeepsItGivesThePrefabByNameAndUnloadsIt()
+		{
+			World.Launch();
+			using (AudioServer server = new AudioServer())
+			{
+				server.Body = path => path.StartsWith("/models/") ? "bundle" : null;
+				LoadManager load = new GameObject("Load").AddComponent<LoadManager>();
+				load.gameObject.AddComponent<GlobalDataManager>();
+				LoadManager.LoadObjectInfo info = load.LoadObjectBackGround("ModelViewer/Cube", "models", 2);
+				Assert.True(World.RunUntil(() => load.GetLoadObjectInfo("ModelViewer/Cube") != null));
+				Assert.Contains("/models/ModelViewer/Cube.assetbundle", server.Requests);
+				Assert.NotNull(info.assetBundle);
+				Assert.Equal(LoadManager.ASSETS_BUNDLE_LOAD_STATUS.ABLS_CONPLETE, load.GetLoadObjectInfoStatus("ModelViewer/Cube"));
+
+				GameObject cube = load.GetBackGroundGameObjectInstance(info, Vector3.right, Quaternion.identity);
+				Assert.NotNull(cube.GetComponent<MeshFilter>());
+				Assert.Equal(Vector3.right, cube.transform.position);
+				load.Unload("ModelViewer/Cube");
+				Assert.Null(info.assetBundle);
+				Assert.Equal(LoadManager.ASSETS_BUNDLE_LOAD_STATUS.ABLS_NONE, load.GetLoadObjectInfoStatus("ModelViewer/Cube"));
+
+				LoadManager.LoadObjectInfo missing = new LoadManager.LoadObjectInfo { name = "none", url = "other" };
+				new GameObject("Loader").AddComponent<LoadAssetsBundle>().SendLoadAssetBundle(missing);
+				Assert.True(World.RunUntil(() => missing.status == LoadManager.ASSETS_BUNDLE_LOAD_STATUS.ABLS_ERROR));
+				EngineHost.Step(0.1f);
+				Assert.Null(GameObject.Find("Loader"));
+			}
+		}
+
+		private static bool? Download(ResourceManager resources, out AssetBundleManager bundle)
+		{
+			bool? ok = null;
+			AssetBundleManager got = null;
+			resources.StartCoroutine(resources.DownloadAndLoadAssetBundle("common/sound/bgm", "bgm_mission", 3, b => { ok = true; got = b; }, () => ok = false));
+			World.RunUntil(() => ok != null);
+			bundle = got;
+			return ok;
+		}
+
+		[Fact]
+		public void ABundleDownloadAsksTheServerByEncodedNameAndFallsBackToAHeldBundleWhenTheServerFails()
+		{
+			World.Launch();
+			EngineHost.Step(0.1f);
+			ResourceManager resources = new GameObject("Resources").AddComponent<ResourceManager>();
+			string hex = AudioServer.Hex("bgm_mission");
+			using (AudioServer server = new AudioServer())
+			{
+				server.Body = path => path.Contains(hex) ? "bundle" : null;
+				AssetBundleManager bundle;
+				Assert.True(Download(resources, out bundle));
+				Assert.Equal(AssetBundleManager.STATUS.SUCCESS, bundle.Status);
+				Assert.Null(bundle.LoadAudioClip("bgm_mission"));
+				string request = server.Requests.First(r => r.Contains(hex));
+				Assert.StartsWith("/resource/assetbundle/p/" + hex + "?datab=", request);
+				Assert.EndsWith("&appver=" + GlobalDataManager.APP_VER, request);
+
+				server.Body = path => null;
+				Assert.False(Download(resources, out bundle));
+				AssetBundleHolder.SetAssetBundle("common/sound/bgm", "bgm_mission", 3, new AssetBundle(new byte[0]));
+				Assert.True(Download(resources, out bundle));
+				AssetBundleHolder.Unload("common/sound/bgm", "bgm_mission", 3);
+				Assert.Null(AssetBundleHolder.GetAssetBundle("common/sound/bgm", "bgm_mission", 3));
+			}
+		}
+
+		[Fact]
+		public void TheBundleListFromTheServerGivesEachBundleItsVersionAndABrokenSavedListLeadsToTheFileBrokenScene()
+		{
+			World.Launch();
+			GameObject system = new GameObject("System");
+			system.AddComponent<GlobalDataManager>();
+			system.AddComponent<PlayerDataManager>();
+			system.AddComponent<SaveDataManager>();
+			system.AddComponent<SceneManager>();
+			EngineHost.Step(0.1f);
+			AssetBundleDataManager data = Singleton<AssetBundleDataManager>.Instance;
+			data.StartCoroutine(data.AssetBundleDbDataUpdate(new JSONObject("[{\"id\":1,\"file_type\":0,\"dir\":\"common/sound/bgm\"," +
+				"\"file_name\":\"bgm_mission\",\"version\":7,\"date_start\":\"\",\"date_end\":\"\"}]")));
+			Assert.True(World.RunUntil(() => data.isUpdated));
+			Assert.Equal(7, data.GetAssetBundleVersion("common/sound/bgm", "bgm_mission"));
+			Assert.Equal(1, data.GetAssetBundleVersion("common/sound/bgm", "other"));
+
+			string path = PlayerDataManager.GetSaveDataFilePath("assetbundle", true);
+			File.WriteAllText(path, "broken");
+			Assert.False(data.LoadAssetbundleData());
+			File.Delete(path);
+			Assert.Equal(SAVEDATACOLUMN.ASSETBUNDLE, Singleton<GlobalDataManager>.Instance.saveDataMember);
+			EngineHost.Step(0.1f);
+			Assert.Equal("FileBroken", Application.loadedLevelName);
+		}
+	}
+}

@@ -1,0 +1,123 @@
+using BlowFishCS;
+using UnityEngine;
+using Xunit;
+
+namespace Tests
+{
+	public class AudioDownloadTests
+	{
+		// A game server answer: the JSON in Base64, in Blowfish CBC with the game's key, as JSONThread reads it.
+		private static string Answer(string json)
+		{
+			return new BlowFish(GlobalDataManager.Angle(false, "BLOWFISH_KEY_PLACEHOLDER")).Encrypt_CBC(JSONThread.Encode64String(json));
+		}
+
+		private static string Versions(int app) { return Answer("{\"status_detail_code\":2000,\"app_ver\":" + app + ",\"res_ver\":5}"); }
+
+		private static readonly string Bundles = Answer("{\"status_detail_code\":2000,\"result_data\":{\"resource\":[" +
+			"{\"id\":1,\"file_type\":0,\"dir\":\"common/sound/bgm\",\"file_name\":\"bgm_mission\",\"version\":2,\"date_start\":\"\",\"date_end\":\"\"}," +
+			"{\"id\":2,\"file_type\":0,\"dir\":\"photo\",\"file_name\":\"photo_0001\",\"version\":1,\"date_start\":\"\",\"date_end\":\"\"}]}}");
+
+		private static DownloadingLoad Downloading()
+		{
+			World.Launch();
+			EngineHost.Step(0.1f);
+			GameObject system = new GameObject("System");
+			system.AddComponent<GlobalDataManager>();
+			system.AddComponent<PlayerDataManager>();
+			system.AddComponent<SaveDataManager>();
+			system.AddComponent<ErrorManager>();
+			system.AddComponent<MasterDataManager>();
+			system.AddComponent<CommunicationManager>().popupWindowRoot = new GameObject("Popups");
+			system.AddComponent<ScreenFader>();
+			system.AddComponent<SceneManager>();
+			Object.DontDestroyOnLoad(system);
+			EngineHost.Step(0.1f);
+			GameObject scene = new GameObject("NowDownloading");
+			scene.SetActive(false);
+			DownloadingLoad load = scene.AddComponent<DownloadingLoad>();
+			load.fileNameLabel = scene.AddComponent<UILabel>();
+			load.fileCntLabel = new GameObject("Count").AddComponent<UILabel>();
+			load.fileTotalCntLabel = new GameObject("Total").AddComponent<UILabel>();
+			load.progressBar = scene.AddComponent<UISlider>();
+			load.anchor = scene;
+			scene.SetActive(true);
+			return load;
+		}
+
+		[Fact]
+		public void DownloadingChecksTheVersionsFetchesTheListedBundlesAndGoesOnToTheMenu()
+		{
+			Downloading();
+			string hex = AudioServer.Hex("bgm_mission");
+			using (AudioServer server = new AudioServer())
+			{
+				server.Body = path => path == "/api/client/ver" ? Versions(1) : path == "/api/resource/check" ? Bundles : path.Contains(hex) ? "bundle" : null;
+				Assert.True(World.RunUntil(() => Application.loadedLevelName == "GameMenu", 30f));
+				Assert.Contains(server.Requests, r => r.StartsWith("/resource/assetbundle/p/" + hex));
+				Assert.DoesNotContain(server.Requests, r => r.Contains(AudioServer.Hex("photo_0001")));
+				Assert.Equal(2, Singleton<AssetBundleDataManager>.Instance.GetAssetBundleVersion("common/sound/bgm", "bgm_mission"));
+				Assert.Equal(5, Singleton<PlayerDataManager>.Instance.DataLoad(SAVEDATACOLUMN.MAS_RESVER));
+				AudioManagerTests.NoExceptions();
+			}
+		}
+
+		[Fact]
+		public void ANewerAppOnTheServerSendsThePlayerToTheAppUpdateSceneWithoutAskingForTheBundleList()
+		{
+			Downloading();
+			using (AudioServer server = new AudioServer())
+			{
+				server.Body = path => path == "/api/client/ver" ? Versions(GlobalDataManager.APP_VER + 1) : null;
+				Assert.True(World.RunUntil(() => Application.loadedLevelName == "NowLoading", 10f));
+				Assert.Equal(MAINSCENE.APPUPDATE, Singleton<SceneManager>.Instance.nextSceneId);
+				Assert.DoesNotContain("/api/resource/check", server.Requests);
+				AudioManagerTests.NoExceptions();
+			}
+		}
+
+		[Fact]
+		public void AppUpdateAsksToGoToTheStoreAndAsksAgainAfterwards()
+		{
+			World.Launch();
+			GameObject system = new GameObject("System");
+			system.AddComponent<GlobalDataManager>();
+			system.AddComponent<CommunicationManager>().popupWindowRoot = system;
+			AppUpdateLoad update = new GameObject("AppUpdateWait").AddComponent<AppUpdateLoad>();
+			update.anchor = new GameObject("Anchor").AddComponent<UIAnchor>();
+			EngineHost.Step(0.1f);
+			DialogManager dialog = update.anchor.GetComponentInChildren<DialogManager>();
+			Assert.Equal("アプリのバージョンアップがあります", dialog.mainMessage.text);
+			DialogInputHandler store = dialog.GetComponentInChildren<DialogInputHandler>();
+			Assert.Equal("ストアへ", store.messageLabel.text);
+
+			Assert.True(World.RunUntil(() => dialog.enableInput));
+			UICamera.Notify(store.gameObject, "OnClick", null);
+			EngineHost.Run(1f);
+			Assert.True(dialog == null);
+			Assert.Single(update.anchor.GetComponentsInChildren<DialogManager>());
+		}
+
+		[Fact]
+		public void ReelListLaysOutItsReelsAndMemoryCounterShowsTheMemory()
+		{
+			World.Launch();
+			GameObject item = new GameObject("Reel");
+			item.AddComponent<UISprite>();
+			GameObject go = new GameObject("ReelList");
+			go.SetActive(false);
+			ReelListLoad reels = go.AddComponent<ReelListLoad>();
+			reels.reelListPrefab = item;
+			reels.reelPanel = go.AddComponent<UIPanel>();
+			go.AddComponent<GUIText>();
+			go.AddComponent<MemoryCounter>();
+			go.SetActive(true);
+			EngineHost.Step(0.1f);
+			Assert.Equal(new Vector4(0, 900, 600, 460), reels.reelPanel.clipRange);
+			Assert.Equal(63, go.transform.childCount);
+			Assert.Equal("art_p002_00", go.transform.GetChild(0).GetComponent<UISprite>().spriteName);
+			Assert.Equal(new Vector3(0f, 660f, -5f), go.transform.GetChild(1).localPosition);
+			Assert.Matches("^MEM: [0-9]+ / " + SystemInfo.systemMemorySize + "MB$", go.GetComponent<GUIText>().text);
+		}
+	}
+}

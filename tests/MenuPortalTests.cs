@@ -1,0 +1,122 @@
+using System;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using UnityEngine;
+using Xunit;
+
+namespace Tests
+{
+	/// <summary>The game's API server as a stand-in on this machine: each POST gets the JSON that the test's answer gives for its path, encrypted as the game's server does.</summary>
+	public sealed class MenuApiServer : IDisposable
+	{
+		private readonly HttpListener listener = new HttpListener();
+		public Func<string, string> Answer = path => "{\"status_detail_code\":2000}";
+		private readonly string[] paths = { GlobalDataManager.SERVER_PATH, GlobalDataManager.GAME_SERVER_PATH };
+
+		public MenuApiServer()
+		{
+			TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+			probe.Start();
+			string url = "http://127.0.0.1:" + ((IPEndPoint)probe.LocalEndpoint).Port + "/";
+			probe.Stop();
+			listener.Prefixes.Add(url);
+			listener.Start();
+			GlobalDataManager.SERVER_PATH = GlobalDataManager.GAME_SERVER_PATH = url;
+			System.Threading.Tasks.Task.Run(async () =>
+			{
+				while (listener.IsListening)
+				{
+					HttpListenerContext ctx;
+					try { ctx = await listener.GetContextAsync(); } catch { return; }
+					string json = Answer(ctx.Request.Url.AbsolutePath);
+					byte[] bytes = Encoding.UTF8.GetBytes(new BlowFishCS.BlowFish("BLOWFISH_KEY_PLACEHOLDER").Encrypt_CBC(Convert.ToBase64String(Encoding.UTF8.GetBytes(json))));
+					ctx.Response.OutputStream.Write(bytes, 0, bytes.Length);
+					ctx.Response.Close();
+				}
+			});
+		}
+
+		public void Dispose()
+		{
+			listener.Close();
+			GlobalDataManager.SERVER_PATH = paths[0];
+			GlobalDataManager.GAME_SERVER_PATH = paths[1];
+		}
+	}
+
+	public class MenuPortalTests
+	{
+		/// <summary>Opens the initial scene, which loads the portal title; taps through its attention screen.</summary>
+		private static PortalTitleManager PortalTitle()
+		{
+			MenuWorld.Systems().AddComponent<ScreenFader>();
+			UILabel loading = new GameObject("Loading").AddComponent<UILabel>();
+			new GameObject("InitialScene").AddComponent<InitialSceneManager>().loadingLabel = loading;
+			EngineHost.Run(0.2f, 1f / 30f);
+			Assert.StartsWith("NOW LOADING", loading.text);
+			Assert.True(World.RunUntil(() => Application.loadedLevelName == "PortalTitle"));
+			PortalTitleManager title = null;
+			Assert.True(World.RunUntil(() => (title = UnityEngine.Object.FindObjectOfType<PortalTitleManager>()) != null && title.AttentionRoot.activeSelf));
+			title.PushAttention();
+			Assert.True(World.RunUntil(() => title.TitleRoot.activeSelf));
+			return title;
+		}
+
+		[Fact]
+		public void TheInitialSceneLoadsThePortalTitleWhoseStartChecksTheServerAndGoesToTheMenu()
+		{
+			using (MenuApiServer server = new MenuApiServer())
+			{
+				PortalTitleManager title = PortalTitle();
+				Singleton<PlayerDataManager>.Instance.DataSave(SAVEDATACOLUMN.USER_ID, "745848587");
+				string asked = null;
+				server.Answer = path => { asked = path; return "{\"status_detail_code\":2000}"; };
+				title.PushGameStart();
+				Assert.True(World.RunUntil(() => Application.loadedLevelName == "GameMenu"));
+				Assert.Equal("/api/check.php", asked);
+				Assert.Empty(EngineHost.Exceptions);
+			}
+		}
+
+		[Fact]
+		public void AFailedCheckOffersRetryAndAFreshInstallIsThenShownTheAccountScreen()
+		{
+			using (MenuApiServer server = new MenuApiServer())
+			{
+				PortalTitleManager title = PortalTitle();
+				server.Answer = path => "{\"status_detail_code\":5001}";
+				title.PushGameStart();
+				DialogManager dialog = null;
+				Assert.True(World.RunUntil(() => (dialog = title.errorDialogAnchor.GetComponentInChildren<DialogManager>()) != null));
+				Assert.StartsWith("5001 : ", dialog.mainMessage.text);
+				server.Answer = path => "{\"status_detail_code\":2000}";
+				EngineHost.Run(1f, 1f / 30f);
+				UICamera.Notify(dialog.GetComponentsInChildren<DialogInputHandler>()[0].gameObject, "OnClick", null);
+				Assert.True(World.RunUntil(() => title.AccountRoot.activeSelf));
+				Assert.False(title.TitleRoot.activeSelf);
+				Assert.Equal("PortalTitle", Application.loadedLevelName);
+			}
+		}
+
+		[Fact]
+		public void AScannedQrCodeOpensTheDialogForTheGamesPagesForOtherSitesAndForAnythingElse()
+		{
+			MenuWorld.Systems().AddComponent<ScreenFader>();
+			PortalMenuManager portal = new GameObject("PortalMenu").AddComponent<PortalMenuManager>();
+			portal.normalDialogAnchor = portal.errorDialogAnchor = new GameObject("Dialogs");
+			QrCodeHandler scanner = portal.gameObject.AddComponent<QrCodeHandler>();
+			EngineHost.Step(1f / 30f);
+			string[] codes = { GlobalDataManager.SERVER_PATH + "info", "https://other.example/", "ABC" };
+			string[] messages = { "QRコード読み込み成功", "QRコード読み込み成功\n外部ブラウザを開きます", "QRコード読み込みに失敗しました" };
+			for (int i = 0; i < codes.Length; i++)
+			{
+				EasyCodeScanner.testCode = codes[i];
+				scanner.LaunchScanner(true, string.Empty, 0, false);
+				Transform dialogs = portal.normalDialogAnchor.transform;
+				Assert.Equal(messages[i], dialogs.GetChild(dialogs.childCount - 1).GetComponent<DialogManager>().mainMessage.text);
+			}
+			Assert.Empty(EngineHost.Exceptions);
+		}
+	}
+}

@@ -1,0 +1,80 @@
+using UnityEngine;
+using Xunit;
+
+namespace Tests
+{
+	public class MenuTutorialTests
+	{
+		[Fact]
+		public void ATutorialStepShowsAroundItsTargetOnlyLetsTheTargetBeTappedAndMovesOnWhenTapped()
+		{
+			MenuWorld.Systems().AddComponent<TutorialDataManager>();
+			GameMenuTutorialManager.Initialize();
+			GameMenuTutorialManager tutorial = Singleton<GameMenuTutorialManager>.Instance;
+			tutorial.typeWriter.onFinished.Add(new EventDelegate(tutorial, "EndTypeWriter"));
+			tutorial.messageTween.onFinished.Add(new EventDelegate(tutorial, "AnimeNextMessageEndCallback"));
+			GameMenuTutorialColliderManager limit = tutorial.colMgr;
+			GameObject fullScreen = limit.gameObject;
+
+			Assert.True(GameMenuTutorialManager.StartTutorial(TutorialType.PHOTO));
+			Assert.True(tutorial.tutorialObj.activeSelf);
+			EngineHost.Run(0.5f, 1f / 30f);
+			Assert.True(limit.collider.enabled);
+			UICamera.Notify(fullScreen, "OnClick", null);
+			string first = GameMenuTutorialData.entry[(int)TutorialType.PHOTO - 1][0].text;
+			Assert.Equal(first, tutorial.messageLabel.text);
+			Assert.False(limit.collider.enabled);
+
+			Assert.Equal(new Rect(-291f, 480f, 590f, 80f), limit.holeRect);
+			Assert.Equal(88, limit.topSprite.height);
+			Assert.Equal(-291f + 320f, limit.leftSprite.width);
+			Transform arrow = tutorial.optionObj.transform.GetChild(0);
+			Assert.Equal(new Vector3(0f, 410f, 0f), arrow.localPosition);
+			Assert.Equal(180f, arrow.eulerAngles.z, 3);
+
+			EngineHost.Run(0.2f, 1f / 30f);
+			UICamera.Notify(fullScreen, "OnClick", null);
+			EngineHost.Run(3f, 1f / 30f);
+			Assert.Equal(GameMenuTutorialData.entry[(int)TutorialType.PHOTO - 1][1].text, tutorial.messageLabel.text);
+			Assert.True(Singleton<TutorialDataManager>.Instance.IsNeedTutorial(TutorialType.PHOTO));
+
+			UICamera.Notify(fullScreen, "OnClick", null);
+			EngineHost.Run(1f, 1f / 30f);
+			Assert.False(Singleton<TutorialDataManager>.Instance.IsNeedTutorial(TutorialType.PHOTO));
+			Assert.False(tutorial.tutorialObj.activeSelf);
+			Assert.False(GameMenuTutorialManager.StartTutorial(TutorialType.PHOTO));
+			Assert.Empty(EngineHost.Exceptions);
+		}
+
+		[Fact]
+		public void RegisteredTouchLimitObjectsWaitInactiveUnderTheUIRootAndOnlyTheSpecifiedOneIsOn()
+		{
+			World.Launch();
+			GameObject root = new GameObject("UIRoot", typeof(UIRoot));
+			new GameObject("Camera", typeof(Camera), typeof(UICamera)).transform.parent = root.transform;
+			GameObject manager = new GameObject("TouchLimit", typeof(TouchLimitManager));
+			manager.transform.parent = root.transform;
+			GameObject register = new GameObject("Register");
+			Inspector.Set(register.AddComponent<TouchLimitObjectRegister>(), "m_TouchLimitObjectPrefabs",
+				new[] { new GameObject("Mask0", typeof(BoxCollider)), new GameObject("Mask1", typeof(BoxCollider)) });
+			EngineHost.Step(1f / 30f);
+
+			TouchLimitManager limit = TouchLimitManager.Instance;
+			Assert.True(register == null);
+			Assert.Equal(2, limit.GetSpecifiedTouchLimitObjectNum());
+			GameObject mask0 = limit.GetSpecifiedTouchLimitObject(0).GameObject, mask1 = limit.GetSpecifiedTouchLimitObject(1).GameObject;
+			Assert.Equal("TouchLimitObjectList", mask0.transform.parent.name);
+			Assert.Same(root.transform, mask0.transform.parent.parent);
+			Assert.False(mask0.activeSelf || mask1.activeSelf);
+
+			limit.SetActiveSpecifiedTouchLimitObject(0);
+			Assert.True(mask0.activeSelf);
+			limit.SetActiveSpecifiedTouchLimitObject(1);
+			Assert.False(mask0.activeSelf);
+			Assert.True(mask1.activeSelf);
+			limit.SetDeactiveSpecifiedTouchLimitObject();
+			Assert.False(mask1.activeSelf);
+			Assert.Equal(-1, limit.GetCurrentSpecifiedTouchLimitId());
+		}
+	}
+}

@@ -1,0 +1,124 @@
+using System.Reflection;
+using System.Security.Cryptography;
+using BCR.Network.Task;
+using OBMEREX.Network;
+using UnityEngine;
+using Xunit;
+
+namespace Tests
+{
+	public class NetworkUserTests
+	{
+		[Fact]
+		public void StartSessionAfterTheLoginReadsTheLoggedInUsersData()
+		{
+			World.Launch();
+			EngineHost.Step(1f / 30f);
+			Application.LoadLevel("Title");
+			Assert.True(World.RunUntil(() => World.Login.IsLoggedIn()));
+
+			TaskStartSession.HttpResponseParam session = null;
+			NetworkTaskManager.AddTask(new TaskStartSession(res => session = (TaskStartSession.HttpResponseParam)res, code => { }));
+			Assert.True(World.RunUntil(() => session != null));
+			UserStatus kept = OBMEREX_SingletonMonoBehaviour<BCR_NetworkVirtualServerDatabase>.Instance.GetUserData(745848587).status;
+			Assert.Equal(1000, session.udata.status.cash);
+			Assert.Equal(kept.ticket_max, session.udata.status.ticket_max);
+			Assert.Equal(kept.rank, session.udata.status.rank);
+		}
+
+		[Fact]
+		public void SocialServerDataIsReadFromItsJson()
+		{
+			using (NetworkHttpServer server = new NetworkHttpServer())
+			{
+				server.Answer = (req, body) => (200, NetworkHttpServer.Encrypt("{\"status_detail_code\":2000,\"homebanner_list\":[{\"img_id\":4,\"type\":2,\"url_ja\":\"event\"}]}"));
+				CommunicationManager manager = NetworkApiTests.Boot();
+				manager.Send.UserBootProcess();
+				Assert.True(World.RunUntil(() => manager.connection_process == CONNECTION_PROCESS.NONE));
+			}
+			PlayerDataManager player = PlayerDataManager.Instance;
+			HomeBannerData banner = Assert.Single(player.GetHomeBannerDataList());
+			Assert.Equal(WEB_BANNER_TYPE.TO_MISSION, banner.type);
+			Assert.StartsWith(GlobalDataManager.SERVER_DOMAIN, banner.imgURL);
+			Assert.Contains("img_id=4&", banner.imgURL);
+
+			player.LoginBonusDataManagerUpdate(new JSONObject("{\"name\":\"spring\",\"date_start\":\"2020-04-01 00:00:00\",\"date_end\":\"2020-04-30 00:00:00\"," +
+				"\"cnt\":3,\"sheet\":1,\"item\":[{\"stamp\":1,\"item_type\":2,\"item_id\":5}]}"));
+			LoginBonusData bonus = player.GetLoginBonusData();
+			Assert.Equal(3, bonus.cnt);
+			Assert.Equal(new System.DateTime(2020, 4, 30), bonus.dt_date_end);
+			Assert.Equal(5, Assert.Single(bonus.item).item_id);
+
+			player.NewsDataManagerUpdate(new JSONObject("[{\"news_id\":8,\"type\":1,\"url_ja_ios\":\"a\",\"url_ja_android\":\"b\",\"date_start\":\"2020-01-01\",\"date_end\":\"2020-02-01\"},0]"));
+			NewsoData[] news = player.GetNewsDataList();
+			Assert.Equal(8, news[0].news_id);
+			Assert.Equal("b", news[0].url_ja_android);
+			Assert.Null(news[1]);
+
+			player.LoginBonusDataManagerUpdate(new JSONObject("{\"name\":null}"));
+			Assert.Null(player.GetLoginBonusData());
+		}
+
+		private static GameObject RetryPopupPrefab()
+		{
+			GameObject prefab = new GameObject("Popup");
+			Evac_PopupWindowGeneral window = prefab.AddComponent<Evac_PopupWindowGeneral>();
+			window.titleLabelJP = window.messageLabel = prefab.AddComponent<UILabel>();
+			window.alphaBG = prefab.AddComponent<UISprite>();
+			GameObject ok = new GameObject("ButtonOK");
+			ok.transform.parent = prefab.transform;
+			ok.AddComponent<Evac_UIButton>();
+			window.buttonLabel = new[] { ok.AddComponent<UILabel>() };
+			return prefab;
+		}
+
+		[Fact]
+		public void RetryPopupWaitsForTheNetworkAndConnectionOptionsLoadTheSavedSettings()
+		{
+			using (NetworkHttpServer server = new NetworkHttpServer())
+			{
+				string path = null;
+				server.Answer = (req, body) => { path = req.Url.AbsolutePath; return (0, null); };
+				CommunicationManager manager = NetworkApiTests.Boot();
+				Evac_PopupWindowCommunicationManager popups = new GameObject("Popups").AddComponent<Evac_PopupWindowCommunicationManager>();
+				popups.defaultPrefabSubmit = RetryPopupPrefab();
+				Application.internetReachability = NetworkReachability.NotReachable;
+				try
+				{
+					manager.Send.Payment_ShopListProcess();
+					Evac_PopupWindowGeneral popup = null;
+					Assert.True(World.RunUntil(() => (popup = popups.GetComponentInChildren<Evac_PopupWindowGeneral>()) != null));
+					Assert.StartsWith("5428 : ", popup.messageLabel.text);
+					Assert.Equal("リトライ", popup.buttonLabel[0].text);
+					EngineHost.Run(1f);
+					Assert.Null(path);
+
+					Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+					UICamera.Notify(popup.transform.Find("ButtonOK").gameObject, "OnClick", null);
+					Assert.True(World.RunUntil(() => path != null));
+					Assert.Equal("/api/shop/list", path);
+					Assert.False(popups.isOpen);
+				}
+				finally { Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork; }
+
+				PlayerDataManager.Instance.DataSave(SAVEDATACOLUMN.CONNECT_OPTION_VER, 7);
+				// a fresh launch: the settings are read once an app run
+				typeof(ConnectOptionManager).GetField("init", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, false);
+				GameObject option = new GameObject("ConnectOption");
+				option.AddComponent<ConnectOptionManager>().alphaBG = option.AddComponent<UISprite>();
+				popups.OpenFromPrefab(option, null, null);
+				EngineHost.Step(1f / 30f);
+				Assert.Equal(7, ConnectOptionManager.GetAppVer());
+			}
+		}
+
+		[Fact]
+		public void PasswordEncryptedStringDecryptsBackOnlyWithTheSamePasswordAndSalt()
+		{
+			string secret = OBMEREX_PasswordStringEncrypter.EncryptString("引き継ぎ code 123", "salt-of-8", "password");
+			Assert.NotEqual("引き継ぎ code 123", secret);
+			Assert.Equal("引き継ぎ code 123", OBMEREX_PasswordStringEncrypter.DecryptString(secret, "salt-of-8", "password"));
+			Assert.ThrowsAny<CryptographicException>(() => OBMEREX_PasswordStringEncrypter.DecryptString(secret, "salt-of-8", "other"));
+		}
+	}
+}

@@ -1,0 +1,84 @@
+using System.Collections;
+using UnityEngine;
+using Xunit;
+
+namespace Tests
+{
+	public class UiKitWindowTests
+	{
+		private static GameObject PopupPrefab()
+		{
+			GameObject prefab = new GameObject("Popup");
+			Evac_PopupWindowGeneral window = prefab.AddComponent<Evac_PopupWindowGeneral>();
+			window.messageLabel = prefab.AddComponent<UILabel>();
+			GameObject ok = new GameObject("ButtonOK");
+			ok.transform.parent = prefab.transform;
+			ok.AddComponent<Evac_UIButton>();
+			return prefab;
+		}
+
+		[Fact]
+		public void EvacPopupOpensFromItsPrefabAnswersItsButtonAndTheManagerClosesIt()
+		{
+			World.Launch();
+			ScreenColliderManager.SetCollider(false);
+			Evac_PopupWindowManager manager = new GameObject("Popups").AddComponent<Evac_PopupWindowManager>();
+			string pushed = null;
+			int closed = 0;
+
+			Evac_PopupWindowGeneral window = (Evac_PopupWindowGeneral)manager.OpenFromPrefab(PopupPrefab(), (w, name) => pushed = name, w => closed++);
+			window.SetMessageLabel("The download failed.");
+			Assert.True(manager.isExistWindow);
+			Assert.Equal(manager.transform, window.transform.parent);
+			Assert.True(ScreenColliderManager.IsActive());
+			EngineHost.Step(1f / 30f);
+			Assert.False(ScreenColliderManager.IsActive());
+
+			UICamera.Notify(window.transform.Find("ButtonOK").gameObject, "OnClick", null);
+			EngineHost.Step(1f / 30f);
+			Assert.Equal("ButtonOK", pushed);
+			Assert.Equal(1, closed);
+			Assert.True(window == null);
+			Assert.False(manager.isExistWindow);
+
+			Evac_PopupWindow kept = manager.OpenFromPrefab(PopupPrefab(), null, w => closed++);
+			kept.enableAutoClose = false;
+			UICamera.Notify(kept.transform.Find("ButtonOK").gameObject, "OnClick", null);
+			EngineHost.Step(1f / 30f);
+			Assert.True(kept != null);
+			manager.Close(kept);
+			EngineHost.Step(1f / 30f);
+			Assert.Equal(2, closed);
+			Assert.True(kept == null);
+		}
+
+		[Fact]
+		public void DialogOpensWithItsButtonsTakesTheChoiceAfterItsInputWaitAndCloses()
+		{
+			World.Launch();
+			new GameObject("Communication").AddComponent<CommunicationManager>();
+			GlobalDataManager global = new GameObject("Global").AddComponent<GlobalDataManager>();
+			GameObject anchor = new GameObject("DialogAnchor");
+
+			DialogManager dialog = global.OpenDialog(anchor.transform, 0, 2);
+			dialog.mainMessage.text = "Retry?";
+			int chosen = -1;
+			dialog.inputCallback = Choose;
+			IEnumerator Choose(int button) { chosen = button; yield break; }
+			DialogInputHandler[] buttons = dialog.GetComponentsInChildren<DialogInputHandler>();
+			Assert.Equal(2, buttons.Length);
+			Assert.Equal("いいえ", buttons[1].messageLabel.text);
+
+			EngineHost.Step(1f / 30f);
+			UICamera.Notify(buttons[1].gameObject, "OnClick", null);
+			EngineHost.Run(0.1f, 1f / 30f);
+			Assert.Equal(-1, chosen);
+
+			EngineHost.Run(0.5f, 1f / 30f);
+			UICamera.Notify(buttons[1].gameObject, "OnClick", null);
+			EngineHost.Run(0.3f, 1f / 30f);
+			Assert.Equal(1, chosen);
+			Assert.True(dialog == null);
+		}
+	}
+}
