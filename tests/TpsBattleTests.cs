@@ -92,7 +92,7 @@ namespace Tests
 			""tpsEnemyAssign"": { ""list"": [ { ""missionId"": 1001, ""postName"": ""enemy1"", ""ratio"": 1, ""enemyId"": 1 } ] },
 			""sound"": { ""list"": [ { ""audio_id"": ""vo_battle_dominator_001"", ""category"": ""VOICE"", ""volume"": 100 } ] } }";
 
-		private static Dictionary<string, Dictionary<string, string>> Bundles()
+		internal static Dictionary<string, Dictionary<string, string>> Bundles()
 		{
 			Dictionary<string, Dictionary<string, string>> b = new Dictionary<string, Dictionary<string, string>> {
 				{ "tps_param", new Dictionary<string, string> { { "BCR_ParamList.asset.json", ParamList } } },
@@ -125,9 +125,9 @@ namespace Tests
 			return ("{ 'components': [ { 'type': '" + type + "', '" + partField + "': '@Part' } ], 'children': [ { 'name': 'Part', 'components': [ { 'type': '" + partType + "', " + partFields + " } ]" + (partType == "BCR_TPS_Soldier" ? Soldier : "") + " } ] }");
 		}
 
-		private static void BuildBG() { new GameObject("BG").AddComponent<BCR_TPS_Environment>(); }
+		internal static void BuildBG() { new GameObject("BG").AddComponent<BCR_TPS_Environment>(); }
 
-		private static void BuildStage()
+		internal static void BuildStage()
 		{
 			GameObject g = new GameObject("Stage");
 			BCR_TPS_Script script = g.AddComponent<BCR_TPS_Script>();

@@ -952,7 +952,7 @@ public class BCR_TPS_Manager
 		
 		m_ui.SetDeadFlag( false );
 		
-		m_ui.GetUIBattleUpper().SetTimeLabel( BCR_TPS_Manager.Instance.GetLimitTime() );
+		if( m_ui.GetUIBattleUpper() != null ) m_ui.GetUIBattleUpper().SetTimeLabel( BCR_TPS_Manager.Instance.GetLimitTime() );
 	
 		animationWaiteTimeFlag = false;
 		StartStatePlayable();

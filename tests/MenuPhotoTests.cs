@@ -1,0 +1,68 @@
+using System.Linq;
+using GameMenu;
+using UnityEngine;
+using Xunit;
+
+namespace Tests
+{
+	public class MenuPhotoTests
+	{
+		/// <summary>The user's photos, films and gacha list as the server's user boot and gacha list answers carry them.</summary>
+		private const string Answer = "{\"status_detail_code\":2000,\"user_photo\":[{\"photo_id\":2,\"photo_lv\":3}],\"user_item\":[{\"item_id\":1001,\"num\":5}],"
+			+ "\"gacha_list\":[{\"gacha_id\":7,\"stage_id\":1001,\"price\":2,\"type\":1}]}";
+
+		[Fact]
+		public void ThePhotoButtonOpensThePhotoPageListingTheStagesPhotosFromTheServerAndItsGachaAsksToPayFilms()
+		{
+			using (MenuApiServer server = new MenuApiServer())
+			{
+				server.Answer = path => Answer;
+				GameObject system = MenuWorld.Systems();
+				foreach (System.Type t in new[] { typeof(TutorialDataManager), typeof(MasterDataManager), typeof(ResourceManager), typeof(PhotoDataManager),
+					typeof(CharacterDataManager), typeof(MedalDataManager), typeof(BoxDataManager), typeof(ScreenFader), typeof(AssetBundleDataManager), typeof(MissionDataManager) })
+					system.AddComponent(t);
+				MasterDataManager master = Singleton<MasterDataManager>.Instance;
+				master.UpdateMasterData("[{\"character_id\":1,\"name_ja\":\"Ginoza\",\"type\":1}]", MasterDataManager.MasterDataType.CHARACTER);
+				master.UpdateMasterData("[{\"stage_id\":1001,\"name_ja\":\"Shinjuku\",\"type\":1}]", MasterDataManager.MasterDataType.STAGE);
+				master.UpdateMasterData("[{\"area_id\":11,\"stage_id\":1001,\"name_ja\":\"Kabukicho\",\"type\":1}]", MasterDataManager.MasterDataType.AREA);
+				master.UpdateMasterData("[{\"photo_id\":1,\"type\":1,\"stage\":1001,\"area\":11,\"serial_no\":1,\"clear_type\":1},"
+					+ "{\"photo_id\":2,\"type\":1,\"stage\":1001,\"area\":11,\"serial_no\":2,\"clear_type\":3},{\"photo_id\":3,\"type\":4,\"serial_no\":3}]", MasterDataManager.MasterDataType.PHOTO);
+				Singleton<PlayerDataManager>.Instance.Player.LastSupportChara = 1;
+				Singleton<CharacterDataManager>.Instance.CharacterManagerUpdate(new JSONObject(
+					"[{\"character_id\":1,\"crime_coef\":120,\"body_coef\":30,\"intelli_coef\":40,\"mental_coef\":50,\"ex_stress_care\":0}]"));
+				Singleton<TutorialDataManager>.Instance.isSameServerAndLocal = true;
+				Application.LoadLevel("GameMenu");
+				GameMenuManager menu = null;
+				Assert.True(World.RunUntil(() => (menu = Object.FindObjectOfType<GameMenuManager>()) != null));
+				// The scene's photo page is a dummy: the real page takes its place before the menu initializes its pages.
+				GameObject photo = (GameObject)Object.Instantiate(Resources.Load("GameMenu/Prefabs/GameMenuPhotoPage"));
+				photo.transform.parent = menu.primaryPageRoot[4].transform.parent;
+				Object.Destroy(menu.primaryPageRoot[4]);
+				menu.primaryPageRoot[4] = photo;
+				Assert.True(World.RunUntil(() => Singleton<GlobalDataManager>.Instance.enableQuitOperation), string.Join("\n", EngineHost.Exceptions));
+
+				menu.footerManager.PushButton("PhotoButton");
+				EngineHost.Run(1f, 1f / 30f);
+				Assert.Equal(MENUPRIMARYPAGE.PHOTO, menu.nowPrimary);
+				GameMenuPhotoPageManager page = menu.primaryPageRoot[4].GetComponent<GameMenuPhotoPageManager>();
+				Transform p = page.transform;
+				string listed = string.Join(",", page.GetComponentsInChildren<GameMenuPhotoList>().Select(l => l.data.PhotoNo + (l.data.IsUnlock ? "Lv" + l.data.PhotoLv : "locked")));
+				Assert.Equal("1locked,2Lv3", listed);
+				Assert.Equal("[i]1", p.Find("Num").GetComponent<UILabel>().text);
+				Assert.Equal("[i]3", p.Find("Max").GetComponent<UILabel>().text);
+				Assert.Contains("[b]Kabukicho", page.GetComponentsInChildren<UILabel>().Select(l => l.text));
+				Assert.Equal("[b]Shinjuku  フォトガチャ", p.Find("Gacha/Label").GetComponent<UILabel>().text);
+				Assert.Equal("Button25@button", p.Find("Gacha").GetComponent<Evac_UIButton>().normalSprite);
+
+				page.PushButton("ButtonToGacha");
+				EngineHost.Run(0.5f, 1f / 30f);
+				GameMenuPhotoPopupWindowGachaConfirm confirm = Object.FindObjectOfType<GameMenuPhotoPopupWindowGachaConfirm>();
+				Assert.NotNull(confirm);
+				Assert.Equal("Shinjuku フォトガチャを実行します", confirm.transform.Find("Type").GetComponent<UILabel>().text);
+				Assert.Equal("5", confirm.transform.Find("Before").GetComponent<UILabel>().text);
+				Assert.Equal("3", confirm.transform.Find("After").GetComponent<UILabel>().text);
+				Assert.Empty(EngineHost.Exceptions);
+			}
+		}
+	}
+}

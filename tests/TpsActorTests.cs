@@ -1,0 +1,259 @@
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+namespace Tests
+{
+	/// <summary>The TPS actors (player, Dominator gun, bullets, enemy soldiers) in the battle that TpsBattleTests loads up to Ready.</summary>
+	public class TpsActorTests
+	{
+		/// <summary>TpsBattleTests' bundles; the Dominator spends 40 of its 100 energy a shot, the enemy's rifle has a muzzle and bullets.</summary>
+		private static Dictionary<string, Dictionary<string, string>> Bundles()
+		{
+			var b = (Dictionary<string, Dictionary<string, string>>)Call("Bundles");
+			var param = b["tps_param"];
+			param["BCR_ParamList.asset.json"] = param["BCR_ParamList.asset.json"].Replace("\"life\": 100", "\"life\": 2500")
+				.Replace("\"asset_id\": \"W1\"", "\"asset_id\": \"W1\", \"lifeDamage\": 20, \"accuracy\": 1, \"shotNum\": 1, \"burstNum\": 1, \"firingSpeed\": 0.5, \"bulletSpeed\": 100, \"range\": 100");
+			var models = b["tps_model"];
+			foreach (string k in new[] { "BD_PLAYER_BJ01.prefab.json", "BD_ENEMY_E1.prefab.json" })
+				models[k] = models[k].Replace("\"m_upperRoot\": \"@Part\"", "\"m_upperRoot\": \"@Part\", \"m_lockOnLocator\": \"@Part/Root_chara\"");
+			models["BD_PLAYER_GUN.prefab.json"] = models["BD_PLAYER_GUN.prefab.json"].Replace("\"type\": \"BCR_TPS_Gun\",", "\"type\": \"BCR_TPS_Gun\", \"consumptionEnergy\": [ 40, 40, 40 ],")
+				.Replace("{ \"type\": \"BCR_TPS_MuzzleFlash\" } ]", "{ \"type\": \"BCR_TPS_MuzzleFlash\", \"m_poolNum\": 1, \"m_muzzleFlashAssetArray\": [ \"@Muzzle/Spark\" ] } ],"
+					+ " \"children\": [ { \"name\": \"Spark\", \"components\": [ { \"type\": \"UnityEngine.Animation\" } ] } ]");
+			models["TPS_Weapon_W1.prefab.json"] = ("{ 'components': [ { 'type': 'BCR_TPS_SoldierWeapon', 'muzzleLocatorList': [ '@Muzzle' ], 'ammoPrefab': '@Bullet', 'ammoPoolNum': 2 },"
+				+ " { 'type': 'UnityEngine.BoxCollider' }, { 'type': 'UnityEngine.Rigidbody' } ], 'children': [ { 'name': 'Muzzle' },"
+				+ " { 'name': 'Bullet', 'components': [ { 'type': 'BCR_TPS_Bullet' } ] } ] }").Replace('\'', '"');
+			return b;
+		}
+
+		private static object Call(string method)
+		{
+			return typeof(TpsBattleTests).GetMethod(method, BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, null);
+		}
+
+		private static T Field<T>(object target, string name)
+		{
+			for (Type t = target.GetType(); t != null; t = t.BaseType)
+			{
+				FieldInfo f = t.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly);
+				if (f != null) return (T)f.GetValue(target);
+			}
+			throw new ArgumentException(name);
+		}
+
+		/// <summary>Title → TPS → loading up to Ready, as TpsBattleTests does it; then the body.</summary>
+		private static void InBattle(Action<BCR_TPS_Manager> body)
+		{
+			using (new TpsBundleServer(Bundles()))
+			{
+				World.Launch();
+				Action<string> host = EngineHost.SceneBuilder;
+				EngineHost.SceneBuilder = n => { if (n == "TpsTestBG") Call("BuildBG"); else if (n == "TpsTestStage") Call("BuildStage"); else host(n); };
+				EngineHost.Run(0.5f);
+				Input.Tap(new Vector2(Screen.width / 2, Screen.height / 2));
+				Assert.True(World.RunUntil(() => Application.loadedLevelName == "Title" && World.Login.IsLoggedIn()));
+				EngineHost.Run(0.5f);
+				UnityEngine.Object.FindObjectOfType<BCR_Title>().OnButtonTPS();
+				Assert.True(World.RunUntil(() => Application.loadedLevelName == "TPS"));
+				Singleton<MissionDataManager>.Instance.Core.SetMissionId("", "", 1001);
+				Singleton<MissionDataManager>.Instance.Core.NextInGameState();
+				try
+				{
+					Assert.True(World.RunUntil(() => BCR_TPS_Manager.Instance.IsReady() || EngineHost.Exceptions.Count > 0));
+					Assert.Empty(EngineHost.Exceptions);
+					// the battle UI (no panels here) holds the clock at 0 until its Start has finished: leave it out
+					UnityEngine.Object.FindObjectOfType<BCR_TPS_Main>().enabled = false;   // the script flow stops at Ready: the test drives the actors
+					s_ui = Field<BCR_TPS_UI>(BCR_TPS_Manager.Instance, "m_ui");
+					s_ui.enabled = false;
+					BCR_TPS_Time.SetTimeScale(1f);
+					body(BCR_TPS_Manager.Instance);
+					Assert.Empty(EngineHost.Exceptions);
+				}
+				finally { BCR_TPS_Database.ClearStageInfo(); }
+			}
+		}
+
+		private static BCR_TPS_UI s_ui;
+
+		/// <summary>Hands the battle UI (not built here) the life gauge, and the player camera the shake, that the player's damage reports to.</summary>
+		private static void WithLifeGauge(Action damage)
+		{
+			BCR_TPS_PlayerCamera camera = Field<BCR_TPS_PlayerCamera>(BCR_TPS_Manager.Instance.GetPlayer(), "m_playerCamera");
+			PSY_FPS_PlayerCameraAnimCtrl shake = camera.transform.parent.gameObject.AddComponent<PSY_FPS_PlayerCameraAnimCtrl>();
+			Inspector.Set(shake, "AnimListDamage", new AnimationClip[0]);
+			Inspector.Set(shake, "AnimListAvoid", new AnimationClip[0]);
+			Inspector.Set(camera, "m_playerCameraAnimCtrl", shake);
+			EngineHost.Step(1f / 30f);
+			UIBattlePlayer gauge = new GameObject("Battle_Player").AddComponent<UIBattlePlayer>();
+			gauge.enabled = false;
+			for (int i = 0; i < gauge.m_Sprites.Length; i++) gauge.m_Sprites[i] = new GameObject("Sprite").AddComponent<UISprite>();
+			Inspector.Set(s_ui, "m_UIPlayer", gauge);
+			Inspector.Set(s_ui, "m_UIPinchAnimation", new UIBattlePinchAnimation(new GameObject("Battle_Hinshi")));
+			s_ui.m_PinchRate = -1f;   // no low-life alert: its message panel is not there either
+			damage();
+			Inspector.Set(s_ui, "m_UIPlayer", null);   // the rest of the panel (messages, shot marks) is not there
+		}
+
+		/// <summary>The first enemy soldier; its attack sign (from the TPSSystem prefab, which has no Animation on it here) gets one.</summary>
+		private static BCR_TPS_EnemySoldier FirstEnemy(BCR_TPS_Manager manager)
+		{
+			BCR_TPS_Enemy found = null;
+			manager.EnumerateEnemy(e => { found = e; return false; });
+			BCR_TPS_UIAttackSign sign = Field<BCR_TPS_UIAttackSign>(found, "m_attackSign");
+			Inspector.Set(sign, "m_animation", sign.GetComponent<Animation>() ?? sign.gameObject.AddComponent<Animation>());
+			return (BCR_TPS_EnemySoldier)found;
+		}
+
+		/// <summary>An enemy's entry post at z 30, and the node 10 m ahead (towards the player) where its path goes on.</summary>
+		private static BCR_TPS_PathNode Path()
+		{
+			BCR_TPS_PathNode post = new GameObject("enemy1").AddComponent<BCR_TPS_PathNode>();
+			post.transform.position = new Vector3(0, 0, 30);
+			BCR_TPS_PathNode next = new GameObject("enemy1_next").AddComponent<BCR_TPS_PathNode>();
+			next.transform.position = new Vector3(0, 0, 20);
+			post.ForwardNode = next;
+			EngineHost.Step(1f / 30f);   // the nodes measure their paths in Start
+			return post;
+		}
+
+		private static List<BCR_TPS_Bullet> Flying()
+		{
+			return new List<BCR_TPS_Bullet>(BCR_TPS_Manager.Instance.GetDynamicObjectRoot().GetComponentsInChildren<BCR_TPS_Bullet>());
+		}
+
+		/// <summary>What a bullet's ray does on a hit (TPS_Bullet.UpdateBullet → DamageGunshot → Damage; rays hit nothing here, nor pass the enemy's line-of-sight check).</summary>
+		private static void Hit(BCR_TPS_EnemySoldier enemy, int damage, BCR_TPS_EnemySoldier.DeadAction action = BCR_TPS_EnemySoldier.DeadAction.Normal)
+		{
+			enemy.Damage(damage, 10, enemy.GetLockOnPosition(), false, 0, action, Vector3.zero);
+		}
+
+		private static bool Shot(BCR_TPS_Target target, int damage)
+		{
+			return target.DamageGunshot(damage, 10, new Ray(new Vector3(0, 1, 20), Vector3.back), new RaycastHit(), new Vector3(0, 1, 20), BCR_TPS_Target.DamageAttribute.None);
+		}
+
+		[Fact]
+		public void PlayerShotSpendsDominatorEnergyEmptyGunIsRechargedAndAHitLowersLife()
+		{
+			InBattle(manager =>
+			{
+				BCR_TPS_PlayerHand hand = manager.GetPlayerHand();
+				BCR_TPS_Gun gun = UnityEngine.Object.FindObjectOfType<BCR_TPS_Gun>();
+				hand.HandUp();
+				hand.Shoot(null, new Vector3(0, 1, 20));
+				Assert.Equal(60f, gun.GetBulletEnergy());
+				Assert.False(hand.CanShoot());   // cooling down
+				EngineHost.Run(2.5f);
+				Assert.True(hand.CanShoot());
+				hand.HandUp();
+				hand.Shoot(null, new Vector3(0, 1, 20));
+				Assert.Equal(20f, gun.GetBulletEnergy());
+				Assert.True(hand.IsOutOfBullet());
+				EngineHost.Run(2.5f);
+				Assert.False(hand.CanShoot());
+				hand.EnergizeGun();
+				Assert.False(hand.IsOutOfBullet());
+				Assert.True(hand.CanShoot());
+
+				BCR_TPS_Player player = manager.GetPlayer();
+				WithLifeGauge(() => Shot(player, 30));
+				Assert.Equal(70, player.GetLife());
+			});
+		}
+
+		[Fact]
+		public void PlayerShotFliesFromTheGunAndItsHitDoesTheDominatorDamage()
+		{
+			InBattle(manager =>
+			{
+				BCR_TPS_EnemySoldier enemy = FirstEnemy(manager);
+				enemy.Activate("enemy1", Path());
+				BCR_TPS_PlayerHand hand = manager.GetPlayerHand();
+				hand.HandUp();
+				hand.Shoot(enemy.GetLockOnLocator(), enemy.GetLockOnPosition());
+				BCR_TPS_Bullet bullet = Assert.Single(Flying());
+				Vector3 start = bullet.transform.position;
+				EngineHost.Step(1f / 30f);
+				Assert.True(Vector3.Distance(start, bullet.transform.position) > 1f);   // 250 m/s
+				Assert.Equal(1000, Field<int>(bullet, "m_damage"));
+				Hit(enemy, Field<int>(bullet, "m_damage"));
+				Assert.Equal(1500, enemy.GetLife());
+				Assert.False(enemy.IsDead());
+			});
+		}
+
+		[Fact]
+		public void EnemyEntersAlongItsPathShootsAtThePlayerAndDiesUnderHits()
+		{
+			InBattle(manager =>
+			{
+				BCR_TPS_EnemySoldier enemy = FirstEnemy(manager);
+				enemy.Activate("enemy1", Path());
+				Assert.True(enemy.IsActive() && enemy.gameObject.activeSelf);
+				EngineHost.Run(0.5f);
+				float z = enemy.transform.position.z;
+				Assert.True(z < 29f && z >= 20f, "z " + z);
+
+				BCR_TPS_Player player = manager.GetPlayer();
+				enemy.StartActionAttack(1);
+				Assert.True(World.RunUntil(() => Flying().Count > 0, 3f));
+				BCR_TPS_Bullet shot = Flying()[0];
+				Assert.Equal(20, Field<int>(shot, "m_damage"));
+				// the enemy's bullet reaching the player, as its ray would
+				WithLifeGauge(() => Shot(player, Field<int>(shot, "m_damage")));
+				Assert.Equal(80, player.GetLife());
+
+				Hit(enemy, 1000);
+				Assert.False(enemy.IsDead());
+				Hit(enemy, 2000, BCR_TPS_EnemySoldier.DeadAction.Collapse);
+				Assert.Equal(0, enemy.GetLife());
+				Assert.True(enemy.IsDead() && enemy.IsDeadPause());
+				Assert.True(World.RunUntil(() => !enemy.gameObject.activeSelf, 10f));   // the death motion ends and the body goes
+				Assert.False(enemy.IsActive());
+			});
+		}
+
+		[Fact]
+		public void PlayerIgnoresDamageWhileInvincibleAndLethalDamageStopsLifeAtZeroAndStartsDying()
+		{
+			InBattle(manager =>
+			{
+				BCR_TPS_Player player = manager.GetPlayer();
+				player.SetInvincible(true);
+				Assert.True(Shot(player, 30));   // not taken: the bullet goes on
+				Assert.Equal(100, player.GetLife());
+				player.SetInvincible(false);
+				WithLifeGauge(() => Assert.False(Shot(player, 150)));
+				Assert.Equal(0, player.GetLife());
+				Assert.True(player.IsDying());
+				Assert.True(Shot(player, 30));   // a dying player takes no more
+				Assert.Equal(0, player.GetLife());
+			});
+		}
+
+		[Fact]
+		public void EnemyWeaponWaitsItsFiringIntervalAndADeadEnemyTakesNoMoreHits()
+		{
+			InBattle(manager =>
+			{
+				BCR_TPS_EnemySoldier enemy = FirstEnemy(manager);
+				enemy.Activate("enemy1", Path());
+				BCR_TPS_SoldierWeapon weapon = Field<BCR_TPS_Soldier>(enemy, "m_soldier").GetEquipWeapon();
+				Vector3 aim = manager.GetPlayer().GetLockOnPosition();
+				Assert.NotNull(weapon.ShootAt(null, aim, BCR_TPS_Target.DamageAttribute.None, BCR_TPS_Target.Attribute.Enemy));
+				Assert.Null(weapon.ShootAt(null, aim, BCR_TPS_Target.DamageAttribute.None, BCR_TPS_Target.Attribute.Enemy));
+				Assert.Equal(1, weapon.GetShootCount());
+				EngineHost.Run(0.6f);   // firingSpeed 0.5 s
+				Assert.NotNull(weapon.ShootAt(null, aim, BCR_TPS_Target.DamageAttribute.None, BCR_TPS_Target.Attribute.Enemy));
+				Assert.Equal(2, weapon.GetShootCount());
+
+				Hit(enemy, 2500, BCR_TPS_EnemySoldier.DeadAction.Collapse);
+				Assert.True(enemy.IsDead());
+				Assert.True(Shot(enemy, 1000));   // the shot misses the dead
+				Assert.Equal(0, enemy.GetLife());
+			});
+		}
+	}
+}
