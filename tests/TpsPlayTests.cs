@@ -35,9 +35,7 @@ namespace Tests
 			Singleton<MissionDataManager>.Instance.Core.NextInGameState();
 			Assert.True(World.RunUntil(() => BCR_TPS_Manager.Instance.IsReady() || EngineHost.Exceptions.Count > 0));
 			Assert.Empty(EngineHost.Exceptions);
-			// Unity's TPSSystem scene has the UI's UIRoot as a root of its own; the host's one-root scene holds it under UI
 			Transform uiRoot = UnityEngine.Object.FindObjectOfType<BCR_TPS_System>().GetUI().transform.Find("UIRoot");
-			uiRoot.parent = null;
 			// the start banners' and the decoration's clips are editor-made art, which the prefab form does not carry
 			foreach (string banner in new[] { "UiBattle_Conversion/Start", "UiBattle_Conversion/Zone", "UiBattle_Conversion/End", "UiBattle_Decoration" })
 				uiRoot.Find(banner).GetComponent<Animation>().clip = new AnimationClip { name = banner.Replace('/', '_') };

@@ -256,7 +256,8 @@ namespace UnityEngine
 			if (name.Contains("/"))
 			{
 				string[] parts = name.TrimStart('/').Split(new[] { '/' }, 2);
-				foreach (GameObject root in EngineHost.Roots().Where(g => g.name == parts[0] && g.activeInHierarchy))
+				// 先頭が "/" のときはルートから、そうでなければ階層のどこからでもたどる
+				foreach (GameObject root in (name.StartsWith("/") ? EngineHost.Roots() : EngineHost.AllObjects()).Where(g => g.name == parts[0] && g.activeInHierarchy))
 				{
 					Transform t = root.transform.Find(parts[1]);
 					if (t != null && t.gameObject.activeInHierarchy) return t.gameObject;

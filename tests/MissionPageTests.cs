@@ -1,0 +1,121 @@
+using System.Linq;
+using GameMenu;
+using UnityEngine;
+using Xunit;
+
+namespace Tests
+{
+	/// <summary>The material that a prefab's renderer keeps and the stand-in's Instantiate does not copy.</summary>
+	public class MissionPageMaterial : MonoBehaviour
+	{
+		private void Awake() { GetComponent<Renderer>().material = new Material(); }
+	}
+
+	public class MissionPageTests
+	{
+		/// <summary>The mission list answer: one stage with its investigation rate, its two areas with their stress, and the missions in them (none played yet).</summary>
+		private const string Answer = "{\"status_detail_code\":2000,"
+			+ "\"stage_list\":[{\"stage_id\":1001,\"investigate_rate\":40,\"ave_area_stress\":55}],"
+			+ "\"area_list\":[{\"stage_id\":1001,\"type\":1,\"area_id\":100102,\"area_stress\":80,\"psychohazard\":0},"
+			+ "{\"stage_id\":1001,\"type\":1,\"area_id\":100101,\"area_stress\":30,\"psychohazard\":0}],"
+			+ "\"mission_list\":[{\"mission_id\":10010101,\"area_id\":100101},{\"mission_id\":10010102,\"area_id\":100101},{\"mission_id\":10010201,\"area_id\":100102}],"
+			+ "\"user_mission\":[]}";
+
+		/// <summary>What the mission page's area map finds by name in the scene (itself, its background sprites, situation panel, marquee and 3D camera) and its area target and situation prefabs.</summary>
+		private static GameObject AreaMap()
+		{
+			GameObject map = new GameObject("UIMissionAreaMap");
+			MissionScene.Buttons(map, "AreaMap/StageMap_btn", "AreaMap/BackStage_btn", "AreaMap/NextStage_btn", "AreaMap/AreaStressInfo_btn", "BGCollider");
+			MissionScene.Add<UILabel>(map, "AreaMap/ResearchRate/Number_lbl", "AreaMap/AreaStress/Integer_lbl",
+				"EventMap/BottomInfo/Panel/MarqueeAreaSentencer/MarqueeAreaSentencer_lbl", "EventMap/BottomInfo/Panel/MarqueeAreaSentencer/MarqueeAreaSentencer_lbl_2");
+			MissionScene.Add<UISprite>(map, "AreaMap/ResearchRate/ResearchRateGauge", "AreaMap/AreaStressGauge_01/AreaStressGrade", "EventMap/AreaStressGauge_02/AreaStressGrade");
+			MissionScene.Node(map, "UISituationPanel");
+			GameObject bg = new GameObject("UIMissionAreaMapBG");
+			MissionScene.Add<UISprite>(bg, "AreaMapBG", "AreaMapBG_2");
+			new GameObject("UI3DCamera").AddComponent<Camera>();
+			MissionScene.Node(new GameObject("BottomInfo"), "Panel/MarqueeAreaSentencer");
+
+			GameObject templates = new GameObject("Templates");
+			templates.SetActive(false);
+			GameObject target = new GameObject("AreaTarget");
+			target.transform.parent = templates.transform;
+			string[] meshes = new[] { "obj_box" }.Concat(Enumerable.Range(1, 3).Select(i => "group_ball/obj_ball0" + i)).Concat(Enumerable.Range(1, 7).Select(i => "group_ring/obj_ring0" + i)).ToArray();
+			foreach (string m in meshes.Select(m => "AreaSelect/area_select/" + m).Concat(new[] { "AreaSelect_Ring/area_select/obj_wave" }))
+			{
+				MissionScene.Add<MeshRenderer>(target, m);
+				MissionScene.Add<MissionPageMaterial>(target, m);
+			}
+			GameObject situation = new GameObject("AreaSituation");
+			situation.transform.parent = templates.transform;
+			MissionScene.Add<UILabel>(situation, "UINomalArea/StressNumber", "UINomalArea/AreaName", "UIEventArea/AreaName");
+			foreach (string a in new[] { "UINomalArea", "UIEventArea" })
+				MissionScene.Add<UISprite>(situation, a + "/ClearSituationLine/ClearSituationFail", a + "/ClearSituationLine/ClearSituationNormal", a + "/ClearSituationLine/ClearSituationBest");
+			MissionScene.Node(situation, "UIEventArea/ClearSituationFrame02");
+			UIMissionAreaMap areaMap = map.AddComponent<UIMissionAreaMap>();
+			Inspector.Set(areaMap, "areaTargetPrefab", target);
+			Inspector.Set(areaMap, "areaSituationPrefab", situation);
+			return map;
+		}
+
+		[Fact]
+		public void TheMissionButtonOpensTheMissionPageWhoseAreaMapShowsTheStageAndAreasOfTheMissionListFromTheServer()
+		{
+			using (MenuApiServer server = new MenuApiServer())
+			{
+				string asked = null;
+				server.Answer = path => { if (path.Contains("mission/list")) asked = path; return path.Contains("mission/list") ? Answer : "{\"status_detail_code\":2000}"; };
+				GameObject system = MenuWorld.Systems();
+				foreach (System.Type t in new[] { typeof(TutorialDataManager), typeof(MasterDataManager), typeof(ResourceManager), typeof(PhotoDataManager),
+					typeof(CharacterDataManager), typeof(MedalDataManager), typeof(BoxDataManager), typeof(ScreenFader), typeof(AssetBundleDataManager), typeof(MissionDataManager) })
+					system.AddComponent(t);
+				MasterDataManager master = Singleton<MasterDataManager>.Instance;
+				master.UpdateMasterData("[{\"character_id\":1,\"name_ja\":\"Ginoza\",\"type\":1}]", MasterDataManager.MasterDataType.CHARACTER);
+				master.UpdateMasterData("[{\"stage_id\":1001,\"name_ja\":\"Shinjuku\",\"type\":1}]", MasterDataManager.MasterDataType.STAGE);
+				master.UpdateMasterData("[{\"area_id\":100101,\"stage_id\":1001,\"area_no\":1,\"name_ja\":\"Kabukicho\",\"type\":1,\"symbol_pos_x\":-100,\"symbol_pos_y\":50},"
+					+ "{\"area_id\":100102,\"stage_id\":1001,\"area_no\":2,\"name_ja\":\"Okubo\",\"type\":1,\"symbol_pos_x\":120,\"symbol_pos_y\":-40}]", MasterDataManager.MasterDataType.AREA);
+				Singleton<PlayerDataManager>.Instance.Player.LastSupportChara = 1;
+				Singleton<CharacterDataManager>.Instance.CharacterManagerUpdate(new JSONObject(
+					"[{\"character_id\":1,\"crime_coef\":120,\"body_coef\":30,\"intelli_coef\":40,\"mental_coef\":50,\"ex_stress_care\":0}]"));
+				Singleton<TutorialDataManager>.Instance.isSameServerAndLocal = true;
+				// The stage's area background atlas, as a bundle the game holds from an earlier download (the download server is not reachable here).
+				System.IO.MemoryStream zip = new System.IO.MemoryStream();
+				using (System.IO.Compression.ZipArchive a = new System.IO.Compression.ZipArchive(zip, System.IO.Compression.ZipArchiveMode.Create, true))
+					a.CreateEntry("area_bg_atlas_1001.asset");
+				AssetBundleHolder.SetAssetBundle("outGame/areaBg", "area_bg_atlas_1001",
+					Singleton<AssetBundleDataManager>.Instance.GetAssetBundleVersion("outGame/areaBg", "area_bg_atlas_1001"), new AssetBundle(zip.ToArray()));
+				Application.LoadLevel("GameMenu");
+				GameMenuManager menu = null;
+				Assert.True(World.RunUntil(() => (menu = Object.FindObjectOfType<GameMenuManager>()) != null));
+				// The scene's mission page is a dummy: the real page (with the area map it finds by name) takes its place before the menu initializes its pages.
+				AreaMap();
+				GameObject page = new GameObject("Mission");
+				page.AddComponent<GameMenuMissionPageManager>();
+				page.transform.parent = menu.primaryPageRoot[2].transform.parent;
+				Object.Destroy(menu.primaryPageRoot[2]);
+				menu.primaryPageRoot[2] = page;
+				Assert.True(World.RunUntil(() => Singleton<GlobalDataManager>.Instance.enableQuitOperation), string.Join("\n", EngineHost.Exceptions));
+
+				menu.footerManager.PushButton("MissionButton");
+				GameMenuMissionPageManager mission = page.GetComponent<GameMenuMissionPageManager>();
+				Assert.True(World.RunUntil(() => mission.StageData != null), string.Join("\n", EngineHost.Exceptions));
+				EngineHost.Run(0.5f, 1f / 30f);
+				Assert.Equal(MENUPRIMARYPAGE.MISSION, menu.nowPrimary);
+				Assert.Equal("/api/mission/list", asked);
+				Assert.Equal(1001, mission.StageId);
+				Assert.Equal("Shinjuku", mission.StageData.StageName);
+				Transform map = mission.UIMissionAreaMap.transform;
+				Assert.Equal("40", MissionScene.Text(map, "AreaMap/ResearchRate/Number_lbl"));
+				Assert.Equal(new[] { 10010101, 10010102 }, mission.StageData.GetAreaData(100101).GetSortedMissionList().Select(m => m.MissionId));
+				Transform panel = GameObject.Find("UIMissionAreaMap/UISituationPanel").transform;
+				string areas = string.Join(",", Enumerable.Range(0, panel.childCount).Select(i => panel.GetChild(i)).Where(t => t.gameObject.activeInHierarchy)
+					.Select(t => MissionScene.Text(t, "UINomalArea/AreaName") + ":" + MissionScene.Text(t, "UINomalArea/StressNumber") + "@" + t.localPosition.x));
+				Assert.Equal("Kabukicho:30@-100,Okubo:80@120", areas);
+				UISprite bg = GameObject.Find("UIMissionAreaMapBG/AreaMapBG").GetComponent<UISprite>();
+				Assert.Equal("area_bg_image_1001", bg.spriteName);
+				Assert.NotNull(bg.atlas);
+				Assert.Empty(EngineHost.Exceptions);
+				AssetBundleHolder.Unload("outGame/areaBg", "area_bg_atlas_1001", Singleton<AssetBundleDataManager>.Instance.GetAssetBundleVersion("outGame/areaBg", "area_bg_atlas_1001"));
+			}
+		}
+	}
+}
