@@ -14,8 +14,19 @@ namespace UnityEngine
 		private byte[] m_Bytes = new byte[0];
 
 		public string url { get; private set; }
-		public string error { get; private set; }
-		public bool isDone { get { return m_Task.IsCompleted; } }
+		private string m_Error;
+		private int m_DoneFrame = -1;
+
+		// Unity で WWW の状態が変わるのはフレームの合間だけ: 終わったのを見たフレームの次から isDone と error が変わる
+		public string error { get { return isDone ? m_Error : null; } private set { m_Error = value; } }
+		public bool isDone
+		{
+			get
+			{
+				if (m_DoneFrame < 0 && m_Task.IsCompleted) m_DoneFrame = Time.frameCount;
+				return m_DoneFrame >= 0 && m_DoneFrame != Time.frameCount;
+			}
+		}
 		public float progress { get { return isDone ? 1f : 0f; } }
 		public byte[] bytes { get { return m_Bytes; } }
 		public string text { get { return Encoding.UTF8.GetString(m_Bytes); } }
