@@ -9,15 +9,7 @@ namespace Tests
 		/// <summary>The resident managers with the player, the supporter and the tutorials as the boot left them; then the menu scene, back from a battle.</summary>
 		private static GameMenuManager OpenMenuBackFromABattle()
 		{
-			GameObject system = MenuWorld.Systems();
-			foreach (System.Type t in new[] { typeof(TutorialDataManager), typeof(MasterDataManager), typeof(ResourceManager), typeof(PhotoDataManager),
-				typeof(CharacterDataManager), typeof(MedalDataManager), typeof(BoxDataManager), typeof(ScreenFader), typeof(AssetBundleDataManager) })
-				system.AddComponent(t);
-			Singleton<MasterDataManager>.Instance.UpdateMasterData("[{\"character_id\":1,\"name_ja\":\"Ginoza\",\"type\":1}]", MasterDataManager.MasterDataType.CHARACTER);
-			Singleton<PlayerDataManager>.Instance.Player.LastSupportChara = 1;
-			Singleton<CharacterDataManager>.Instance.CharacterManagerUpdate(new JSONObject(
-				"[{\"character_id\":1,\"crime_coef\":120,\"body_coef\":30,\"intelli_coef\":40,\"mental_coef\":50,\"ex_stress_care\":0}]"));
-			Singleton<TutorialDataManager>.Instance.isSameServerAndLocal = true;
+			MenuWorld.MenuSystems();
 			Singleton<GlobalDataManager>.Instance.returnMenuType = RETURN_MENU_TYPE.RESULT_IN_GAME;
 			Application.LoadLevel("GameMenu");
 			Assert.True(World.RunUntil(() => Singleton<GlobalDataManager>.Instance.enableQuitOperation));

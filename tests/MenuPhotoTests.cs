@@ -17,28 +17,18 @@ namespace Tests
 			using (MenuApiServer server = new MenuApiServer())
 			{
 				server.Answer = path => Answer;
-				GameObject system = MenuWorld.Systems();
-				foreach (System.Type t in new[] { typeof(TutorialDataManager), typeof(MasterDataManager), typeof(ResourceManager), typeof(PhotoDataManager),
-					typeof(CharacterDataManager), typeof(MedalDataManager), typeof(BoxDataManager), typeof(ScreenFader), typeof(AssetBundleDataManager), typeof(MissionDataManager) })
-					system.AddComponent(t);
+				MenuWorld.MenuSystems();
 				MasterDataManager master = Singleton<MasterDataManager>.Instance;
-				master.UpdateMasterData("[{\"character_id\":1,\"name_ja\":\"Ginoza\",\"type\":1}]", MasterDataManager.MasterDataType.CHARACTER);
 				master.UpdateMasterData("[{\"stage_id\":1001,\"name_ja\":\"Shinjuku\",\"type\":1}]", MasterDataManager.MasterDataType.STAGE);
 				master.UpdateMasterData("[{\"area_id\":11,\"stage_id\":1001,\"name_ja\":\"Kabukicho\",\"type\":1}]", MasterDataManager.MasterDataType.AREA);
 				master.UpdateMasterData("[{\"photo_id\":1,\"type\":1,\"stage\":1001,\"area\":11,\"serial_no\":1,\"clear_type\":1},"
 					+ "{\"photo_id\":2,\"type\":1,\"stage\":1001,\"area\":11,\"serial_no\":2,\"clear_type\":3},{\"photo_id\":3,\"type\":4,\"serial_no\":3}]", MasterDataManager.MasterDataType.PHOTO);
-				Singleton<PlayerDataManager>.Instance.Player.LastSupportChara = 1;
-				Singleton<CharacterDataManager>.Instance.CharacterManagerUpdate(new JSONObject(
-					"[{\"character_id\":1,\"crime_coef\":120,\"body_coef\":30,\"intelli_coef\":40,\"mental_coef\":50,\"ex_stress_care\":0}]"));
-				Singleton<TutorialDataManager>.Instance.isSameServerAndLocal = true;
 				Application.LoadLevel("GameMenu");
 				GameMenuManager menu = null;
 				Assert.True(World.RunUntil(() => (menu = Object.FindObjectOfType<GameMenuManager>()) != null));
 				// The scene's photo page is a dummy: the real page takes its place before the menu initializes its pages.
 				GameObject photo = (GameObject)Object.Instantiate(Resources.Load("GameMenu/Prefabs/GameMenuPhotoPage"));
-				photo.transform.parent = menu.primaryPageRoot[4].transform.parent;
-				Object.Destroy(menu.primaryPageRoot[4]);
-				menu.primaryPageRoot[4] = photo;
+				MenuWorld.ReplacePage(menu, 4, photo);
 				Assert.True(World.RunUntil(() => Singleton<GlobalDataManager>.Instance.enableQuitOperation), string.Join("\n", EngineHost.Exceptions));
 
 				menu.footerManager.PushButton("PhotoButton");

@@ -87,5 +87,28 @@ namespace Tests
 			Singleton<GlobalDataManager>.Instance.SetDialogObject(system);
 			return system;
 		}
+
+		/// <summary>The resident managers with the player, the supporter (character 1) and the tutorials as the boot leaves them for the menu.</summary>
+		public static GameObject MenuSystems()
+		{
+			GameObject system = Systems();
+			foreach (System.Type t in new[] { typeof(TutorialDataManager), typeof(MasterDataManager), typeof(ResourceManager), typeof(PhotoDataManager),
+				typeof(CharacterDataManager), typeof(MedalDataManager), typeof(BoxDataManager), typeof(ScreenFader), typeof(AssetBundleDataManager), typeof(MissionDataManager) })
+				system.AddComponent(t);
+			Singleton<MasterDataManager>.Instance.UpdateMasterData("[{\"character_id\":1,\"name_ja\":\"Ginoza\",\"type\":1}]", MasterDataManager.MasterDataType.CHARACTER);
+			Singleton<PlayerDataManager>.Instance.Player.LastSupportChara = 1;
+			Singleton<CharacterDataManager>.Instance.CharacterManagerUpdate(new JSONObject(
+				"[{\"character_id\":1,\"crime_coef\":120,\"body_coef\":30,\"intelli_coef\":40,\"mental_coef\":50,\"ex_stress_care\":0}]"));
+			Singleton<TutorialDataManager>.Instance.isSameServerAndLocal = true;
+			return system;
+		}
+
+		/// <summary>Puts a real primary page in place of the menu scene's dummy one, before the menu initializes its pages.</summary>
+		public static void ReplacePage(GameMenuManager menu, int index, GameObject page)
+		{
+			page.transform.parent = menu.primaryPageRoot[index].transform.parent;
+			Object.Destroy(menu.primaryPageRoot[index]);
+			menu.primaryPageRoot[index] = page;
+		}
 	}
 }

@@ -64,19 +64,11 @@ namespace Tests
 			{
 				string asked = null;
 				server.Answer = path => { if (path.Contains("mission/list")) asked = path; return path.Contains("mission/list") ? Answer : "{\"status_detail_code\":2000}"; };
-				GameObject system = MenuWorld.Systems();
-				foreach (System.Type t in new[] { typeof(TutorialDataManager), typeof(MasterDataManager), typeof(ResourceManager), typeof(PhotoDataManager),
-					typeof(CharacterDataManager), typeof(MedalDataManager), typeof(BoxDataManager), typeof(ScreenFader), typeof(AssetBundleDataManager), typeof(MissionDataManager) })
-					system.AddComponent(t);
+				MenuWorld.MenuSystems();
 				MasterDataManager master = Singleton<MasterDataManager>.Instance;
-				master.UpdateMasterData("[{\"character_id\":1,\"name_ja\":\"Ginoza\",\"type\":1}]", MasterDataManager.MasterDataType.CHARACTER);
 				master.UpdateMasterData("[{\"stage_id\":1001,\"name_ja\":\"Shinjuku\",\"type\":1}]", MasterDataManager.MasterDataType.STAGE);
 				master.UpdateMasterData("[{\"area_id\":100101,\"stage_id\":1001,\"area_no\":1,\"name_ja\":\"Kabukicho\",\"type\":1,\"symbol_pos_x\":-100,\"symbol_pos_y\":50},"
 					+ "{\"area_id\":100102,\"stage_id\":1001,\"area_no\":2,\"name_ja\":\"Okubo\",\"type\":1,\"symbol_pos_x\":120,\"symbol_pos_y\":-40}]", MasterDataManager.MasterDataType.AREA);
-				Singleton<PlayerDataManager>.Instance.Player.LastSupportChara = 1;
-				Singleton<CharacterDataManager>.Instance.CharacterManagerUpdate(new JSONObject(
-					"[{\"character_id\":1,\"crime_coef\":120,\"body_coef\":30,\"intelli_coef\":40,\"mental_coef\":50,\"ex_stress_care\":0}]"));
-				Singleton<TutorialDataManager>.Instance.isSameServerAndLocal = true;
 				// The stage's area background atlas, as a bundle the game holds from an earlier download (the download server is not reachable here).
 				System.IO.MemoryStream zip = new System.IO.MemoryStream();
 				using (System.IO.Compression.ZipArchive a = new System.IO.Compression.ZipArchive(zip, System.IO.Compression.ZipArchiveMode.Create, true))
@@ -90,9 +82,7 @@ namespace Tests
 				AreaMap();
 				GameObject page = new GameObject("Mission");
 				page.AddComponent<GameMenuMissionPageManager>();
-				page.transform.parent = menu.primaryPageRoot[2].transform.parent;
-				Object.Destroy(menu.primaryPageRoot[2]);
-				menu.primaryPageRoot[2] = page;
+				MenuWorld.ReplacePage(menu, 2, page);
 				Assert.True(World.RunUntil(() => Singleton<GlobalDataManager>.Instance.enableQuitOperation), string.Join("\n", EngineHost.Exceptions));
 
 				menu.footerManager.PushButton("MissionButton");

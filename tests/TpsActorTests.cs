@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -12,7 +11,7 @@ namespace Tests
 		/// <summary>TpsBattleTests' bundles; the Dominator spends 40 of its 100 energy a shot, the enemy's rifle has a muzzle and bullets.</summary>
 		private static Dictionary<string, Dictionary<string, string>> Bundles()
 		{
-			var b = (Dictionary<string, Dictionary<string, string>>)Call("Bundles");
+			var b = TpsBattleTests.Bundles();
 			var param = b["tps_param"];
 			param["BCR_ParamList.asset.json"] = param["BCR_ParamList.asset.json"].Replace("\"life\": 100", "\"life\": 2500")
 				.Replace("\"asset_id\": \"W1\"", "\"asset_id\": \"W1\", \"lifeDamage\": 20, \"accuracy\": 1, \"shotNum\": 1, \"burstNum\": 1, \"firingSpeed\": 0.5, \"bulletSpeed\": 100, \"range\": 100");
@@ -28,44 +27,17 @@ namespace Tests
 			return b;
 		}
 
-		private static object Call(string method)
-		{
-			return typeof(TpsBattleTests).GetMethod(method, BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, null);
-		}
-
-		private static T Field<T>(object target, string name)
-		{
-			for (Type t = target.GetType(); t != null; t = t.BaseType)
-			{
-				FieldInfo f = t.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly);
-				if (f != null) return (T)f.GetValue(target);
-			}
-			throw new ArgumentException(name);
-		}
-
 		/// <summary>Title → TPS → loading up to Ready, as TpsBattleTests does it; then the body.</summary>
 		private static void InBattle(Action<BCR_TPS_Manager> body)
 		{
 			using (new TpsBundleServer(Bundles()))
 			{
-				World.Launch();
-				Action<string> host = EngineHost.SceneBuilder;
-				EngineHost.SceneBuilder = n => { if (n == "TpsTestBG") Call("BuildBG"); else if (n == "TpsTestStage") Call("BuildStage"); else host(n); };
-				EngineHost.Run(0.5f);
-				Input.Tap(new Vector2(Screen.width / 2, Screen.height / 2));
-				Assert.True(World.RunUntil(() => Application.loadedLevelName == "Title" && World.Login.IsLoggedIn()));
-				EngineHost.Run(0.5f);
-				UnityEngine.Object.FindObjectOfType<BCR_Title>().OnButtonTPS();
-				Assert.True(World.RunUntil(() => Application.loadedLevelName == "TPS"));
-				Singleton<MissionDataManager>.Instance.Core.SetMissionId("", "", 1001);
-				Singleton<MissionDataManager>.Instance.Core.NextInGameState();
 				try
 				{
-					Assert.True(World.RunUntil(() => BCR_TPS_Manager.Instance.IsReady() || EngineHost.Exceptions.Count > 0));
-					Assert.Empty(EngineHost.Exceptions);
+					TpsBattleTests.ToReady();
 					// the battle UI (no panels here) holds the clock at 0 until its Start has finished: leave it out
 					UnityEngine.Object.FindObjectOfType<BCR_TPS_Main>().enabled = false;   // the script flow stops at Ready: the test drives the actors
-					s_ui = Field<BCR_TPS_UI>(BCR_TPS_Manager.Instance, "m_ui");
+					s_ui = Inspector.Get<BCR_TPS_UI>(BCR_TPS_Manager.Instance, "m_ui");
 					s_ui.enabled = false;
 					BCR_TPS_Time.SetTimeScale(1f);
 					body(BCR_TPS_Manager.Instance);
@@ -80,7 +52,7 @@ namespace Tests
 		/// <summary>Hands the battle UI (not built here) the life gauge, and the player camera the shake, that the player's damage reports to.</summary>
 		private static void WithLifeGauge(Action damage)
 		{
-			BCR_TPS_PlayerCamera camera = Field<BCR_TPS_PlayerCamera>(BCR_TPS_Manager.Instance.GetPlayer(), "m_playerCamera");
+			BCR_TPS_PlayerCamera camera = Inspector.Get<BCR_TPS_PlayerCamera>(BCR_TPS_Manager.Instance.GetPlayer(), "m_playerCamera");
 			PSY_FPS_PlayerCameraAnimCtrl shake = camera.transform.parent.gameObject.AddComponent<PSY_FPS_PlayerCameraAnimCtrl>();
 			Inspector.Set(shake, "AnimListDamage", new AnimationClip[0]);
 			Inspector.Set(shake, "AnimListAvoid", new AnimationClip[0]);
@@ -96,13 +68,11 @@ namespace Tests
 			Inspector.Set(s_ui, "m_UIPlayer", null);   // the rest of the panel (messages, shot marks) is not there
 		}
 
-		/// <summary>The first enemy soldier; its attack sign (from the TPSSystem prefab, which has no Animation on it here) gets one.</summary>
+		/// <summary>The first enemy soldier.</summary>
 		private static BCR_TPS_EnemySoldier FirstEnemy(BCR_TPS_Manager manager)
 		{
 			BCR_TPS_Enemy found = null;
 			manager.EnumerateEnemy(e => { found = e; return false; });
-			BCR_TPS_UIAttackSign sign = Field<BCR_TPS_UIAttackSign>(found, "m_attackSign");
-			Inspector.Set(sign, "m_animation", sign.GetComponent<Animation>() ?? sign.gameObject.AddComponent<Animation>());
 			return (BCR_TPS_EnemySoldier)found;
 		}
 
@@ -177,8 +147,8 @@ namespace Tests
 				Vector3 start = bullet.transform.position;
 				EngineHost.Step(1f / 30f);
 				Assert.True(Vector3.Distance(start, bullet.transform.position) > 1f);   // 250 m/s
-				Assert.Equal(1000, Field<int>(bullet, "m_damage"));
-				Hit(enemy, Field<int>(bullet, "m_damage"));
+				Assert.Equal(1000, Inspector.Get<int>(bullet, "m_damage"));
+				Hit(enemy, Inspector.Get<int>(bullet, "m_damage"));
 				Assert.Equal(1500, enemy.GetLife());
 				Assert.False(enemy.IsDead());
 			});
@@ -200,9 +170,9 @@ namespace Tests
 				enemy.StartActionAttack(1);
 				Assert.True(World.RunUntil(() => Flying().Count > 0, 3f));
 				BCR_TPS_Bullet shot = Flying()[0];
-				Assert.Equal(20, Field<int>(shot, "m_damage"));
+				Assert.Equal(20, Inspector.Get<int>(shot, "m_damage"));
 				// the enemy's bullet reaching the player, as its ray would
-				WithLifeGauge(() => Shot(player, Field<int>(shot, "m_damage")));
+				WithLifeGauge(() => Shot(player, Inspector.Get<int>(shot, "m_damage")));
 				Assert.Equal(80, player.GetLife());
 
 				Hit(enemy, 1000);
@@ -240,7 +210,7 @@ namespace Tests
 			{
 				BCR_TPS_EnemySoldier enemy = FirstEnemy(manager);
 				enemy.Activate("enemy1", Path());
-				BCR_TPS_SoldierWeapon weapon = Field<BCR_TPS_Soldier>(enemy, "m_soldier").GetEquipWeapon();
+				BCR_TPS_SoldierWeapon weapon = Inspector.Get<BCR_TPS_Soldier>(enemy, "m_soldier").GetEquipWeapon();
 				Vector3 aim = manager.GetPlayer().GetLockOnPosition();
 				Assert.NotNull(weapon.ShootAt(null, aim, BCR_TPS_Target.DamageAttribute.None, BCR_TPS_Target.Attribute.Enemy));
 				Assert.Null(weapon.ShootAt(null, aim, BCR_TPS_Target.DamageAttribute.None, BCR_TPS_Target.Attribute.Enemy));

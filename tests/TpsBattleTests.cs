@@ -138,28 +138,34 @@ namespace Tests
 			Inspector.Set(g.AddComponent<BCR_TPS_Stage>(), "m_scriptList", new[] { script });
 		}
 
+		/// <summary>Boot → Title → the TPS button → the manager's loading states up to Ready, with the bundles that a TpsBundleServer serves.</summary>
+		internal static void ToReady()
+		{
+			World.Launch();
+			Action<string> host = EngineHost.SceneBuilder;
+			EngineHost.SceneBuilder = n => { if (n == "TpsTestBG") BuildBG(); else if (n == "TpsTestStage") BuildStage(); else host(n); };
+			EngineHost.Run(0.5f);
+			Input.Tap(new Vector2(Screen.width / 2, Screen.height / 2));
+			Assert.True(World.RunUntil(() => Application.loadedLevelName == "Title" && World.Login.IsLoggedIn()));
+			EngineHost.Run(0.5f);
+			UnityEngine.Object.FindObjectOfType<BCR_Title>().OnButtonTPS();
+			Assert.True(World.RunUntil(() => Application.loadedLevelName == "TPS"));
+			// the mission flow's battle choice, which BCR_TPS_Main picks up once the param list is in
+			Singleton<MissionDataManager>.Instance.Core.SetMissionId("", "", 1001);
+			Singleton<MissionDataManager>.Instance.Core.NextInGameState();
+			Assert.True(World.RunUntil(() => BCR_TPS_Manager.Instance.IsReady() || EngineHost.Exceptions.Count > 0));
+			Assert.Empty(EngineHost.Exceptions);
+		}
+
 		/// <summary>Title → TPS scene → the manager's loading states, served by the loopback bundle server, up to Ready.</summary>
 		[Fact]
 		public void TitleTpsButtonLoadsTheBattleThroughTheAssetManagerUpToReady()
 		{
 			using (new TpsBundleServer(Bundles()))
 			{
-				World.Launch();
-				Action<string> host = EngineHost.SceneBuilder;
-				EngineHost.SceneBuilder = n => { if (n == "TpsTestBG") BuildBG(); else if (n == "TpsTestStage") BuildStage(); else host(n); };
-				EngineHost.Run(0.5f);
-				Input.Tap(new Vector2(Screen.width / 2, Screen.height / 2));
-				Assert.True(World.RunUntil(() => Application.loadedLevelName == "Title" && World.Login.IsLoggedIn()));
-				EngineHost.Run(0.5f);
-				UnityEngine.Object.FindObjectOfType<BCR_Title>().OnButtonTPS();
-				Assert.True(World.RunUntil(() => Application.loadedLevelName == "TPS"));
-				// the mission flow's battle choice, which BCR_TPS_Main picks up once the param list is in
-				Singleton<MissionDataManager>.Instance.Core.SetMissionId("", "", 1001);
-				Singleton<MissionDataManager>.Instance.Core.NextInGameState();
 				try
 				{
-					Assert.True(World.RunUntil(() => BCR_TPS_Manager.Instance.IsReady() || EngineHost.Exceptions.Count > 0));
-					Assert.Empty(EngineHost.Exceptions);
+					ToReady();
 					BCR_TPS_Manager manager = BCR_TPS_Manager.Instance;
 					Assert.Equal(1f, manager.GetSetupProgress());
 					Assert.Equal(1001, BCR_TPS_Database.GetMissionId());

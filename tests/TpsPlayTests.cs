@@ -8,40 +8,18 @@ namespace Tests
 	/// <summary>The TPS battle from Ready into play: a clear, a game over and the HUD (issue 9, jobs 1 and 3).</summary>
 	public class TpsPlayTests
 	{
-		private static object Field(object o, string name)
-		{
-			for (Type t = o.GetType(); t != null; t = t.BaseType)
-			{
-				System.Reflection.FieldInfo f = t.GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly);
-				if (f != null) return f.GetValue(o);
-			}
-			throw new ArgumentException(name);
-		}
-
-		private static string State() { return Field(BCR_TPS_Manager.Instance, "m_state").ToString(); }
+		private static string State() { return Inspector.Get<object>(BCR_TPS_Manager.Instance, "m_state").ToString(); }
 
 		private static void ToReady()
 		{
-			World.Launch();
-			Action<string> host = EngineHost.SceneBuilder;
-			EngineHost.SceneBuilder = n => { if (n == "TpsTestBG") TpsBattleTests.BuildBG(); else if (n == "TpsTestStage") TpsBattleTests.BuildStage(); else host(n); };
-			EngineHost.Run(0.5f);
-			Input.Tap(new Vector2(Screen.width / 2, Screen.height / 2));
-			Assert.True(World.RunUntil(() => Application.loadedLevelName == "Title" && World.Login.IsLoggedIn()));
-			EngineHost.Run(0.5f);
-			UnityEngine.Object.FindObjectOfType<BCR_Title>().OnButtonTPS();
-			Assert.True(World.RunUntil(() => Application.loadedLevelName == "TPS"));
-			Singleton<MissionDataManager>.Instance.Core.SetMissionId("", "", 1001);
-			Singleton<MissionDataManager>.Instance.Core.NextInGameState();
-			Assert.True(World.RunUntil(() => BCR_TPS_Manager.Instance.IsReady() || EngineHost.Exceptions.Count > 0));
-			Assert.Empty(EngineHost.Exceptions);
+			TpsBattleTests.ToReady();
 			Transform uiRoot = UnityEngine.Object.FindObjectOfType<BCR_TPS_System>().GetUI().transform.Find("UIRoot");
 			// the start banners' and the decoration's clips are editor-made art, which the prefab form does not carry
 			foreach (string banner in new[] { "UiBattle_Conversion/Start", "UiBattle_Conversion/Zone", "UiBattle_Conversion/End", "UiBattle_Decoration" })
 				uiRoot.Find(banner).GetComponent<Animation>().clip = new AnimationClip { name = banner.Replace('/', '_') };
 			// so are the hand's motions
 			foreach (BCR_TPS_HandAnimation hand in UnityEngine.Object.FindObjectsOfType<BCR_TPS_HandAnimation>())
-				foreach (BCR_TPS_HandAnimationParam.Property motion in ((BCR_TPS_HandAnimation.Subset)Field(hand, "m_animSubsetList")).animationList)
+				foreach (BCR_TPS_HandAnimationParam.Property motion in Inspector.Get<BCR_TPS_HandAnimation.Subset>(hand, "m_animSubsetList").animationList)
 					motion.clip = new AnimationClip { name = "hand" + motion.GetHashCode() };
 		}
 
@@ -51,7 +29,7 @@ namespace Tests
 			ToReady();
 			// a player past the first-result tutorials (whose mission data a first result would delete)
 			Singleton<TutorialDataManager>.Instance.TutorialData = (1L << (int)TutorialType.OLD_RESULT) | (1L << (int)TutorialType.FIRST_RESULT);
-			Assert.True(World.RunUntil(() => State() == "Playable" && (bool)Field(UI(), "m_IsFinishStart") || EngineHost.Exceptions.Count > 0, 10f));
+			Assert.True(World.RunUntil(() => State() == "Playable" && Inspector.Get<bool>(UI(), "m_IsFinishStart") || EngineHost.Exceptions.Count > 0, 10f));
 			EngineHost.Run(0.5f);
 			Assert.Empty(EngineHost.Exceptions);
 			return BCR_TPS_Manager.Instance;
