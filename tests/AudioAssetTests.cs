@@ -3,7 +3,6 @@ using System.Collections.Concurrent;
 using System.IO;
 using System.Linq;
 using System.Net;
-using System.Net.Sockets;
 using System.Text;
 using AssetBundleManagerCS;
 using UnityEngine;
@@ -20,12 +19,7 @@ namespace Tests
 
 		public AudioServer()
 		{
-			TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-			probe.Start();
-			string url = "http://127.0.0.1:" + ((IPEndPoint)probe.LocalEndpoint).Port + "/";
-			probe.Stop();
-			m_Listener.Prefixes.Add(url);
-			m_Listener.Start();
+			string url = World.Listen(m_Listener);
 			GlobalDataManager.DL_SERVER_PATH = GlobalDataManager.GAME_SERVER_PATH = url;
 			System.Threading.Tasks.Task.Run(async () =>
 			{

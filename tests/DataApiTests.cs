@@ -1,6 +1,5 @@
 using System;
 using System.Net;
-using System.Net.Sockets;
 using System.Text;
 using UnityEngine;
 using Xunit;
@@ -25,13 +24,9 @@ namespace Tests
 		/// <summary>Answers the request that the call sends with the JSON, ciphered as the game server sends it; returns the error code the game keeps.</summary>
 		public static int Answer(Action<CommunicationManager> call, WEBAPI_TYPE api, CONNECTION_PROCESS process, string json)
 		{
-			TcpListener probe = new(IPAddress.Loopback, 0);
-			probe.Start();
-			string server = $"http://127.0.0.1:{((IPEndPoint)probe.LocalEndpoint).Port}/", saved = GlobalDataManager.SERVER_PATH, savedGame = GlobalDataManager.GAME_SERVER_PATH;
-			probe.Stop();
+			string saved = GlobalDataManager.SERVER_PATH, savedGame = GlobalDataManager.GAME_SERVER_PATH;
 			using HttpListener listener = new();
-			listener.Prefixes.Add(server);
-			listener.Start();
+			string server = World.Listen(listener);
 			byte[] body = Encoding.UTF8.GetBytes(new BlowFishCS.BlowFish("BLOWFISH_KEY_PLACEHOLDER").Encrypt_CBC(JSONThread.Encode64String(json)));
 			listener.GetContextAsync().ContinueWith(t => { t.Result.Response.OutputStream.Write(body); t.Result.Response.Close(); });
 			GlobalDataManager.SERVER_PATH = GlobalDataManager.GAME_SERVER_PATH = server;

@@ -1,6 +1,5 @@
 using System;
 using System.Net;
-using System.Net.Sockets;
 using System.Text;
 using UnityEngine;
 using Xunit;
@@ -16,12 +15,7 @@ namespace Tests
 
 		public MenuApiServer()
 		{
-			TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-			probe.Start();
-			string url = "http://127.0.0.1:" + ((IPEndPoint)probe.LocalEndpoint).Port + "/";
-			probe.Stop();
-			listener.Prefixes.Add(url);
-			listener.Start();
+			string url = World.Listen(listener);
 			GlobalDataManager.SERVER_PATH = GlobalDataManager.GAME_SERVER_PATH = url;
 			System.Threading.Tasks.Task.Run(async () =>
 			{

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Net;
-using System.Net.Sockets;
 using System.Text;
 using BlowFishCS;
 using UnityEngine;
@@ -21,13 +20,7 @@ namespace Tests
 
 		public NetworkHttpServer()
 		{
-			TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-			probe.Start();
-			int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-			probe.Stop();
-			Url = "http://127.0.0.1:" + port + "/";
-			listener.Prefixes.Add(Url);
-			listener.Start();
+			Url = World.Listen(listener);
 			GlobalDataManager.GAME_SERVER_PATH = Url;
 			System.Threading.Tasks.Task.Run(Loop);
 		}

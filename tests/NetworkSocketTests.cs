@@ -1,6 +1,5 @@
 using System;
 using System.Net;
-using System.Net.Sockets;
 using System.Net.WebSockets;
 using System.Reflection;
 using System.Text;
@@ -23,13 +22,7 @@ namespace Tests
 
 		public NetworkSocketServer()
 		{
-			TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-			probe.Start();
-			int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-			probe.Stop();
-			listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
-			Url = "ws://127.0.0.1:" + port + "/";
-			listener.Start();
+			Url = "ws" + World.Listen(listener).Substring("http".Length);
 			System.Threading.Tasks.Task.Run(Loop);
 		}
 

@@ -4,7 +4,6 @@ using System.IO;
 using System.IO.Compression;
 using System.Linq;
 using System.Net;
-using System.Net.Sockets;
 using BCR.Network.Task;
 using UnityEngine;
 using Xunit;
@@ -170,13 +169,7 @@ namespace Tests
 
 			public BundleServer(string name)
 			{
-				TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-				probe.Start();
-				string url = "http://127.0.0.1:" + ((IPEndPoint)probe.LocalEndpoint).Port + "/";
-				probe.Stop();
-				m_listener.Prefixes.Add(url);
-				m_listener.Start();
-				GlobalDataManager.DL_SERVER_PATH = url;
+				GlobalDataManager.DL_SERVER_PATH = World.Listen(m_listener);
 				string path = "/resource/assetbundle/p/" + new Base64str("UTF-8").EncodeHex(name) + "?";
 				System.Threading.Tasks.Task.Run(async () =>
 				{

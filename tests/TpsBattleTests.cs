@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.IO.Compression;
 using System.Net;
-using System.Net.Sockets;
 using System.Text;
 using UnityEngine;
 using Xunit;
@@ -33,14 +32,8 @@ namespace Tests
 			Serve(OBMEREX_AssetManager.ManagementInfoFileName, Zip(new Dictionary<string, byte[]> { { "AssetManagement.bytes", File.ReadAllBytes(infoFile) } }));
 			File.Delete(infoFile);
 
-			TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-			probe.Start();
-			int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-			probe.Stop();
-			m_listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
-			m_listener.Start();
+			GlobalDataManager.DL_SERVER_PATH = World.Listen(m_listener);
 			System.Threading.Tasks.Task.Run(Loop);
-			GlobalDataManager.DL_SERVER_PATH = "http://127.0.0.1:" + port + "/";
 		}
 
 		private void Serve(string bundleName, byte[] zip) { m_files["/resource/assetbundle/p/" + new Base64str("UTF-8").EncodeHex(bundleName)] = zip; }

@@ -31,6 +31,18 @@ namespace Tests
 			return true;
 		}
 
+		/// <summary>Starts the listener of a stand-in server on a free loopback port; returns its "http://127.0.0.1:port/".</summary>
+		public static string Listen(System.Net.HttpListener listener)
+		{
+			System.Net.Sockets.TcpListener probe = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+			probe.Start();
+			string url = "http://127.0.0.1:" + ((System.Net.IPEndPoint)probe.LocalEndpoint).Port + "/";
+			probe.Stop();
+			listener.Prefixes.Add(url);
+			listener.Start();
+			return url;
+		}
+
 		public static BCR_LoginManager Login { get { return OBMEREX_SingletonMonoBehaviour<BCR_LoginManager>.Instance; } }
 		public static BCR_MainSystem MainSystem { get { return OBMEREX_SingletonMonoBehaviour<BCR_MainSystem>.Instance; } }
 	}
