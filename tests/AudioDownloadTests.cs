@@ -58,7 +58,7 @@ namespace Tests
 				Assert.DoesNotContain(server.Requests, r => r.Contains(AudioServer.Hex("photo_0001")));
 				Assert.Equal(2, Singleton<AssetBundleDataManager>.Instance.GetAssetBundleVersion("common/sound/bgm", "bgm_mission"));
 				Assert.Equal(5, Singleton<PlayerDataManager>.Instance.DataLoad(SAVEDATACOLUMN.MAS_RESVER));
-				AudioManagerTests.NoExceptions();
+				Assert.Empty(EngineHost.Exceptions);
 			}
 		}
 
@@ -72,7 +72,7 @@ namespace Tests
 				Assert.True(World.RunUntil(() => Application.loadedLevelName == "NowLoading", 10f));
 				Assert.Equal(MAINSCENE.APPUPDATE, Singleton<SceneManager>.Instance.nextSceneId);
 				Assert.DoesNotContain("/api/resource/check", server.Requests);
-				AudioManagerTests.NoExceptions();
+				Assert.Empty(EngineHost.Exceptions);
 			}
 		}
 

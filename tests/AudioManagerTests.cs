@@ -29,12 +29,6 @@ namespace Tests
 			return go.AddComponent<BCR_AudioManager>();
 		}
 
-		// Exceptions of the scripts, less the asset manager's: it reads a WWW that the stand-in may finish between two reads in a frame.
-		internal static void NoExceptions()
-		{
-			Assert.DoesNotContain(EngineHost.Exceptions, e => !e.StackTrace.Contains("OBMEREX_AssetManager.UpdateStateSetup"));
-		}
-
 		private static float Volume(OBMEREX_AudioObject ao) { return ao.GetAudioObject().primaryAudioSource.volume; }
 
 		[Fact]
@@ -61,7 +55,7 @@ namespace Tests
 			EngineHost.Run(0.6f);
 			Assert.False(OBMEREX_AudioManager.IsPlayingBGM());
 			Assert.Empty(OBMEREX_AudioManager.GetPlayingAudioObjects());
-			NoExceptions();
+			Assert.Empty(EngineHost.Exceptions);
 		}
 
 		[Fact]

@@ -45,7 +45,7 @@ namespace Tests
 			Assert.InRange(sound.GetBGMVolume(), 0.2f, 0.6f);
 			EngineHost.Run(0.2f);
 			Assert.False(sound.IsPlayingBGM());
-			AudioManagerTests.NoExceptions();
+			Assert.Empty(EngineHost.Exceptions);
 		}
 
 		[Fact]

@@ -69,7 +69,7 @@ namespace Tests
 
 				EngineHost.Run(0.6f);
 				Assert.False(explosion.gameObject.activeSelf);
-				AudioManagerTests.NoExceptions();   // less the Boot asset manager's known race
+				Assert.Empty(EngineHost.Exceptions);
 			}
 			finally { BCR_TPS_Manager.s_instance = null; }
 		}
@@ -110,7 +110,7 @@ namespace Tests
 				Assert.Equal(0f, shard.velocity.y);   // the paused game adds no fall
 			}
 			finally { BCR_TPS_Time.Initialize(); }
-			AudioManagerTests.NoExceptions();   // less the Boot asset manager's known race
+			Assert.Empty(EngineHost.Exceptions);
 		}
 
 		[Fact]
@@ -145,7 +145,7 @@ namespace Tests
 				Assert.False(slow.activeSelf);
 			}
 			finally { BCR_TPS_Time.Initialize(); }
-			AudioManagerTests.NoExceptions();   // less the Boot asset manager's known race
+			Assert.Empty(EngineHost.Exceptions);
 		}
 
 		[Fact]
@@ -175,7 +175,7 @@ namespace Tests
 				Assert.Equal(5f, tween.transform.position.x, 3);
 			}
 			finally { BCR_TPS_Time.Initialize(); }
-			AudioManagerTests.NoExceptions();   // less the Boot asset manager's known race
+			Assert.Empty(EngineHost.Exceptions);
 		}
 	}
 }
