@@ -1,68 +1,25 @@
 using System;
-using System.Collections.Concurrent;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Text;
 using AssetBundleManagerCS;
 using UnityEngine;
 using Xunit;
 
 namespace Tests
 {
-	/// <summary>The download and game server on this machine (loopback only), set in the settings while it runs; no body is a 404.</summary>
-	internal sealed class AudioServer : IDisposable
-	{
-		private readonly HttpListener m_Listener = new HttpListener();
-		public readonly ConcurrentQueue<string> Requests = new ConcurrentQueue<string>();
-		public Func<string, string> Body = path => null;
-
-		public AudioServer()
-		{
-			string url = World.Listen(m_Listener);
-			GlobalDataManager.DL_SERVER_PATH = GlobalDataManager.GAME_SERVER_PATH = url;
-			System.Threading.Tasks.Task.Run(async () =>
-			{
-				try
-				{
-					while (true)
-					{
-						HttpListenerContext c = await m_Listener.GetContextAsync();
-						Requests.Enqueue(c.Request.RawUrl);
-						string text = Body(c.Request.RawUrl);
-						c.Response.StatusCode = text == null ? 404 : 200;
-						byte[] body = Encoding.UTF8.GetBytes(text ?? "");
-						c.Response.OutputStream.Write(body, 0, body.Length);
-						c.Response.Close();
-					}
-				}
-				catch (Exception) { }
-			});
-		}
-
-		public void Dispose()
-		{
-			m_Listener.Close();
-			GlobalDataManager.DL_SERVER_PATH = GlobalDataManager.GAME_SERVER_PATH = "http://localhost/";
-		}
-
-		public static string Hex(string name) { return new Base64str("UTF-8").EncodeHex(name); }
-	}
-
 	public class AudioAssetTests
 	{
 		[Fact]
 		public void LoadManagerFetchesABundleInTheBackgroundKeepsItGivesThePrefabByNameAndUnloadsIt()
 		{
 			World.Launch();
-			using (AudioServer server = new AudioServer())
+			World.Server.Answer("models/ModelViewer/Cube.assetbundle", 200, new byte[] { 1 });
 			{
-				server.Body = path => path.StartsWith("/models/") ? "bundle" : null;
 				LoadManager load = new GameObject("Load").AddComponent<LoadManager>();
 				load.gameObject.AddComponent<GlobalDataManager>();
 				LoadManager.LoadObjectInfo info = load.LoadObjectBackGround("ModelViewer/Cube", "models", 2);
 				Assert.True(World.RunUntil(() => load.GetLoadObjectInfo("ModelViewer/Cube") != null));
-				Assert.Contains("/models/ModelViewer/Cube.assetbundle", server.Requests);
+				Assert.Contains("models/ModelViewer/Cube.assetbundle", World.Asked());
 				Assert.NotNull(info.assetBundle);
 				Assert.Equal(LoadManager.ASSETS_BUNDLE_LOAD_STATUS.ABLS_CONPLETE, load.GetLoadObjectInfoStatus("ModelViewer/Cube"));
 
@@ -97,19 +54,17 @@ namespace Tests
 			World.Launch();
 			EngineHost.Step(0.1f);
 			ResourceManager resources = new GameObject("Resources").AddComponent<ResourceManager>();
-			string hex = AudioServer.Hex("bgm_mission");
-			using (AudioServer server = new AudioServer())
+			string hex = AudioDownloadTests.Hex("bgm_mission");
 			{
-				server.Body = path => path.Contains(hex) ? "bundle" : null;
 				AssetBundleManager bundle;
 				Assert.True(Download(resources, out bundle));
 				Assert.Equal(AssetBundleManager.STATUS.SUCCESS, bundle.Status);
-				Assert.Null(bundle.LoadAudioClip("bgm_mission"));
-				string request = server.Requests.First(r => r.Contains(hex));
+				Assert.NotNull(bundle.LoadAudioClip("bgm_mission"));
+				string request = World.Server.Requests.First(r => r.RawUrl.Contains(hex)).RawUrl;
 				Assert.StartsWith("/resource/assetbundle/p/" + hex + "?datab=", request);
 				Assert.EndsWith("&appver=" + GlobalDataManager.APP_VER, request);
 
-				server.Body = path => null;
+				World.Server.Answer("resource/assetbundle/p/" + hex, 404);
 				Assert.False(Download(resources, out bundle));
 				AssetBundleHolder.SetAssetBundle("common/sound/bgm", "bgm_mission", 3, new AssetBundle(new byte[0]));
 				Assert.True(Download(resources, out bundle));

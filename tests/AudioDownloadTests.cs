@@ -1,4 +1,3 @@
-using BlowFishCS;
 using UnityEngine;
 using Xunit;
 
@@ -6,17 +5,8 @@ namespace Tests
 {
 	public class AudioDownloadTests
 	{
-		// A game server answer: the JSON in Base64, in Blowfish CBC with the game's key, as JSONThread reads it.
-		private static string Answer(string json)
-		{
-			return new BlowFish(GlobalDataManager.Angle(false, "BLOWFISH_KEY_PLACEHOLDER")).Encrypt_CBC(JSONThread.Encode64String(json));
-		}
-
-		private static string Versions(int app) { return Answer("{\"status_detail_code\":2000,\"app_ver\":" + app + ",\"res_ver\":5}"); }
-
-		private static readonly string Bundles = Answer("{\"status_detail_code\":2000,\"result_data\":{\"resource\":[" +
-			"{\"id\":1,\"file_type\":0,\"dir\":\"common/sound/bgm\",\"file_name\":\"bgm_mission\",\"version\":2,\"date_start\":\"\",\"date_end\":\"\"}," +
-			"{\"id\":2,\"file_type\":0,\"dir\":\"photo\",\"file_name\":\"photo_0001\",\"version\":1,\"date_start\":\"\",\"date_end\":\"\"}]}}");
+		/// <summary>A bundle's name as the download URL carries it.</summary>
+		internal static string Hex(string name) { return new Base64str("UTF-8").EncodeHex(name); }
 
 		private static DownloadingLoad Downloading()
 		{
@@ -49,31 +39,23 @@ namespace Tests
 		public void DownloadingChecksTheVersionsFetchesTheListedBundlesAndGoesOnToTheMenu()
 		{
 			Downloading();
-			string hex = AudioServer.Hex("bgm_mission");
-			using (AudioServer server = new AudioServer())
-			{
-				server.Body = path => path == "/api/client/ver" ? Versions(1) : path == "/api/resource/check" ? Bundles : path.Contains(hex) ? "bundle" : null;
-				Assert.True(World.RunUntil(() => Application.loadedLevelName == "GameMenu", 30f));
-				Assert.Contains(server.Requests, r => r.StartsWith("/resource/assetbundle/p/" + hex));
-				Assert.DoesNotContain(server.Requests, r => r.Contains(AudioServer.Hex("photo_0001")));
-				Assert.Equal(2, Singleton<AssetBundleDataManager>.Instance.GetAssetBundleVersion("common/sound/bgm", "bgm_mission"));
-				Assert.Equal(5, Singleton<PlayerDataManager>.Instance.DataLoad(SAVEDATACOLUMN.MAS_RESVER));
-				Assert.Empty(EngineHost.Exceptions);
-			}
+			Assert.True(World.RunUntil(() => Application.loadedLevelName == "GameMenu", 30f));
+			Assert.Contains("resource/assetbundle/p/" + Hex("bgm_mission"), World.Asked());
+			Assert.DoesNotContain("resource/assetbundle/p/" + Hex("photo_0001"), World.Asked());
+			Assert.Equal(2, Singleton<AssetBundleDataManager>.Instance.GetAssetBundleVersion("common/sound/bgm", "bgm_mission"));
+			Assert.Equal(5, Singleton<PlayerDataManager>.Instance.DataLoad(SAVEDATACOLUMN.MAS_RESVER));
+			Assert.Empty(EngineHost.Exceptions);
 		}
 
 		[Fact]
 		public void ANewerAppOnTheServerSendsThePlayerToTheAppUpdateSceneWithoutAskingForTheBundleList()
 		{
 			Downloading();
-			using (AudioServer server = new AudioServer())
-			{
-				server.Body = path => path == "/api/client/ver" ? Versions(GlobalDataManager.APP_VER + 1) : null;
-				Assert.True(World.RunUntil(() => Application.loadedLevelName == "NowLoading", 10f));
-				Assert.Equal(MAINSCENE.APPUPDATE, Singleton<SceneManager>.Instance.nextSceneId);
-				Assert.DoesNotContain("/api/resource/check", server.Requests);
-				Assert.Empty(EngineHost.Exceptions);
-			}
+			World.Server.Answer("api/client/ver", "{\"status_detail_code\":2000,\"app_ver\":" + (GlobalDataManager.APP_VER + 1) + ",\"res_ver\":5}");
+			Assert.True(World.RunUntil(() => Application.loadedLevelName == "NowLoading", 10f));
+			Assert.Equal(MAINSCENE.APPUPDATE, Singleton<SceneManager>.Instance.nextSceneId);
+			Assert.DoesNotContain("api/resource/check", World.Asked());
+			Assert.Empty(EngineHost.Exceptions);
 		}
 
 		[Fact]

@@ -1,6 +1,4 @@
 using System;
-using System.Net;
-using System.Text;
 using UnityEngine;
 using Xunit;
 using M = MasterDataManager.MasterDataType;
@@ -21,22 +19,13 @@ namespace Tests
 
 		public static void Master(M type, string json) => MasterDataManager.Instance.UpdateMasterData(json, type);
 
-		/// <summary>Answers the request that the call sends with the JSON, ciphered as the game server sends it; returns the error code the game keeps.</summary>
-		public static int Answer(Action<CommunicationManager> call, WEBAPI_TYPE api, CONNECTION_PROCESS process, string json)
+		/// <summary>Has the game server answer the request that the call sends (to the path) with the JSON; returns the error code the game keeps.</summary>
+		public static int Answer(Action<CommunicationManager> call, string path, WEBAPI_TYPE api, CONNECTION_PROCESS process, string json)
 		{
-			string saved = GlobalDataManager.SERVER_PATH, savedGame = GlobalDataManager.GAME_SERVER_PATH;
-			using HttpListener listener = new();
-			string server = World.Listen(listener);
-			byte[] body = Encoding.UTF8.GetBytes(new BlowFishCS.BlowFish("BLOWFISH_KEY_PLACEHOLDER").Encrypt_CBC(JSONThread.Encode64String(json)));
-			listener.GetContextAsync().ContinueWith(t => { t.Result.Response.OutputStream.Write(body); t.Result.Response.Close(); });
-			GlobalDataManager.SERVER_PATH = GlobalDataManager.GAME_SERVER_PATH = server;
-			try
-			{
-				CommunicationManager cm = CommunicationManager.Instance;
-				call(cm);
-				Assert.True(World.RunUntil(() => cm.webapi_status[(int)api] == (int)CommunicationManager.WEBAPI_STATUS.CONNECT_END, 10f));
-			}
-			finally { GlobalDataManager.SERVER_PATH = saved; GlobalDataManager.GAME_SERVER_PATH = savedGame; }
+			World.Server.Answer(path, json);
+			CommunicationManager cm = CommunicationManager.Instance;
+			call(cm);
+			Assert.True(World.RunUntil(() => cm.webapi_status[(int)api] == (int)CommunicationManager.WEBAPI_STATUS.CONNECT_END, 10f));
 			return ErrorManager.Instance.GetWebApiErrorType(process);
 		}
 	}
@@ -51,7 +40,7 @@ namespace Tests
 			DataWorld.Master(M.STAGE, """[{"stage_id":1,"name_ja":"Slum","type":1}]""");
 			DataWorld.Master(M.AREA, """[{"area_id":11,"stage_id":1,"name_ja":"Under","area_no":1,"type":1,"condition_best":2},{"area_id":101,"stage_id":1,"type":11}]""");
 			DataWorld.Master(M.MISSION, $$"""[{"mission_id":1101,"area_id":11,"name_ja":"Sneak",{{Unlock}}},{"mission_id":1102,"area_id":11,{{Unlock}}},{"mission_id":10101,"area_id":101,{{Unlock}}}]""");
-			return DataWorld.Answer(cm => cm.WebApiMissionList(), WEBAPI_TYPE.MISSION_LIST, CONNECTION_PROCESS.MISSION_LIST_PROCESS, """
+			return DataWorld.Answer(cm => cm.WebApiMissionList(), "api/mission/list", WEBAPI_TYPE.MISSION_LIST, CONNECTION_PROCESS.MISSION_LIST_PROCESS, """
 				{"status_detail_code":2000,"user_mission":[{"mission_id":1101,"best_clear":1,"normal_clear":2,"fail":0,"stage_id":1,"area_id":11}],
 				"stage_list":[{"stage_id":1,"investigate_rate":50,"ave_area_stress":1.5}],
 				"area_list":[{"stage_id":1,"type":1,"area_id":11,"area_stress":30,"psychohazard":1},{"stage_id":1,"type":11,"area_id":101,"area_stress":0,"psychohazard":0}],
@@ -65,7 +54,7 @@ namespace Tests
 			DataWorld.Global();
 			DataWorld.Master(M.CHARACTER, """[{"character_id":2,"name_ja":"Masaoka","type":1},{"character_id":3,"type":2},{"character_id":10001,"type":1}]""");
 
-			int code = DataWorld.Answer(cm => cm.WebApiExStressCare("{}"), WEBAPI_TYPE.EX_STRESS_CARE, CONNECTION_PROCESS.EX_STRESS_CARE_PROCESS, """
+			int code = DataWorld.Answer(cm => cm.WebApiExStressCare("{}"), "api/character/exstresscare", WEBAPI_TYPE.EX_STRESS_CARE, CONNECTION_PROCESS.EX_STRESS_CARE_PROCESS, """
 				{"status_detail_code":2001,"server_time":"2020-01-02 03:04:05",
 				"modify_user_base":{"crime_coef":120,"body_coef":50,"intelli_coef":60,"mental_coef":70,"ex_stress_care":1},
 				"support_character":[{"character_id":2,"crime_coef":1000,"body_coef":1,"intelli_coef":2,"mental_coef":3,"ex_stress_care":4}]}
@@ -85,7 +74,7 @@ namespace Tests
 		public void AnswerWithAnErrorCodeOrWithoutOneSetsNoData()
 		{
 			DataWorld.Global();
-			int Check(string json) => DataWorld.Answer(cm => cm.WebApiCheck("{}"), WEBAPI_TYPE.CHECK, CONNECTION_PROCESS.CHECK_PROCESS, json);
+			int Check(string json) => DataWorld.Answer(cm => cm.WebApiCheck("{}"), "api/check.php", WEBAPI_TYPE.CHECK, CONNECTION_PROCESS.CHECK_PROCESS, json);
 
 			Assert.Equal(4001, Check("""{"status_detail_code":4001,"theme_id":5}"""));
 			Assert.Equal(0, PlayerDataManager.Instance.ThemeId);

@@ -50,10 +50,7 @@ namespace Tests
 		[Fact]
 		public void TheMainPagesMedalButtonOpensTheMedalPageWithTheServersMedalsOfEachCategory()
 		{
-			using (MenuApiServer server = new MenuApiServer())
 			{
-				server.Answer = path => "{\"status_detail_code\":2000,\"achieve_medal\":[{\"ach_id\":1,\"type\":1,\"name_ja\":\"Win\",\"condition\":10,\"now_cnt\":3},"
-					+ "{\"ach_id\":2,\"type\":1,\"name_ja\":\"Hit\",\"condition\":5,\"now_cnt\":5},{\"ach_id\":3,\"type\":2,\"name_ja\":\"Clear\",\"condition\":1,\"now_cnt\":0}]}";
 				GameMenuManager menu = OpenMenuBackFromABattle();
 				menu.footerManager.PushButton("MainButton");
 				EngineHost.Run(1f, 1f / 30f);

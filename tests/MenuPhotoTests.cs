@@ -7,16 +7,10 @@ namespace Tests
 {
 	public class MenuPhotoTests
 	{
-		/// <summary>The user's photos, films and gacha list as the server's user boot and gacha list answers carry them.</summary>
-		private const string Answer = "{\"status_detail_code\":2000,\"user_photo\":[{\"photo_id\":2,\"photo_lv\":3}],\"user_item\":[{\"item_id\":1001,\"num\":5}],"
-			+ "\"gacha_list\":[{\"gacha_id\":7,\"stage_id\":1001,\"price\":2,\"type\":1}]}";
-
 		[Fact]
 		public void ThePhotoButtonOpensThePhotoPageListingTheStagesPhotosFromTheServerAndItsGachaAsksToPayFilms()
 		{
-			using (MenuApiServer server = new MenuApiServer())
 			{
-				server.Answer = path => Answer;
 				MenuWorld.MenuSystems();
 				MasterDataManager master = Singleton<MasterDataManager>.Instance;
 				master.UpdateMasterData("[{\"stage_id\":1001,\"name_ja\":\"Shinjuku\",\"type\":1}]", MasterDataManager.MasterDataType.STAGE);

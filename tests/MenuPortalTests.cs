@@ -1,44 +1,8 @@
-using System;
-using System.Net;
-using System.Text;
 using UnityEngine;
 using Xunit;
 
 namespace Tests
 {
-	/// <summary>The game's API server as a stand-in on this machine: each POST gets the JSON that the test's answer gives for its path, encrypted as the game's server does.</summary>
-	public sealed class MenuApiServer : IDisposable
-	{
-		private readonly HttpListener listener = new HttpListener();
-		public Func<string, string> Answer = path => "{\"status_detail_code\":2000}";
-		private readonly string[] paths = { GlobalDataManager.SERVER_PATH, GlobalDataManager.GAME_SERVER_PATH };
-
-		public MenuApiServer()
-		{
-			string url = World.Listen(listener);
-			GlobalDataManager.SERVER_PATH = GlobalDataManager.GAME_SERVER_PATH = url;
-			System.Threading.Tasks.Task.Run(async () =>
-			{
-				while (listener.IsListening)
-				{
-					HttpListenerContext ctx;
-					try { ctx = await listener.GetContextAsync(); } catch { return; }
-					string json = Answer(ctx.Request.Url.AbsolutePath);
-					byte[] bytes = Encoding.UTF8.GetBytes(new BlowFishCS.BlowFish("BLOWFISH_KEY_PLACEHOLDER").Encrypt_CBC(Convert.ToBase64String(Encoding.UTF8.GetBytes(json))));
-					ctx.Response.OutputStream.Write(bytes, 0, bytes.Length);
-					ctx.Response.Close();
-				}
-			});
-		}
-
-		public void Dispose()
-		{
-			listener.Close();
-			GlobalDataManager.SERVER_PATH = paths[0];
-			GlobalDataManager.GAME_SERVER_PATH = paths[1];
-		}
-	}
-
 	public class MenuPortalTests
 	{
 		/// <summary>Opens the initial scene, which loads the portal title; taps through its attention screen.</summary>
@@ -60,37 +24,29 @@ namespace Tests
 		[Fact]
 		public void TheInitialSceneLoadsThePortalTitleWhoseStartChecksTheServerAndGoesToTheMenu()
 		{
-			using (MenuApiServer server = new MenuApiServer())
-			{
-				PortalTitleManager title = PortalTitle();
-				Singleton<PlayerDataManager>.Instance.DataSave(SAVEDATACOLUMN.USER_ID, "745848587");
-				string asked = null;
-				server.Answer = path => { asked = path; return "{\"status_detail_code\":2000}"; };
-				title.PushGameStart();
-				Assert.True(World.RunUntil(() => Application.loadedLevelName == "GameMenu"));
-				Assert.Equal("/api/check.php", asked);
-				Assert.Empty(EngineHost.Exceptions);
-			}
+			PortalTitleManager title = PortalTitle();
+			Singleton<PlayerDataManager>.Instance.DataSave(SAVEDATACOLUMN.USER_ID, "745848587");
+			title.PushGameStart();
+			Assert.True(World.RunUntil(() => Application.loadedLevelName == "GameMenu"));
+			Assert.Contains("api/check.php", World.Asked());
+			Assert.Empty(EngineHost.Exceptions);
 		}
 
 		[Fact]
 		public void AFailedCheckOffersRetryAndAFreshInstallIsThenShownTheAccountScreen()
 		{
-			using (MenuApiServer server = new MenuApiServer())
-			{
-				PortalTitleManager title = PortalTitle();
-				server.Answer = path => "{\"status_detail_code\":5001}";
-				title.PushGameStart();
-				DialogManager dialog = null;
-				Assert.True(World.RunUntil(() => (dialog = title.errorDialogAnchor.GetComponentInChildren<DialogManager>()) != null));
-				Assert.StartsWith("5001 : ", dialog.mainMessage.text);
-				server.Answer = path => "{\"status_detail_code\":2000}";
-				EngineHost.Run(1f, 1f / 30f);
-				UICamera.Notify(dialog.GetComponentsInChildren<DialogInputHandler>()[0].gameObject, "OnClick", null);
-				Assert.True(World.RunUntil(() => title.AccountRoot.activeSelf));
-				Assert.False(title.TitleRoot.activeSelf);
-				Assert.Equal("PortalTitle", Application.loadedLevelName);
-			}
+			PortalTitleManager title = PortalTitle();
+			World.Server.Answer("api/check.php", "{\"status_detail_code\":5001}");
+			title.PushGameStart();
+			DialogManager dialog = null;
+			Assert.True(World.RunUntil(() => (dialog = title.errorDialogAnchor.GetComponentInChildren<DialogManager>()) != null));
+			Assert.StartsWith("5001 : ", dialog.mainMessage.text);
+			World.Server.Answer("api/check.php", null);
+			EngineHost.Run(1f, 1f / 30f);
+			UICamera.Notify(dialog.GetComponentsInChildren<DialogInputHandler>()[0].gameObject, "OnClick", null);
+			Assert.True(World.RunUntil(() => title.AccountRoot.activeSelf));
+			Assert.False(title.TitleRoot.activeSelf);
+			Assert.Equal("PortalTitle", Application.loadedLevelName);
 		}
 
 		[Fact]

@@ -13,14 +13,6 @@ namespace Tests
 
 	public class MissionPageTests
 	{
-		/// <summary>The mission list answer: one stage with its investigation rate, its two areas with their stress, and the missions in them (none played yet).</summary>
-		private const string Answer = "{\"status_detail_code\":2000,"
-			+ "\"stage_list\":[{\"stage_id\":1001,\"investigate_rate\":40,\"ave_area_stress\":55}],"
-			+ "\"area_list\":[{\"stage_id\":1001,\"type\":1,\"area_id\":100102,\"area_stress\":80,\"psychohazard\":0},"
-			+ "{\"stage_id\":1001,\"type\":1,\"area_id\":100101,\"area_stress\":30,\"psychohazard\":0}],"
-			+ "\"mission_list\":[{\"mission_id\":10010101,\"area_id\":100101},{\"mission_id\":10010102,\"area_id\":100101},{\"mission_id\":10010201,\"area_id\":100102}],"
-			+ "\"user_mission\":[]}";
-
 		/// <summary>What the mission page's area map finds by name in the scene (itself, its background sprites, situation panel, marquee and 3D camera) and its area target and situation prefabs.</summary>
 		private static GameObject AreaMap()
 		{
@@ -60,21 +52,12 @@ namespace Tests
 		[Fact]
 		public void TheMissionButtonOpensTheMissionPageWhoseAreaMapShowsTheStageAndAreasOfTheMissionListFromTheServer()
 		{
-			using (MenuApiServer server = new MenuApiServer())
 			{
-				string asked = null;
-				server.Answer = path => { if (path.Contains("mission/list")) asked = path; return path.Contains("mission/list") ? Answer : "{\"status_detail_code\":2000}"; };
 				MenuWorld.MenuSystems();
 				MasterDataManager master = Singleton<MasterDataManager>.Instance;
 				master.UpdateMasterData("[{\"stage_id\":1001,\"name_ja\":\"Shinjuku\",\"type\":1}]", MasterDataManager.MasterDataType.STAGE);
 				master.UpdateMasterData("[{\"area_id\":100101,\"stage_id\":1001,\"area_no\":1,\"name_ja\":\"Kabukicho\",\"type\":1,\"symbol_pos_x\":-100,\"symbol_pos_y\":50},"
 					+ "{\"area_id\":100102,\"stage_id\":1001,\"area_no\":2,\"name_ja\":\"Okubo\",\"type\":1,\"symbol_pos_x\":120,\"symbol_pos_y\":-40}]", MasterDataManager.MasterDataType.AREA);
-				// The stage's area background atlas, as a bundle the game holds from an earlier download (the download server is not reachable here).
-				System.IO.MemoryStream zip = new System.IO.MemoryStream();
-				using (System.IO.Compression.ZipArchive a = new System.IO.Compression.ZipArchive(zip, System.IO.Compression.ZipArchiveMode.Create, true))
-					a.CreateEntry("area_bg_atlas_1001.asset");
-				AssetBundleHolder.SetAssetBundle("outGame/areaBg", "area_bg_atlas_1001",
-					Singleton<AssetBundleDataManager>.Instance.GetAssetBundleVersion("outGame/areaBg", "area_bg_atlas_1001"), new AssetBundle(zip.ToArray()));
 				Application.LoadLevel("GameMenu");
 				GameMenuManager menu = null;
 				Assert.True(World.RunUntil(() => (menu = Object.FindObjectOfType<GameMenuManager>()) != null));
@@ -90,7 +73,7 @@ namespace Tests
 				Assert.True(World.RunUntil(() => mission.StageData != null), string.Join("\n", EngineHost.Exceptions));
 				EngineHost.Run(0.5f, 1f / 30f);
 				Assert.Equal(MENUPRIMARYPAGE.MISSION, menu.nowPrimary);
-				Assert.Equal("/api/mission/list", asked);
+				Assert.Contains("api/mission/list", World.Asked());
 				Assert.Equal(1001, mission.StageId);
 				Assert.Equal("Shinjuku", mission.StageData.StageName);
 				Transform map = mission.UIMissionAreaMap.transform;
@@ -104,7 +87,6 @@ namespace Tests
 				Assert.Equal("area_bg_image_1001", bg.spriteName);
 				Assert.NotNull(bg.atlas);
 				Assert.Empty(EngineHost.Exceptions);
-				AssetBundleHolder.Unload("outGame/areaBg", "area_bg_atlas_1001", Singleton<AssetBundleDataManager>.Instance.GetAssetBundleVersion("outGame/areaBg", "area_bg_atlas_1001"));
 			}
 		}
 	}

@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using System.Net;
 using System.Text;
 using BlowFishCS;
@@ -9,47 +10,6 @@ using Xunit;
 
 namespace Tests
 {
-	/// <summary>A stand-in for the game's API server on this machine, where the game server setting points while it runs:
-	/// answers each request with the status and text that the handler returns (status 0: no answer).</summary>
-	public sealed class NetworkHttpServer : IDisposable
-	{
-		private readonly HttpListener listener = new HttpListener();
-		private readonly string setting = GlobalDataManager.GAME_SERVER_PATH;
-		public readonly string Url;
-		public Func<HttpListenerRequest, string, (int, string)> Answer;
-
-		public NetworkHttpServer()
-		{
-			Url = World.Listen(listener);
-			GlobalDataManager.GAME_SERVER_PATH = Url;
-			System.Threading.Tasks.Task.Run(Loop);
-		}
-
-		private async System.Threading.Tasks.Task Loop()
-		{
-			while (listener.IsListening)
-			{
-				HttpListenerContext ctx;
-				try { ctx = await listener.GetContextAsync(); } catch { return; }
-				string body = new System.IO.StreamReader(ctx.Request.InputStream).ReadToEnd();
-				(int status, string text) = Answer(ctx.Request, body);
-				if (status == 0) continue;
-				ctx.Response.StatusCode = status;
-				byte[] bytes = Encoding.UTF8.GetBytes(text);
-				ctx.Response.OutputStream.Write(bytes, 0, bytes.Length);
-				ctx.Response.Close();
-			}
-		}
-
-		/// <summary>The game's answer form: Base64 of the JSON, Blowfish-CBC encrypted with the API key.</summary>
-		public static string Encrypt(string json)
-		{
-			return new BlowFish("BLOWFISH_KEY_PLACEHOLDER").Encrypt_CBC(Convert.ToBase64String(Encoding.UTF8.GetBytes(json)));
-		}
-
-		public void Dispose() { listener.Close(); GlobalDataManager.GAME_SERVER_PATH = setting; }
-	}
-
 	public class NetworkApiTests
 	{
 		internal static CommunicationManager Boot()
@@ -76,11 +36,13 @@ namespace Tests
 			return () => done;
 		}
 
-		/// <summary>Waits for the API's error dialog, taps one of its buttons (0: retry, 1: close) and returns its message once it has closed.</summary>
-		private static string TapErrorDialog(int button)
+		/// <summary>Waits for the API's error dialog, taps one of its buttons (0: retry, 1: close) and returns its message once it has closed;
+		/// the server answers the path (if any) from its files again before the tap.</summary>
+		private static string TapErrorDialog(int button, string path = null)
 		{
 			DialogManager dialog = null;
 			Assert.True(World.RunUntil(() => (dialog = UnityEngine.Object.FindObjectOfType<DialogManager>()) != null && dialog.enableInput));
+			if (path != null) World.Server.Answer(path, null);
 			string message = dialog.mainMessage.text;
 			UICamera.Notify(dialog.GetComponentsInChildren<DialogInputHandler>()[button].gameObject, "OnClick", null);
 			Assert.True(World.RunUntil(() => dialog == null));
@@ -90,10 +52,9 @@ namespace Tests
 		[Fact]
 		public void ApiRequestGoesOutAndItsEncryptedAnswerIsParsed()
 		{
-			using (NetworkHttpServer server = new NetworkHttpServer())
 			{
-				server.Answer = (req, body) => (200, NetworkHttpServer.Encrypt("{\"status_detail_code\":2000,\"res_ver\":15,\"app_ver\":3}"));
 				CommunicationManager manager = Boot();
+				World.Server.Answer("api/client/ver", "{\"status_detail_code\":2000,\"res_ver\":15,\"app_ver\":3}");
 				ApiProcess api = new ApiProcess();
 				manager.Send.ResourceVersionProcess();
 
@@ -109,24 +70,19 @@ namespace Tests
 		[Fact]
 		public void ServerErrorOpensTheErrorDialogAndRetrySendsTheSameRequestAgain()
 		{
-			using (NetworkHttpServer server = new NetworkHttpServer())
 			{
-				List<string> bodies = new List<string>(), transactions = new List<string>();
-				server.Answer = (req, body) =>
-				{
-					bodies.Add(body);
-					transactions.Add(req.Headers["api-transaction-id"]);
-					return bodies.Count == 1 ? (500, "") : (200, NetworkHttpServer.Encrypt("{\"status_detail_code\":2000}"));
-				};
 				CommunicationManager manager = Boot();
+				World.Server.Answer("api/tutorial/set", 500);
 				ApiProcess api = new ApiProcess();
 				manager.Send.TutorialSetProcess(5);
 				Func<bool> done = Wait(manager, api, CONNECTION_PROCESS.TUTORIAL_SET_PROCESS);
 
-				Assert.StartsWith("99999 : ", TapErrorDialog(0));
+				Assert.StartsWith("99999 : ", TapErrorDialog(0, "api/tutorial/set"));
 				Assert.True(World.RunUntil(done));
 				Assert.False(api.isError);
 				Assert.False(api.isGiveUp);
+				List<GameServer.Server.Request> sent = World.Server.Requests.Where(r => r.Path == "api/tutorial/set").ToList();
+				List<string> bodies = sent.Select(r => r.Body).ToList(), transactions = sent.Select(r => r.Headers["api-transaction-id"]).ToList();
 				Assert.Equal(2, bodies.Count);
 				Assert.NotNull(transactions[0]);
 				Assert.Equal(transactions[0], transactions[1]);
@@ -138,10 +94,9 @@ namespace Tests
 		[Fact]
 		public void NoNetworkAndATimeOutEachOpenTheErrorDialogAndClosingItGivesUp()
 		{
-			using (NetworkHttpServer server = new NetworkHttpServer())
 			{
-				server.Answer = (req, body) => (0, null);
 				CommunicationManager manager = Boot();
+				World.Server.Answer("api/mission/list", 0);
 				ApiProcess api = new ApiProcess();
 				int closedWith = -1;
 				manager.Send.MissionListProcess();

@@ -1,6 +1,5 @@
 using System;
-using System.Net;
-using System.Net.WebSockets;
+using System.Linq;
 using System.Reflection;
 using System.Text;
 using System.Text.RegularExpressions;
@@ -13,43 +12,6 @@ using Xunit;
 
 namespace Tests
 {
-	/// <summary>A stand-in WebSocket server on this machine: answers each text message with what the handler returns (null: closes the socket, empty: no answer).</summary>
-	public sealed class NetworkSocketServer : IDisposable
-	{
-		private readonly HttpListener listener = new HttpListener();
-		public readonly string Url;
-		public Func<string, string> Answer;
-
-		public NetworkSocketServer()
-		{
-			Url = "ws" + World.Listen(listener).Substring("http".Length);
-			System.Threading.Tasks.Task.Run(Loop);
-		}
-
-		private async System.Threading.Tasks.Task Loop()
-		{
-			while (listener.IsListening)
-			{
-				HttpListenerContext ctx;
-				try { ctx = await listener.GetContextAsync(); } catch { return; }
-				WebSocket socket = (await ctx.AcceptWebSocketAsync(null)).WebSocket;
-				byte[] buffer = new byte[4096];
-				while (socket.State == WebSocketState.Open)
-				{
-					WebSocketReceiveResult got = await socket.ReceiveAsync(new ArraySegment<byte>(buffer), CancellationToken.None);
-					if (got.MessageType == WebSocketMessageType.Close) break;
-					string answer = Answer(Encoding.UTF8.GetString(buffer, 0, got.Count));
-					if (answer == null) { await socket.CloseAsync(WebSocketCloseStatus.NormalClosure, "", CancellationToken.None); break; }
-					if (answer.Length == 0) continue;
-					await socket.SendAsync(new ArraySegment<byte>(Encoding.UTF8.GetBytes(answer)), WebSocketMessageType.Text, true, CancellationToken.None);
-				}
-				socket.Dispose();
-			}
-		}
-
-		public void Dispose() { listener.Close(); }
-	}
-
 	public class NetworkSocketTests
 	{
 		/// <summary>A task as the game's WebSocket tasks are written: sends its request on start, reads its answer when done.</summary>
@@ -72,12 +34,11 @@ namespace Tests
 			return "{\"response\":" + response + ",\"e_name\":\"user/get\",\"e_id\":" + Regex.Match(request, "\"e_id\":(\\d+)").Groups[1].Value + "}";
 		}
 
-		/// <summary>Opens the connection, runs the test with a task added, and closes the connection again.</summary>
-		private static void Connected(NetworkSocketServer server, Action<UserGetTask> test)
+		/// <summary>Opens the connection to the game's WebSocket server, runs the test with a task added, and closes the connection again.</summary>
+		private static void Connected(Action<UserGetTask> test)
 		{
-			World.Launch();
 			WebSocketManager.Initialize();
-			WebSocketManager.OpenConnection(server.Url);
+			WebSocketManager.OpenConnection(World.Server.WebSocketUrl);
 			try
 			{
 				Assert.True(Frames(WebSocketManager.HasConnection));
@@ -99,14 +60,13 @@ namespace Tests
 		[Fact]
 		public void RequestGoesToTheServerAndItsAnswerIsParsed()
 		{
-			using (NetworkSocketServer server = new NetworkSocketServer())
 			{
-				string request = null;
-				server.Answer = text => Answer(request = text, "{\"error\":\"0\",\"mb_id\":7,\"compress\":2}");
+				World.Launch();
 				RequestSetting.SetUserId(745848587);
-				Connected(server, task =>
+				Connected(task =>
 				{
 					Assert.True(Frames(() => task.answer != null));
+					string request = World.Server.Requests.Single(r => r.Path == "ws/user/get").Body;
 					Assert.Contains("\"e_name\":\"user/get\"", request);
 					Assert.Contains("\"uid\":745848587", request);
 					Assert.Contains("\"mb_id\":7", request);
@@ -118,11 +78,11 @@ namespace Tests
 		[Fact]
 		public void ADroppedConnectionOpensAgainAndTheUnansweredRequestIsSentAgain()
 		{
-			using (NetworkSocketServer server = new NetworkSocketServer())
 			{
+				World.Launch();
 				int requests = 0;
-				server.Answer = text => ++requests == 1 ? null : Answer(text, "{\"error\":\"0\",\"mb_id\":7,\"compress\":0}");
-				Connected(server, task =>
+				World.Server.SocketAnswer = text => ++requests == 1 ? null : World.Server.SocketFromFiles("user/get", text);
+				Connected(task =>
 				{
 					Assert.True(World.RunUntil(() => !WebSocketManager.Update() && requests == 1));
 					Assert.False(WebSocketManager.HasConnection());
@@ -136,11 +96,11 @@ namespace Tests
 		[Fact]
 		public void AnErrorAnswerOrNoAnswerAfterTheRetriesEndsTheTaskInError()
 		{
-			using (NetworkSocketServer server = new NetworkSocketServer())
 			{
+				World.Launch();
 				int requests = 0;
-				server.Answer = text => ++requests == 1 ? Answer(text, "{\"error\":\"SV503\"}") : "";
-				Connected(server, task =>
+				World.Server.SocketAnswer = text => ++requests == 1 ? Answer(text, "{\"error\":\"SV503\"}") : "";
+				Connected(task =>
 				{
 					Assert.True(Frames(task.IsError));
 					Assert.Null(task.answer);

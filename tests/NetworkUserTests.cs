@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Reflection;
 using System.Security.Cryptography;
 using BCR.Network.Task;
@@ -29,10 +30,9 @@ namespace Tests
 		[Fact]
 		public void SocialServerDataIsReadFromItsJson()
 		{
-			using (NetworkHttpServer server = new NetworkHttpServer())
 			{
-				server.Answer = (req, body) => (200, NetworkHttpServer.Encrypt("{\"status_detail_code\":2000,\"homebanner_list\":[{\"img_id\":4,\"type\":2,\"url_ja\":\"event\"}]}"));
 				CommunicationManager manager = NetworkApiTests.Boot();
+				World.Server.Answer("api/user/boot", "{\"status_detail_code\":2000,\"homebanner_list\":[{\"img_id\":4,\"type\":2,\"url_ja\":\"event\"}]}");
 				manager.Send.UserBootProcess();
 				Assert.True(World.RunUntil(() => manager.connection_process == CONNECTION_PROCESS.NONE));
 			}
@@ -75,11 +75,9 @@ namespace Tests
 		[Fact]
 		public void RetryPopupWaitsForTheNetworkAndConnectionOptionsLoadTheSavedSettings()
 		{
-			using (NetworkHttpServer server = new NetworkHttpServer())
 			{
-				string path = null;
-				server.Answer = (req, body) => { path = req.Url.AbsolutePath; return (0, null); };
 				CommunicationManager manager = NetworkApiTests.Boot();
+				World.Server.Answer("api/shop/list", 0);
 				Evac_PopupWindowCommunicationManager popups = new GameObject("Popups").AddComponent<Evac_PopupWindowCommunicationManager>();
 				popups.defaultPrefabSubmit = RetryPopupPrefab();
 				Application.internetReachability = NetworkReachability.NotReachable;
@@ -91,12 +89,11 @@ namespace Tests
 					Assert.StartsWith("5428 : ", popup.messageLabel.text);
 					Assert.Equal("リトライ", popup.buttonLabel[0].text);
 					EngineHost.Run(1f);
-					Assert.Null(path);
+					Assert.DoesNotContain("api/shop/list", World.Asked());
 
 					Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 					UICamera.Notify(popup.transform.Find("ButtonOK").gameObject, "OnClick", null);
-					Assert.True(World.RunUntil(() => path != null));
-					Assert.Equal("/api/shop/list", path);
+					Assert.True(World.RunUntil(() => World.Asked().Contains("api/shop/list")));
 					Assert.False(popups.isOpen);
 				}
 				finally { Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork; }

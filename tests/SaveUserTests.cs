@@ -160,55 +160,19 @@ namespace Tests
 			Assert.Equal("1234", SaveTests.Launch().GetUserId());
 		}
 
-		/// <summary>The download server on this machine (loopback only): answers the bundle asked for by its encoded name, else 404.</summary>
-		private sealed class BundleServer : IDisposable
-		{
-			private readonly HttpListener m_listener = new HttpListener();
-			private readonly string m_saved = GlobalDataManager.DL_SERVER_PATH;
-			public byte[] Bundle;
-
-			public BundleServer(string name)
-			{
-				GlobalDataManager.DL_SERVER_PATH = World.Listen(m_listener);
-				string path = "/resource/assetbundle/p/" + new Base64str("UTF-8").EncodeHex(name) + "?";
-				System.Threading.Tasks.Task.Run(async () =>
-				{
-					try
-					{
-						while (true)
-						{
-							HttpListenerContext c = await m_listener.GetContextAsync();
-							byte[] body = c.Request.RawUrl.StartsWith(path) ? Bundle : null;
-							c.Response.StatusCode = body == null ? 404 : 200;
-							if (body != null) c.Response.OutputStream.Write(body, 0, body.Length);
-							c.Response.Close();
-						}
-					}
-					catch (Exception) { }
-				});
-			}
-
-			public void Dispose() { m_listener.Close(); GlobalDataManager.DL_SERVER_PATH = m_saved; }
-		}
-
 		[Fact]
 		public void PlayerRankTableIsLoadedFromItsBundleAndLookedUpByRankOrExp()
 		{
 			PlayerDataManager player = SaveTests.Launch();
 			JSONThread.CreateInstance();
-			MemoryStream zip = new MemoryStream();
-			using (ZipArchive bundle = new ZipArchive(zip, ZipArchiveMode.Create, true))
-			using (StreamWriter w = new StreamWriter(bundle.CreateEntry("jm_m_player_rank.json").Open()))
-				foreach (string rank in new[] { "[{\"id\":1,\"exp\":0,", "{\"id\":2,\"exp\":100,", "{\"id\":3,\"exp\":300," })
-					w.Write(rank + "\"cost\":10,\"stamina\":20,\"friend\":5,\"recover\":300}" + (rank.Contains("3") ? "]" : ","));
-			using (BundleServer server = new BundleServer("jm_m_player_rank"))
 			{
+				World.Server.Answer("resource/assetbundle/p/" + AudioDownloadTests.Hex("jm_m_player_rank"), 404);
 				player.StartCoroutine(player.PlayerRankDataUpdate());
 				Assert.True(World.RunUntil(() => player.PlayerRankDataUpdateStatus != 0));
 				Assert.Equal(500, player.PlayerRankDataUpdateStatus);
 				Assert.False(player.isPlayerRankDataLoaded);
 
-				server.Bundle = zip.ToArray();
+				World.Server.Answer("resource/assetbundle/p/" + AudioDownloadTests.Hex("jm_m_player_rank"), null);
 				player.StartCoroutine(player.PlayerRankDataUpdate());
 				Assert.True(World.RunUntil(() => player.isPlayerRankDataLoaded));
 			}

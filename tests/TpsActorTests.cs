@@ -8,29 +8,9 @@ namespace Tests
 	/// <summary>The TPS actors (player, Dominator gun, bullets, enemy soldiers) in the battle that TpsBattleTests loads up to Ready.</summary>
 	public class TpsActorTests
 	{
-		/// <summary>TpsBattleTests' bundles; the Dominator spends 40 of its 100 energy a shot, the enemy's rifle has a muzzle and bullets.</summary>
-		private static Dictionary<string, Dictionary<string, string>> Bundles()
-		{
-			var b = TpsBattleTests.Bundles();
-			var param = b["tps_param"];
-			param["BCR_ParamList.asset.json"] = param["BCR_ParamList.asset.json"].Replace("\"life\": 100", "\"life\": 2500")
-				.Replace("\"asset_id\": \"W1\"", "\"asset_id\": \"W1\", \"lifeDamage\": 20, \"accuracy\": 1, \"shotNum\": 1, \"burstNum\": 1, \"firingSpeed\": 0.5, \"bulletSpeed\": 100, \"range\": 100");
-			var models = b["tps_model"];
-			foreach (string k in new[] { "BD_PLAYER_BJ01.prefab.json", "BD_ENEMY_E1.prefab.json" })
-				models[k] = models[k].Replace("\"m_upperRoot\": \"@Part\"", "\"m_upperRoot\": \"@Part\", \"m_lockOnLocator\": \"@Part/Root_chara\"");
-			models["BD_PLAYER_GUN.prefab.json"] = models["BD_PLAYER_GUN.prefab.json"].Replace("\"type\": \"BCR_TPS_Gun\",", "\"type\": \"BCR_TPS_Gun\", \"consumptionEnergy\": [ 40, 40, 40 ],")
-				.Replace("{ \"type\": \"BCR_TPS_MuzzleFlash\" } ]", "{ \"type\": \"BCR_TPS_MuzzleFlash\", \"m_poolNum\": 1, \"m_muzzleFlashAssetArray\": [ \"@Muzzle/Spark\" ] } ],"
-					+ " \"children\": [ { \"name\": \"Spark\", \"components\": [ { \"type\": \"UnityEngine.Animation\" } ] } ]");
-			models["TPS_Weapon_W1.prefab.json"] = ("{ 'components': [ { 'type': 'BCR_TPS_SoldierWeapon', 'muzzleLocatorList': [ '@Muzzle' ], 'ammoPrefab': '@Bullet', 'ammoPoolNum': 2 },"
-				+ " { 'type': 'UnityEngine.BoxCollider' }, { 'type': 'UnityEngine.Rigidbody' } ], 'children': [ { 'name': 'Muzzle' },"
-				+ " { 'name': 'Bullet', 'components': [ { 'type': 'BCR_TPS_Bullet' } ] } ] }").Replace('\'', '"');
-			return b;
-		}
-
 		/// <summary>Title → TPS → loading up to Ready, as TpsBattleTests does it; then the body.</summary>
 		private static void InBattle(Action<BCR_TPS_Manager> body)
 		{
-			using (new TpsBundleServer(Bundles()))
 			{
 				try
 				{

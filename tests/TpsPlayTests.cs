@@ -39,15 +39,8 @@ namespace Tests
 
 		private static void Battle(Action<BCR_TPS_Manager> play)
 		{
-			Dictionary<string, Dictionary<string, string>> bundles = TpsBattleTests.Bundles();
-			// the soldier models' lock-on point (where shots aim), on their soldier part
-			foreach (string model in new[] { "BD_ENEMY_E1.prefab.json", "BD_PLAYER_BJ01.prefab.json" })
-				bundles["tps_model"][model] = bundles["tps_model"][model].Replace("\"m_upperRoot\": \"@Part\"", "\"m_upperRoot\": \"@Part\", \"m_lockOnLocator\": \"@Part\"");
-			using (new TpsBundleServer(bundles))
-			{
-				try { play(Play()); }
-				finally { BCR_TPS_Database.ClearStageInfo(); }
-			}
+			try { play(Play()); }
+			finally { BCR_TPS_Database.ClearStageInfo(); }
 		}
 
 		/// <summary>The stage's one enemy post is entered and its enemy shot dead (the damage its ray would deal): no enemy is left,
@@ -63,8 +56,7 @@ namespace Tests
 				((BCR_TPS_EnemySoldier)enemy).Damage(10000, 100, enemy.transform.position, true, 0, BCR_TPS_EnemySoldier.DeadAction.Normal, Vector3.zero);
 				Assert.True(manager.IsAllEnemyDead());
 				Assert.Equal("GameClearDemo", State());
-				// the demo sends the result to the game server (one answer on loopback) and plays on
-				DataWorld.Answer(cm => { }, WEBAPI_TYPE.INGAME_RESULT, CONNECTION_PROCESS.INGAME_RESULT_PROCESS, "{\"status_detail_code\":2000}");
+				// the demo sends the result to the game server and plays on
 				Assert.True(World.RunUntil(() => manager.IsGameClear() || EngineHost.Exceptions.Count > 0, 20f));
 				Assert.Empty(EngineHost.Exceptions);
 			});
@@ -80,7 +72,6 @@ namespace Tests
 				manager.GetPlayer().Damage(1000, 100, BCR_TPS_WeaponHoldType.HandGun, Vector3.zero, Vector3.forward);
 				Assert.Equal(0, manager.GetPlayer().GetLife());
 				Assert.True(World.RunUntil(() => State() == "GameOverDemo" || EngineHost.Exceptions.Count > 0, 20f));
-				DataWorld.Answer(cm => { }, WEBAPI_TYPE.INGAME_RESULT, CONNECTION_PROCESS.INGAME_RESULT_PROCESS, "{\"status_detail_code\":2000}");
 				Assert.True(World.RunUntil(() => manager.IsGameOver() || EngineHost.Exceptions.Count > 0, 20f));
 				Assert.Empty(EngineHost.Exceptions);
 				// then BCR_TPS_Main leaves for the result scene

@@ -31,17 +31,11 @@ namespace Tests
 			return true;
 		}
 
-		/// <summary>Starts the listener of a stand-in server on a free loopback port; returns its "http://127.0.0.1:port/".</summary>
-		public static string Listen(System.Net.HttpListener listener)
-		{
-			System.Net.Sockets.TcpListener probe = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
-			probe.Start();
-			string url = "http://127.0.0.1:" + ((System.Net.IPEndPoint)probe.LocalEndpoint).Port + "/";
-			probe.Stop();
-			listener.Prefixes.Add(url);
-			listener.Start();
-			return url;
-		}
+		/// <summary>The stand-in for the game's servers that the host starts; each launch puts back the answers of its files.</summary>
+		public static GameServer.Server Server { get { return Host.Scenes.Server; } }
+
+		/// <summary>The paths asked of the game's servers so far.</summary>
+		public static string[] Asked() { return System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Select(Server.Requests, r => r.Path)); }
 
 		public static BCR_LoginManager Login { get { return OBMEREX_SingletonMonoBehaviour<BCR_LoginManager>.Instance; } }
 		public static BCR_MainSystem MainSystem { get { return OBMEREX_SingletonMonoBehaviour<BCR_MainSystem>.Instance; } }

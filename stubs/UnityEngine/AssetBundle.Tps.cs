@@ -1,5 +1,5 @@
 // Part of the stand-in for UnityEngine.AssetBundle (Unity engine, not rebuilt): a bundle in the stand-in's plain form is a zip whose
-// entries are laid out as Resources/ is: "<name>.prefab.json" a prefab, "<name>.asset.json" a ScriptableObject (its serialized fields
+// entries are laid out as Resources/ is: "<name>.unity.json" a scene (its objects in the prefab format, one root), "<name>.prefab.json" a prefab, "<name>.asset.json" a ScriptableObject (its serialized fields
 // in the prefab format), "<name>.bytes"/".txt"/".json" a TextAsset, any other "<name>.<ext>" a blank placeholder of the art asked for.
 using System;
 using System.IO;
@@ -11,6 +11,23 @@ namespace UnityEngine
 	public partial class AssetBundle
 	{
 		private ZipArchive m_Zip;
+
+		// The bundles loaded and not unloaded: Application loads the scenes they hold by name.
+		private static readonly System.Collections.Generic.List<AssetBundle> s_Loaded = new System.Collections.Generic.List<AssetBundle>();
+
+		/// <summary>The scene of that name in a loaded bundle, as a prefab of its objects; null if no loaded bundle holds it.</summary>
+		internal static GameObject LoadedScene(string name)
+		{
+			foreach (AssetBundle b in s_Loaded.ToArray().Reverse())
+			{
+				ZipArchiveEntry e = b.Entry(name);
+				if (e != null && e.FullName.EndsWith(".unity.json"))
+					using (StreamReader r = new StreamReader(e.Open())) return PrefabReader.Read(r.ReadToEnd(), name);
+			}
+			return null;
+		}
+
+		internal static void UnloadAll() { s_Loaded.Clear(); }
 
 		private ZipArchiveEntry Entry(string name)
 		{

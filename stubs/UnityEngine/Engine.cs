@@ -54,13 +54,13 @@ namespace UnityEngine
 	public partial class AssetBundle : Object
 	{
 		private readonly byte[] m_Bytes;
-		public AssetBundle(byte[] bytes) { m_Bytes = bytes; }
+		public AssetBundle(byte[] bytes) { m_Bytes = bytes; s_Loaded.Add(this); }
 
 		// A bundle built by the Unity editor cannot be read here; a bundle in the stand-in's plain form can (AssetBundle.Tps.cs).
 		public bool Contains(string name) { return Entry(name) != null; }
 		public Object Load(string name, Type type) { return Read(name, type); }
 		public AssetBundleRequest LoadAsync(string name, Type type) { return new AssetBundleRequest { asset = Read(name, type), isDone = true, progress = 1f }; }
-		public void Unload(bool unloadAllLoadedObjects) { }
+		public void Unload(bool unloadAllLoadedObjects) { s_Loaded.Remove(this); }
 	}
 
 	public partial class AssetBundleRequest : AsyncOperation

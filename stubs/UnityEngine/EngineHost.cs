@@ -45,6 +45,7 @@ namespace UnityEngine
 			s_Destroy.Clear();
 			s_Loads.Clear();
 			Exceptions.Clear();
+			AssetBundle.UnloadAll();
 			Time.Reset();
 			Input.Reset();
 			Application.ResetLevel();
@@ -127,9 +128,19 @@ namespace UnityEngine
 			int index;
 			if (!s_LevelIndex.TryGetValue(name, out index)) s_LevelIndex[name] = index = s_LevelIndex.Count;
 			Application.SetLevel(name, index);
-			if (SceneBuilder != null) SceneBuilder(name);
+			GameObject bundled = AssetBundle.LoadedScene(name);
+			if (bundled != null) InstantiateScene(bundled);
+			else if (SceneBuilder != null) SceneBuilder(name);
 			else Debug.LogWarning("Scene '" + name + "' has no builder in this host");
 			foreach (MonoBehaviour b in Behaviours().ToList()) Call(b, "OnLevelWasLoaded", index);
+		}
+
+		/// <summary>Puts a scene's objects, read as a prefab, into the world under the scene's own names.</summary>
+		public static GameObject InstantiateScene(Object prefab)
+		{
+			GameObject root = (GameObject)Object.Instantiate(prefab);
+			root.name = prefab.name;
+			return root;
 		}
 
 		// ___ registry
