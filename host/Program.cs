@@ -1,24 +1,108 @@
-// Plays Unity's part for the game: Boot, a tap on the screen, then the title's login through the virtual server.
+// Plays Unity's part for the game: opens the first scene, runs the player loop and gives the player's steps, then prints what is shown.
+//   Host [<first scene> [<step>...]]   first scene: "Boot" (default) or "InitialScene" (the portal program); steps, in order:
+//     tap                      a tap on the middle of the screen
+//     wait <seconds>           the player loop runs on for that long
+//     click <object>           a touch on the object (by name or path): NGUI's OnClick through UICamera
+//     send <object> <method>   what a scene's button sends to its target when pressed: its message
+//     type <object> <text>     the player types the text into the input field (an NGUI UIInput) on the object
+// With no arguments: Boot, a tap, and the title's login through the virtual server.
+using System;
+using System.Threading;
 using UnityEngine;
 
 namespace Host
 {
 	public static class Program
 	{
-		public static int Main()
+		public static int Main(string[] args)
+		{
+			if (args.Length == 0) return Login();
+			Scenes.Launch(args[0]);
+			for (int i = 1; i < args.Length; i++)
+			{
+				bool onObject = args[i] == "click" || args[i] == "send" || args[i] == "type";
+				GameObject target = onObject ? GameObject.Find(args[i + 1]) : null;
+				if (target == null && onObject)
+				{
+					Console.Error.WriteLine("[Host] no active object '" + args[i + 1] + "' in scene " + Application.loadedLevelName);
+					return 1;
+				}
+				switch (args[i])
+				{
+					case "tap":
+						UnityEngine.Debug.Log("[Host] tap");
+						Input.Tap(new Vector2(Screen.width / 2, Screen.height / 2));
+						Frames(2);
+						break;
+					case "wait":
+						Wait(float.Parse(args[++i], System.Globalization.CultureInfo.InvariantCulture));
+						break;
+					case "click":
+						UnityEngine.Debug.Log("[Host] click " + args[i + 1]);
+						UICamera.Notify(target, "OnClick", null);
+						i++;
+						Frames(1);
+						break;
+					case "send":
+						UnityEngine.Debug.Log("[Host] send " + args[i + 1] + " " + args[i + 2]);
+						target.SendMessage(args[i + 2]);
+						i += 2;
+						Frames(1);
+						break;
+					case "type":
+						UnityEngine.Debug.Log("[Host] type " + args[i + 1] + " " + args[i + 2]);
+						target.GetComponent<UIInput>().value = args[i + 2];
+						i += 2;
+						Frames(1);
+						break;
+					default:
+						Console.Error.WriteLine("Unknown step '" + args[i] + "' (tap, wait <s>, click <object>, send <object> <method>, type <object> <text>)");
+						return 2;
+				}
+			}
+			Console.WriteLine("[Host] scene " + Application.loadedLevelName);
+			foreach (UILabel label in UnityEngine.Object.FindObjectsOfType<UILabel>())
+				if (!string.IsNullOrEmpty(label.text)) Console.WriteLine("  " + Path(label.transform) + ": " + label.text.Replace("\n", "\\n"));
+			foreach (Exception e in EngineHost.Exceptions) Console.Error.WriteLine("[Host] a script threw: " + e);
+			return EngineHost.Exceptions.Count == 0 ? 0 : 1;
+		}
+
+		/// <summary>Boot, a tap on the screen, then the title's login through the virtual server.</summary>
+		private static int Login()
 		{
 			Scenes.Launch();
 			EngineHost.Run(0.5f);
 
-			Debug.Log("[Host] tap");
+			UnityEngine.Debug.Log("[Host] tap");
 			Input.Tap(new Vector2(Screen.width / 2, Screen.height / 2));
 
 			bool loggedIn = EngineHost.RunUntil(() => Application.loadedLevelName == "Title"
 				&& OBMEREX_SingletonMonoBehaviour<BCR_LoginManager>.Instance.IsLoggedIn(), 30f);
 
-			Debug.Log("[Host] scene " + Application.loadedLevelName + ", logged in: " + loggedIn
+			UnityEngine.Debug.Log("[Host] scene " + Application.loadedLevelName + ", logged in: " + loggedIn
 				+ ", user id " + OBMEREX_SingletonMonoBehaviour<BCR_LoginManager>.Instance.GetUserId());
 			return loggedIn && EngineHost.Exceptions.Count == 0 ? 0 : 1;
+		}
+
+		/// <summary>Runs the player loop for that much game time, a frame at a time, leaving the servers' answers the time to come.</summary>
+		public static void Wait(float seconds)
+		{
+			float end = Time.unscaledTime + seconds;
+			while (Time.unscaledTime < end - 1e-4f) Frames(1);
+		}
+
+		private static void Frames(int count)
+		{
+			for (int i = 0; i < count; i++)
+			{
+				EngineHost.Step(1f / 30f);
+				Thread.Sleep(1);
+			}
+		}
+
+		private static string Path(Transform t)
+		{
+			return t.parent == null ? t.name : Path(t.parent) + "/" + t.name;
 		}
 	}
 }

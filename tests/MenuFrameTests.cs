@@ -9,7 +9,7 @@ namespace Tests
 		/// <summary>The resident managers with the player, the supporter and the tutorials as the boot left them; then the menu scene, back from a battle.</summary>
 		private static GameMenuManager OpenMenuBackFromABattle()
 		{
-			MenuWorld.MenuSystems();
+			MenuWorld.Systems();
 			Singleton<GlobalDataManager>.Instance.returnMenuType = RETURN_MENU_TYPE.RESULT_IN_GAME;
 			Application.LoadLevel("GameMenu");
 			Assert.True(World.RunUntil(() => Singleton<GlobalDataManager>.Instance.enableQuitOperation));

@@ -11,20 +11,7 @@ namespace Tests
 		public void ThePhotoButtonOpensThePhotoPageListingTheStagesPhotosFromTheServerAndItsGachaAsksToPayFilms()
 		{
 			{
-				MenuWorld.MenuSystems();
-				MasterDataManager master = Singleton<MasterDataManager>.Instance;
-				master.UpdateMasterData("[{\"stage_id\":1001,\"name_ja\":\"Shinjuku\",\"type\":1}]", MasterDataManager.MasterDataType.STAGE);
-				master.UpdateMasterData("[{\"area_id\":11,\"stage_id\":1001,\"name_ja\":\"Kabukicho\",\"type\":1}]", MasterDataManager.MasterDataType.AREA);
-				master.UpdateMasterData("[{\"photo_id\":1,\"type\":1,\"stage\":1001,\"area\":11,\"serial_no\":1,\"clear_type\":1},"
-					+ "{\"photo_id\":2,\"type\":1,\"stage\":1001,\"area\":11,\"serial_no\":2,\"clear_type\":3},{\"photo_id\":3,\"type\":4,\"serial_no\":3}]", MasterDataManager.MasterDataType.PHOTO);
-				Application.LoadLevel("GameMenu");
-				GameMenuManager menu = null;
-				Assert.True(World.RunUntil(() => (menu = Object.FindObjectOfType<GameMenuManager>()) != null));
-				// The scene's photo page is a dummy: the real page takes its place before the menu initializes its pages.
-				GameObject photo = (GameObject)Object.Instantiate(Resources.Load("GameMenu/Prefabs/GameMenuPhotoPage"));
-				MenuWorld.ReplacePage(menu, 4, photo);
-				Assert.True(World.RunUntil(() => Singleton<GlobalDataManager>.Instance.enableQuitOperation), string.Join("\n", EngineHost.Exceptions));
-
+				GameMenuManager menu = MenuWorld.Menu();
 				menu.footerManager.PushButton("PhotoButton");
 				EngineHost.Run(1f, 1f / 30f);
 				Assert.Equal(MENUPRIMARYPAGE.PHOTO, menu.nowPrimary);

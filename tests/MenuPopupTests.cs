@@ -71,7 +71,8 @@ namespace Tests
 		[Fact]
 		public void EachItemGotSinceTheSnapshotOpensItsGetPopupInTurnWithItsCountBeforeAndAfter()
 		{
-			MenuWorld.Systems().AddComponent<MasterDataManager>().UpdateMasterData(
+			MenuWorld.Systems();
+			Singleton<MasterDataManager>.Instance.UpdateMasterData(
 				"[{\"item_id\":1001,\"name_ja\":\"Film\"},{\"item_id\":1003,\"name_ja\":\"Dominator\"}]", MasterDataManager.MasterDataType.ITEM);
 			ItemDataManager items = Singleton<ItemDataManager>.Instance;
 			items.UpdateUserItems(new JSONObject("[{\"item_id\":1001,\"num\":2},{\"item_id\":1002,\"num\":4}]"));

@@ -5,14 +5,13 @@ namespace Tests
 {
 	public class MenuPortalTests
 	{
-		/// <summary>Opens the initial scene, which loads the portal title; taps through its attention screen.</summary>
+		/// <summary>Opens the initial scene on a new install, which loads the portal title; taps through its attention screen.</summary>
 		private static PortalTitleManager PortalTitle()
 		{
-			MenuWorld.Systems().AddComponent<ScreenFader>();
-			UILabel loading = new GameObject("Loading").AddComponent<UILabel>();
-			new GameObject("InitialScene").AddComponent<InitialSceneManager>().loadingLabel = loading;
+			SaveTests.Wipe();
+			Host.Scenes.Launch("InitialScene");
 			EngineHost.Run(0.2f, 1f / 30f);
-			Assert.StartsWith("NOW LOADING", loading.text);
+			Assert.StartsWith("NOW LOADING", GameObject.Find("InitialScene/Loading").GetComponent<UILabel>().text);
 			Assert.True(World.RunUntil(() => Application.loadedLevelName == "PortalTitle"));
 			PortalTitleManager title = null;
 			Assert.True(World.RunUntil(() => (title = UnityEngine.Object.FindObjectOfType<PortalTitleManager>()) != null && title.AttentionRoot.activeSelf));
@@ -52,7 +51,7 @@ namespace Tests
 		[Fact]
 		public void AScannedQrCodeOpensTheDialogForTheGamesPagesForOtherSitesAndForAnythingElse()
 		{
-			MenuWorld.Systems().AddComponent<ScreenFader>();
+			MenuWorld.Systems();
 			PortalMenuManager portal = new GameObject("PortalMenu").AddComponent<PortalMenuManager>();
 			portal.normalDialogAnchor = portal.errorDialogAnchor = new GameObject("Dialogs");
 			QrCodeHandler scanner = portal.gameObject.AddComponent<QrCodeHandler>();

@@ -29,7 +29,7 @@ namespace Tests
 
 			ShopPopup().Pop_BuyResult(null);
 			DialogManager dialog = null;
-			Assert.True(World.RunUntil(() => (dialog = Singleton<GlobalDataManager>.Instance.GetComponentInChildren<DialogManager>()) != null));
+			Assert.True(World.RunUntil(() => (dialog = Object.FindObjectOfType<DialogManager>()) != null));
 			Assert.StartsWith("5423 : ", dialog.mainMessage.text);
 			Assert.False(Singleton<PaymentControlManager>.Instance.saveData.isPurchaseNow);
 			EngineHost.Run(1f, 1f / 30f);
@@ -54,53 +54,31 @@ namespace Tests
 			Assert.EndsWith("今月はあと￥500の購入が可能です。", warning.message.text);
 			EngineHost.Run(0.5f, 1f / 30f);
 			Assert.False(Singleton<PaymentControlManager>.Instance.IsActive());
-			Assert.Null(Singleton<GlobalDataManager>.Instance.GetComponentInChildren<DialogManager>());
+			Assert.Null(Object.FindObjectOfType<DialogManager>());
 		}
 	}
 
-	/// <summary>The out-game menu's world: the resident managers that the title scene leaves to the menu.</summary>
+	/// <summary>The out-game menu's world: the portal program's start with its resident managers.</summary>
 	public static class MenuWorld
 	{
-		/// <summary>The game's resident managers, as the title scene leaves them.</summary>
+		/// <summary>The game's resident managers, as the initial scene leaves them to the portal title.</summary>
 		public static GameObject Systems()
 		{
-			World.Launch();
-			GameObject system = new GameObject("GameSystem");
-			Object.DontDestroyOnLoad(system);
-			system.AddComponent<GlobalDataManager>();
-			system.AddComponent<SaveDataManager>();
-			system.AddComponent<PlayerDataManager>();
-			system.AddComponent<ErrorManager>();
-			GameObject popups = new GameObject("PopupWindowRoot", typeof(Evac_PopupWindowCommunicationManager));
-			popups.transform.parent = system.transform;
-			system.AddComponent<CommunicationManager>().popupWindowRoot = popups;
-			system.AddComponent<ShopDataManager>();
-			system.AddComponent<ItemDataManager>();
-			system.AddComponent<PaymentControlManager>();
-			system.AddComponent<MessageDataManager>();
-			system.AddComponent<Evac_PopupWindowManager>();
-			SoundManager sound = system.AddComponent<SoundManager>();
-			sound.loader = system.AddComponent<Evac_SoundLoadManager>();
-			sound.audioListener = system.AddComponent<AudioListener>();
+			GameObject system = World.Resident();
 			ScreenColliderManager.SetCollider(false);
-			EngineHost.Step(1f / 30f);
-			Singleton<GlobalDataManager>.Instance.SetDialogObject(system);
 			return system;
 		}
 
-		/// <summary>The resident managers with the player, the supporter (character 1) and the tutorials as the boot leaves them for the menu.</summary>
-		public static GameObject MenuSystems()
+		/// <summary>The portal program as a new player runs it through the host: the attention screen, game start, a new account
+		/// (api/check.php, api/initialize.php), then the menu's start (master data, user boot) up to its main page.</summary>
+		public static GameMenuManager Menu()
 		{
-			GameObject system = Systems();
-			foreach (System.Type t in new[] { typeof(TutorialDataManager), typeof(MasterDataManager), typeof(ResourceManager), typeof(PhotoDataManager),
-				typeof(CharacterDataManager), typeof(MedalDataManager), typeof(BoxDataManager), typeof(ScreenFader), typeof(AssetBundleDataManager), typeof(MissionDataManager) })
-				system.AddComponent(t);
-			Singleton<MasterDataManager>.Instance.UpdateMasterData("[{\"character_id\":1,\"name_ja\":\"Ginoza\",\"type\":1}]", MasterDataManager.MasterDataType.CHARACTER);
-			Singleton<PlayerDataManager>.Instance.Player.LastSupportChara = 1;
-			Singleton<CharacterDataManager>.Instance.CharacterManagerUpdate(new JSONObject(
-				"[{\"character_id\":1,\"crime_coef\":120,\"body_coef\":30,\"intelli_coef\":40,\"mental_coef\":50,\"ex_stress_care\":0}]"));
-			Singleton<TutorialDataManager>.Instance.isSameServerAndLocal = true;
-			return system;
+			SaveTests.Wipe();
+			int exit = Host.Program.Main(new[] { "InitialScene", "wait", "1", "click", "Attention", "wait", "1", "click", "GameStart", "wait", "3",
+				"click", "ToCreate", "wait", "1", "type", "Name", "Akane", "type", "NameRoman", "Akane", "click", "Female", "click", "Entry" });
+			Assert.True(exit == 0, string.Join("\n", EngineHost.Exceptions));
+			Assert.True(World.RunUntil(() => Application.loadedLevelName == "GameMenu" && Singleton<GlobalDataManager>.Instance.enableQuitOperation));
+			return Singleton<GameMenuManager>.Instance;
 		}
 
 		/// <summary>Puts a real primary page in place of the menu scene's dummy one, before the menu initializes its pages.</summary>

@@ -8,7 +8,7 @@ namespace Tests
 		[Fact]
 		public void ATutorialStepShowsAroundItsTargetOnlyLetsTheTargetBeTappedAndMovesOnWhenTapped()
 		{
-			MenuWorld.Systems().AddComponent<TutorialDataManager>();
+			MenuWorld.Systems();
 			GameMenuTutorialManager.Initialize();
 			GameMenuTutorialManager tutorial = Singleton<GameMenuTutorialManager>.Instance;
 			tutorial.typeWriter.onFinished.Add(new EventDelegate(tutorial, "EndTypeWriter"));

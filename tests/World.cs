@@ -18,6 +18,18 @@ namespace Tests
 			Host.Scenes.Launch();
 		}
 
+		/// <summary>The portal program's first start on a new install: "InitialScene", whose resident managers (the GlobalObject prefab)
+		/// stay across scene loads, up to the portal title that it loads; returns the resident managers' object.</summary>
+		public static GameObject Resident()
+		{
+			SaveTests.Wipe();
+			NetworkTaskManager.Terminate();
+			Host.Scenes.Launch("InitialScene");
+			Assert.True(RunUntil(() => Application.loadedLevelName == "PortalTitle"));
+			EngineHost.Step(1f / 30f);
+			return GameObject.Find("GlobalObject(Clone)");
+		}
+
 		/// <summary>Steps frames until the condition holds, pacing them so that real I/O can finish.</summary>
 		public static bool RunUntil(Func<bool> condition, float realSeconds = 20f)
 		{

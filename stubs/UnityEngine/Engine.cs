@@ -155,7 +155,9 @@ namespace UnityEngine
 	public partial class Renderer : Component
 	{
 		public bool enabled { get; set; } = true;
-		public Material material { get; set; }
+		// the material given in the editor: a prefab sets it as "m_Material" (blank art), and Instantiate copies it
+		[SerializeField] private Material m_Material;
+		public Material material { get { return m_Material; } set { m_Material = value; } }
 	}
 
 	public partial class SkinnedMeshRenderer : Renderer

@@ -13,7 +13,7 @@ public partial class EventDelegate
 
 	public bool Execute()
 	{
-		if (mCallback == null) return false;
+		if (mCallback == null) return ExecuteSerialized();
 		mCallback();
 		return true;
 	}

@@ -22,6 +22,10 @@ public abstract class SpriteTween : MonoBehaviour
     /// <summary>終わったら続けて再生するTween</summary>
     public SpriteTween[] nextTweens;
 
+    /// <summary>終わったらcallWhenFinishedを送る相手（UITweenerと同じ）</summary>
+    public GameObject eventReceiver;
+    public string callWhenFinished;
+
     /// <summary>再生開始からの経過時間</summary>
     protected float time = 0f;
 
@@ -75,6 +79,10 @@ public abstract class SpriteTween : MonoBehaviour
         {
             next.enabled = true;
             next.Play();
+        }
+        if (eventReceiver != null && !string.IsNullOrEmpty(callWhenFinished))
+        {
+            eventReceiver.SendMessage(callWhenFinished, SendMessageOptions.DontRequireReceiver);
         }
     }
 }
