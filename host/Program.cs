@@ -7,7 +7,7 @@
 //     type <object> <text>     the player types the text into the input field (an NGUI UIInput) on the object
 // With no arguments: Boot, a tap, and the title's login through the virtual server.
 using System;
-using System.Threading;
+using System.Linq;
 using UnityEngine;
 
 namespace Host
@@ -18,7 +18,13 @@ namespace Host
 		{
 			if (args.Length == 0) return Login();
 			Scenes.Launch(args[0]);
-			for (int i = 1; i < args.Length; i++)
+			return Steps(args.Skip(1).ToArray());
+		}
+
+		/// <summary>The player's steps on the game as it is now, then what is shown; 0, or 1 if a step found no object or a script threw.</summary>
+		public static int Steps(params string[] args)
+		{
+			for (int i = 0; i < args.Length; i++)
 			{
 				bool onObject = args[i] == "click" || args[i] == "send" || args[i] == "type";
 				GameObject target = onObject ? GameObject.Find(args[i + 1]) : null;
@@ -84,7 +90,8 @@ namespace Host
 			return loggedIn && EngineHost.Exceptions.Count == 0 ? 0 : 1;
 		}
 
-		/// <summary>Runs the player loop for that much game time, a frame at a time, leaving the servers' answers the time to come.</summary>
+		/// <summary>Runs the player loop for that much game time, a frame at a time, at four times the real speed (the game parses the servers'
+		/// answers on a thread of its own, in real time); the answers on their way come in between two frames.</summary>
 		public static void Wait(float seconds)
 		{
 			float end = Time.unscaledTime + seconds;
@@ -95,8 +102,9 @@ namespace Host
 		{
 			for (int i = 0; i < count; i++)
 			{
+				EngineHost.AwaitDownloads(5f);
 				EngineHost.Step(1f / 30f);
-				Thread.Sleep(1);
+				System.Threading.Thread.Sleep(8);
 			}
 		}
 

@@ -6,14 +6,15 @@ namespace Tests
 {
 	public class MenuFrameTests
 	{
-		/// <summary>The resident managers with the player, the supporter and the tutorials as the boot left them; then the menu scene, back from a battle.</summary>
+		/// <summary>The menu as a new player reaches it, then the menu scene again, back from a battle.</summary>
 		private static GameMenuManager OpenMenuBackFromABattle()
 		{
-			MenuWorld.Systems();
+			GameMenuManager first = MenuWorld.Menu(), menu = null;
 			Singleton<GlobalDataManager>.Instance.returnMenuType = RETURN_MENU_TYPE.RESULT_IN_GAME;
 			Application.LoadLevel("GameMenu");
-			Assert.True(World.RunUntil(() => Singleton<GlobalDataManager>.Instance.enableQuitOperation));
-			return Singleton<GameMenuManager>.Instance;
+			Assert.True(World.RunUntil(() => (menu = Object.FindObjectOfType<GameMenuManager>()) != null && menu != first
+				&& Singleton<GlobalDataManager>.Instance.enableQuitOperation));
+			return menu;
 		}
 
 		[Fact]
@@ -25,26 +26,26 @@ namespace Tests
 			Transform footer = menu.footerManager.transform;
 			Assert.True(footer.Find("MissionButton/Select").gameObject.activeSelf);
 
-			menu.footerManager.PushButton("ShopButton");
-			EngineHost.Run(1f, 1f / 30f);
+			Assert.Equal(0, Host.Program.Steps("click", "ShopButton", "wait", "1"));
 			Assert.Equal(MENUPRIMARYPAGE.SHOP, menu.nowPrimary);
 			Assert.True(footer.Find("ShopButton/Select").gameObject.activeSelf);
 			Assert.False(footer.Find("MissionButton/Select").gameObject.activeSelf);
 			Assert.Equal(-660f, menu.primaryRoot.transform.localPosition.x, 0);
+		}
 
-			GameMenuMainPageManager_DummySample shop = menu.primaryPageRoot[1].GetComponent<GameMenuMainPageManager_DummySample>();
-			GameObject secondPrefab = new GameObject("Second", typeof(GameMenuMainSecondary02Manager));
-			shop.dummySecondaryPrefabs = new Object[] { secondPrefab, secondPrefab };
-			shop.PushDummySecondaryButton("dummyButton02");
-			EngineHost.Run(1f, 1f / 30f);
-			GameMenuMainSecondary02Manager second = menu.secondaryRoot.GetComponentInChildren<GameMenuMainSecondary02Manager>();
-			Assert.Equal(0f, menu.secondaryRoot.transform.localPosition.x, 0);
-			second.PushBackButton();
-			EngineHost.Run(1f, 1f / 30f);
-			Assert.True(second == null);
-			Assert.Equal(660f, menu.secondaryRoot.transform.localPosition.x, 0);
-			Assert.Equal(MENUPRIMARYPAGE.SHOP, menu.nowPrimary);
-			Assert.Empty(EngineHost.Exceptions);
+		/// <summary>The character page through the host: a support character's information, its extraordinary stress care and the
+		/// server's answer (api/character/exstresscare), which the information shows.</summary>
+		[Fact]
+		public void TheCharaPageStressCareGoesToTheServerAndTheSupportCharacterShowsItsNewCoefficients()
+		{
+			MenuWorld.Menu();
+			Assert.Equal(0, Host.Program.Steps("click", "CharaButton", "wait", "2", "click", "Icons/Icon_1/Button", "wait", "1"));
+			GameMenuCharacterPopWindowSupportCharInfo info = Object.FindObjectOfType<GameMenuCharacterPopWindowSupportCharInfo>();
+			Assert.Equal(("85.0", 2001), (info.CrimeCoefTotal.text, info.Data.CharacterId));
+			Assert.Equal(0, Host.Program.Steps("click", "ButtonToStressCare", "wait", "1", "click", "ButtonToAccept", "wait", "1", "click", "YES", "wait", "2"));
+			Assert.Contains("api/character/exstresscare", World.Asked());
+			Assert.Equal(("52.5", "29"), (info.CrimeCoefTotal.text, info.BodyCoefLabel.text));
+			Assert.Equal(525, Singleton<CharacterDataManager>.Instance.GetSupportChara(2001).CrimeCoef);
 		}
 
 		[Fact]

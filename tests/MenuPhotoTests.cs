@@ -12,8 +12,7 @@ namespace Tests
 		{
 			{
 				GameMenuManager menu = MenuWorld.Menu();
-				menu.footerManager.PushButton("PhotoButton");
-				EngineHost.Run(1f, 1f / 30f);
+				Assert.Equal(0, Host.Program.Steps("click", "PhotoButton", "wait", "1"));
 				Assert.Equal(MENUPRIMARYPAGE.PHOTO, menu.nowPrimary);
 				GameMenuPhotoPageManager page = menu.primaryPageRoot[4].GetComponent<GameMenuPhotoPageManager>();
 				Transform p = page.transform;
@@ -22,11 +21,10 @@ namespace Tests
 				Assert.Equal("[i]1", p.Find("Num").GetComponent<UILabel>().text);
 				Assert.Equal("[i]3", p.Find("Max").GetComponent<UILabel>().text);
 				Assert.Contains("[b]Kabukicho", page.GetComponentsInChildren<UILabel>().Select(l => l.text));
-				Assert.Equal("[b]Shinjuku  フォトガチャ", p.Find("Gacha/Label").GetComponent<UILabel>().text);
-				Assert.Equal("Button25@button", p.Find("Gacha").GetComponent<Evac_UIButton>().normalSprite);
+				Assert.Equal("[b]Shinjuku  フォトガチャ", p.Find("ButtonToGacha/Label").GetComponent<UILabel>().text);
+				Assert.Equal("Button25@button", p.Find("ButtonToGacha").GetComponent<Evac_UIButton>().normalSprite);
 
-				page.PushButton("ButtonToGacha");
-				EngineHost.Run(0.5f, 1f / 30f);
+				Assert.Equal(0, Host.Program.Steps("click", "ButtonToGacha", "wait", "0.5"));
 				GameMenuPhotoPopupWindowGachaConfirm confirm = Object.FindObjectOfType<GameMenuPhotoPopupWindowGachaConfirm>();
 				Assert.NotNull(confirm);
 				Assert.Equal("Shinjuku フォトガチャを実行します", confirm.transform.Find("Type").GetComponent<UILabel>().text);

@@ -20,14 +20,18 @@ namespace Tests
 			return title;
 		}
 
+		/// <summary>The portal program as a new player runs it through the host: game start (api/check.php), a new account
+		/// (api/initialize.php), then the menu's main page shows the player and the support character of the user boot's answer, and the
+		/// first run's tutorial starts.</summary>
 		[Fact]
-		public void TheInitialSceneLoadsThePortalTitleWhoseStartChecksTheServerAndGoesToTheMenu()
+		public void ANewPlayersGameStartCreatesTheAccountAndTheMenuShowsThePlayerAndTheSupportCharacter()
 		{
-			PortalTitleManager title = PortalTitle();
-			Singleton<PlayerDataManager>.Instance.DataSave(SAVEDATACOLUMN.USER_ID, "745848587");
-			title.PushGameStart();
-			Assert.True(World.RunUntil(() => Application.loadedLevelName == "GameMenu"));
-			Assert.Contains("api/check.php", World.Asked());
+			GameMenuManager menu = MenuWorld.Menu();
+			Assert.Equal(new[] { "api/check.php", "api/initialize.php", "api/user/boot" }, System.Array.FindAll(World.Asked(), p => p.StartsWith("api/")));
+			Transform main = menu.primaryPageRoot[0].transform;
+			Assert.Equal(("ID-CTRL:745-848-587", "[b]Akane", "[i]征陸 智己"),
+				(main.Find("UserId").GetComponent<UILabel>().text, main.Find("UserName").GetComponent<UILabel>().text, main.Find("SupportName").GetComponent<UILabel>().text));
+			Assert.True(GameMenuTutorialManager.IsActive && Singleton<GameMenuTutorialManager>.Instance.tutorialObj.activeSelf);
 			Assert.Empty(EngineHost.Exceptions);
 		}
 

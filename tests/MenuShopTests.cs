@@ -14,8 +14,25 @@ namespace Tests
 			return shop;
 		}
 
+		/// <summary>The menu's shop through the host: the products of api/shop/list that the store sells, a purchase's confirmation, and the
+		/// store's unpaid answer, which ends in the purchase error and grants nothing.</summary>
 		[Fact]
-		public void TheStoreListsTheProductsAtTheServerPriceAndAnUnpaidPurchaseGrantsNothingAndEndsInThePurchaseError()
+		public void TheShopListsTheServersProductsAndAnUnpaidPurchaseGrantsNothing()
+		{
+			MenuWorld.Menu();
+			Assert.Equal(0, Host.Program.Steps("click", "ShopButton", "wait", "2"));
+			Assert.Contains("api/shop/list", World.Asked());
+			Assert.Equal(new[] { "[b]120", "[b]360" }, System.Array.ConvertAll(Object.FindObjectsOfType<GameMenuShopPageListIndividualControl>(), c => c.Price.GetComponent<UILabel>().text));
+			Assert.Equal(0, Host.Program.Steps("click", "button_1/Button_1", "wait", "1", "click", "ButtonToBuy", "wait", "2"));
+			DialogManager dialog = Object.FindObjectOfType<DialogManager>();
+			Assert.StartsWith("5423 : ", dialog.mainMessage.text);
+			Assert.False(Singleton<PaymentControlManager>.Instance.saveData.isPurchaseNow);
+			Assert.DoesNotContain("api/shop/purchase", World.Asked());
+			Assert.Equal(5, Singleton<ItemDataManager>.Instance.GetUserItemNum(1001));
+		}
+
+		[Fact]
+		public void AProductWhoseStorePriceDiffersFromTheServersIsNotListed()
 		{
 			MenuWorld.Systems();
 			Singleton<ShopDataManager>.Instance.AllShopItems.AddRange(new[] {
@@ -26,16 +43,6 @@ namespace Tests
 			Singleton<PaymentControlManager>.Instance.GetProductListProcess();
 			Assert.True(World.RunUntil(() => !Singleton<PaymentControlManager>.Instance.IsActive()));
 			Assert.Equal("film1", Assert.Single(Singleton<ShopDataManager>.Instance.ShopItems).ProductId);
-
-			ShopPopup().Pop_BuyResult(null);
-			DialogManager dialog = null;
-			Assert.True(World.RunUntil(() => (dialog = Object.FindObjectOfType<DialogManager>()) != null));
-			Assert.StartsWith("5423 : ", dialog.mainMessage.text);
-			Assert.False(Singleton<PaymentControlManager>.Instance.saveData.isPurchaseNow);
-			EngineHost.Run(1f, 1f / 30f);
-			UICamera.Notify(dialog.GetComponentsInChildren<DialogInputHandler>()[1].gameObject, "OnClick", null);
-			Assert.True(World.RunUntil(() => dialog == null));
-			Assert.Equal(0, Singleton<ItemDataManager>.Instance.GetUserItemNum(1001));
 			Assert.Empty(EngineHost.Exceptions);
 		}
 
@@ -74,6 +81,7 @@ namespace Tests
 		public static GameMenuManager Menu()
 		{
 			SaveTests.Wipe();
+			GoogleIAB.testSkus = null;
 			int exit = Host.Program.Main(new[] { "InitialScene", "wait", "1", "click", "Attention", "wait", "1", "click", "GameStart", "wait", "3",
 				"click", "ToCreate", "wait", "1", "type", "Name", "Akane", "type", "NameRoman", "Akane", "click", "Female", "click", "Entry" });
 			Assert.True(exit == 0, string.Join("\n", EngineHost.Exceptions));

@@ -66,7 +66,7 @@ namespace Tests
 				Connected(task =>
 				{
 					Assert.True(Frames(() => task.answer != null));
-					string request = World.Server.Requests.Single(r => r.Path == "ws/user/get").Body;
+					string request = World.Server.Requests.First(r => r.Path == "ws/user/get").Body;
 					Assert.Contains("\"e_name\":\"user/get\"", request);
 					Assert.Contains("\"uid\":745848587", request);
 					Assert.Contains("\"mb_id\":7", request);

@@ -14,6 +14,7 @@ namespace Tests
 	{
 		public static void Launch()
 		{
+			GoogleIAB.testSkus = null;
 			NetworkTaskManager.Terminate();
 			Host.Scenes.Launch();
 		}
@@ -23,6 +24,7 @@ namespace Tests
 		public static GameObject Resident()
 		{
 			SaveTests.Wipe();
+			GoogleIAB.testSkus = null;
 			NetworkTaskManager.Terminate();
 			Host.Scenes.Launch("InitialScene");
 			Assert.True(RunUntil(() => Application.loadedLevelName == "PortalTitle"));

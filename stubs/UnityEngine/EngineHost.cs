@@ -104,6 +104,13 @@ namespace UnityEngine
 			return true;
 		}
 
+		/// <summary>Host: lets the downloads on their way come in (at most that long), as a fast network would between two frames.</summary>
+		public static void AwaitDownloads(float maxSeconds)
+		{
+			System.Diagnostics.Stopwatch watch = System.Diagnostics.Stopwatch.StartNew();
+			while (WWW.s_InFlight > 0 && watch.Elapsed.TotalSeconds < maxSeconds) System.Threading.Thread.Sleep(1);
+		}
+
 		public static void Run(float seconds, float deltaTime = 1f / 30f)
 		{
 			float end = Time.unscaledTime + seconds;

@@ -10,6 +10,8 @@ namespace UnityEngine
 	public partial class WWW : CustomYieldInstruction, IDisposable
 	{
 		private static readonly HttpClient s_Client = new HttpClient { Timeout = TimeSpan.FromSeconds(30) };
+		/// <summary>Downloads on their way (the host can let them come in before its next frame).</summary>
+		internal static int s_InFlight;
 		private readonly Task m_Task;
 		private byte[] m_Bytes = new byte[0];
 
@@ -45,6 +47,7 @@ namespace UnityEngine
 
 		private async Task Fetch(string address, byte[] postData)
 		{
+			System.Threading.Interlocked.Increment(ref s_InFlight);
 			try
 			{
 				if (address.StartsWith("file://"))
@@ -61,6 +64,10 @@ namespace UnityEngine
 			catch (Exception e)
 			{
 				error = e.Message;
+			}
+			finally
+			{
+				System.Threading.Interlocked.Decrement(ref s_InFlight);
 			}
 		}
 
