@@ -33,5 +33,24 @@ namespace Tests
 				Assert.Empty(EngineHost.Exceptions);
 			}
 		}
+
+		[Fact]
+		public void AFailedBackgroundDownloadStillShowsTheAreaMapWithoutItsBackground()
+		{
+			GameMenuManager menu = MenuWorld.Menu();
+			World.Server.Answer("resource/assetbundle/p/" + AudioDownloadTests.Hex("area_bg_atlas_1001"), 404);
+			menu.footerManager.PushButton("MissionButton");
+			GameMenuMissionPageManager mission = menu.primaryPageRoot[2].GetComponent<GameMenuMissionPageManager>();
+			Assert.True(World.RunUntil(() => mission.StageData != null || EngineHost.Exceptions.Count > 0));
+			Assert.Empty(EngineHost.Exceptions);
+			UISprite bg = GameObject.Find("UIMissionAreaMapBG/AreaMapBG").GetComponent<UISprite>();
+			Assert.Null(bg.atlas);
+			World.Server.Answer("resource/assetbundle/p/" + AudioDownloadTests.Hex("area_bg_atlas_1001"), (string)null);
+			menu.footerManager.PushButton("MainButton");
+			EngineHost.Run(1f, 1f / 30f);
+			menu.footerManager.PushButton("MissionButton");
+			Assert.True(World.RunUntil(() => bg.atlas != null || EngineHost.Exceptions.Count > 0));
+			Assert.Empty(EngineHost.Exceptions);
+		}
 	}
 }

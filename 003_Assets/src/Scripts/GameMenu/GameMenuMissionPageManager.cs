@@ -459,10 +459,12 @@ public class GameMenuMissionPageManager : GameMenuPrimaryPage
 				}
 			}, delegate
 			{
+				m_AreaMapBGAtlas[i_StageId] = null;
 				if (resultCallback != null)
 				{
 					resultCallback(m_AreaMapBGAtlas[i_StageId] != null);
 				}
+				m_AreaMapBGAtlas.Remove(i_StageId);
 			}));
 		}
 	}
