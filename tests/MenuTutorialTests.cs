@@ -47,6 +47,20 @@ namespace Tests
 		}
 
 		[Fact]
+		public void AfterTheTutorialResetTheLastBattleTutorialIsStillNeededUntilItIsPlayed()
+		{
+			MenuWorld.Systems();
+			TutorialDataManager tutorial = Singleton<TutorialDataManager>.Instance;
+			tutorial.StartCoroutine(tutorial.ResetTutorialData());
+			Assert.True(World.RunUntil(() => System.Array.IndexOf(World.Asked(), "api/tutorial/set") >= 0));
+			TutorialType last = TutorialType.BATTLE_FIGHT1 + (int)BCR_TPS_UI.BattleTutoId.TUTO08;
+			Assert.True(tutorial.IsNeedTutorial(last));
+			tutorial.AddTutorialFlag(last);
+			Assert.False(tutorial.IsNeedTutorial(last));
+			Assert.Equal(1L | 1L << (int)last, tutorial.TutorialData);
+		}
+
+		[Fact]
 		public void RegisteredTouchLimitObjectsWaitInactiveUnderTheUIRootAndOnlyTheSpecifiedOneIsOn()
 		{
 			World.Launch();

@@ -12,7 +12,7 @@ public class TutorialDataManager : Singleton<TutorialDataManager>
 	/// </summary>
 	public bool IsNeedTutorial(TutorialType tutorialType)
 	{
-		long check = TutorialData & (1 << (int)tutorialType);
+		long check = TutorialData & (1L << (int)tutorialType);
 		return (check == 0);
 	}
 
@@ -21,7 +21,7 @@ public class TutorialDataManager : Singleton<TutorialDataManager>
 	/// </summary>
 	public void AddTutorialFlag(TutorialType tutorialType)
 	{
-		TutorialData |= (1u << (int)tutorialType);
+		TutorialData |= (1L << (int)tutorialType);
 		Singleton<PlayerDataManager>.Instance.SaveTutorial(TutorialData);
 	}
 
