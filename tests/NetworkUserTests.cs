@@ -28,6 +28,26 @@ namespace Tests
 		}
 
 		[Fact]
+		public void AFailedLoginDoesNotUndoTheNextLogin()
+		{
+			World.Launch();
+			EngineHost.Step(1f / 30f);
+			Application.LoadLevel("Title");
+			Assert.True(World.RunUntil(() => World.Login.IsLoggedIn()));
+			// the title's switch to the real login host, here the stand-in server, which does not speak https
+			Inspector.Set(World.Login, "HOST_LIST", new System.Collections.Generic.List<string> { new System.Uri(World.Server.Url).Authority });
+			World.Login.ChangeHost(BCR_LoginManager.HOST.UNSTABLE);
+			VirtualServer.SetVirtualServer(false);
+			World.Login.RequestLogin();
+			Assert.True(World.RunUntil(() => !World.Login.IsLoggingIn()));
+			Assert.False(World.Login.IsLoggedIn());
+
+			VirtualServer.SetVirtualServer(true);
+			World.Login.RequestLogin();
+			Assert.True(World.RunUntil(() => World.Login.IsLoggedIn(), 5f));
+		}
+
+		[Fact]
 		public void SocialServerDataIsReadFromItsJson()
 		{
 			{

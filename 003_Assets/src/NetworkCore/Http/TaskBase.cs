@@ -108,6 +108,7 @@ namespace OBMEREX.Network.Task
 			{
 				if ( conn.IsError() )
 				{
+					SetState( STATE.ABORT );
 					SetError( Error.CreateConnectError( conn.GetURL() ) );
 					return false;
 				}
