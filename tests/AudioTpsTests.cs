@@ -39,6 +39,20 @@ namespace Tests
 			Assert.True(AudioController.IsPlaying("bgm"));
 		}
 
+		[Fact]
+		public void AfterTheGamesPauseItsLoopingSoundsGoOnFromWhereTheyPaused()
+		{
+			TpsAudio();
+			BCR_TPS_Audio.Instance.PlayAmbient("bgm");
+			EngineHost.Run(2f);
+			BCR_TPS_Audio.Instance.PauseLoopSEAll();
+			EngineHost.Run(1f);
+			BCR_TPS_Audio.Instance.UnpauseLoopSEAll();
+			AudioObject ambient = AudioController.GetPlayingAudioObjects("bgm", false)[0];
+			Assert.True(ambient.IsPlaying());
+			Assert.Equal(2f, ambient.audioTime, 1);
+		}
+
 		// A rolling text's state (its letters cannot be made here: Instantiate does not copy the engine's Animation.clip).
 		private static void Rolling(BCR_TPS_UIRollText text, int state)
 		{

@@ -182,7 +182,7 @@ public class BCR_TPS_Audio : MonoBehaviour {
 
 	public void UnpauseLoopSEAll() {
 		for (LinkedListNode<AudioObject> node = m_loopSEList.First; node != null; node = node.Next) {
-			node.Value.Play(0f);
+			node.Value.Unpause();
 		}
 	}
 
