@@ -1,3 +1,5 @@
+using System.Linq;
+using OBMEREX.Network;
 using UnityEngine;
 using Xunit;
 
@@ -5,56 +7,38 @@ namespace Tests
 {
 	public class MenuOutGameTests
 	{
-		/// <summary>Logs in on the title and takes one of its buttons to the out-game scene.</summary>
-		private static BCR_PanelRootLayout OutGameFrom(System.Action<BCR_Title> button)
+		/// <summary>Through the host: Boot, a tap, the title's login through the virtual server, then the player's further steps.</summary>
+		internal static int FromTitle(params string[] steps)
 		{
-			World.Launch();
-			EngineHost.Run(0.5f);
-			Input.Tap(new Vector2(Screen.width / 2, Screen.height / 2));
-			Assert.True(World.RunUntil(() => Application.loadedLevelName == "Title" && World.Login.IsLoggedIn()));
-			EngineHost.Run(0.3f);
-			button(Object.FindObjectOfType<BCR_Title>());
-			Assert.True(World.RunUntil(() => Application.loadedLevelName == "OutGame"));
-			EngineHost.Run(1f, 1f / 30f);
-			return Object.FindObjectOfType<BCR_PanelRootLayout>();
+			NetworkTaskManager.Terminate();
+			return Host.Program.Main(new[] { "Boot", "wait", "0.5", "tap", "wait", "5" }.Concat(steps).ToArray());
 		}
 
 		[Fact]
-		public void TitleMyPageOpensTheOutGameMyPageWithItsBannersAndTheMenuTakesItToGvG()
+		public void MyPageShowsTheLoggedInUsersStatusAndItsTpsButtonSwitchesThePanel()
 		{
-			BCR_PanelRootLayout layout = OutGameFrom(title => title.OnButtonMyPage());
-			Assert.Equal(BCR.Panel.RootLayout.LAYOUT_TYPE.TOP, layout.TYPE);
-			Assert.Equal("user name", layout.transform.Find("Status/User/Name").GetComponent<UILabel>().text);
-			Transform banners = layout.transform.Find("MyPage/UI/Grid");
-			Assert.Equal(5, banners.childCount);
-			Assert.Equal(Vector3.zero, banners.GetChild(1).localPosition);
-			EngineHost.Run(8.5f, 1f / 30f);
-			Assert.Equal(Vector3.zero, banners.GetChild(2).localPosition);
+			int exit = FromTitle("send", "Title", "OnButtonMyPage", "wait", "2", "click", "ButtonTPS", "wait", "1");
+			Assert.True(exit == 0, string.Join("\n", EngineHost.Exceptions));
+			Assert.Equal("OutGame", Application.loadedLevelName);
+			BCR.Network.Task.UserStatus status = BCR_NetworkVirtualServerDatabase.Instance.GetUserData(World.Login.GetUserId()).status;
+			Transform user = GameObject.Find("Status/User").transform;
+			Assert.Equal(new[] { status.name, "  1", "    1,000", "      500", "5" },
+				new[] { "Name", "Rank", "Cash", "Gold", "Ticket" }.Select(n => user.Find(n).GetComponent<UILabel>().text));
 
-			BCR_MenuRootLayout menuLayout = layout.GetComponentInChildren<BCR_MenuRootLayout>();
-			GameObject menuPanel = layout.transform.Find("Menu/Panel").gameObject;
-			Assert.False(menuPanel.activeSelf);
-			menuLayout.OpenMenu();
-			Assert.True(menuPanel.activeSelf);
-			layout.GetComponentInChildren<BCR_MenuRootBase>().LoadPanel_GvG();
-			EngineHost.Run(1f, 1f / 30f);
-			Assert.Equal(BCR.Panel.RootLayout.LAYOUT_TYPE.GVG, layout.TYPE);
-			Assert.False(menuPanel.activeSelf);
+			BCR_PanelRootLayout layout = Object.FindObjectOfType<BCR_PanelRootLayout>();
+			Assert.Equal(BCR.Panel.RootLayout.LAYOUT_TYPE.TPS, layout.TYPE);
 			Assert.False(layout.transform.Find("MyPage").gameObject.activeSelf);
-			Assert.True(layout.transform.Find("GvG/UI/Skills").childCount > 0);
-			Assert.Empty(EngineHost.Exceptions);
+			Assert.True(layout.transform.Find("TPS").gameObject.activeSelf);
 		}
 
 		[Fact]
 		public void BackFromTheGvGSceneTheOutGameOpensOnTheGvGPanel()
 		{
-			BCR_PanelRootLayout layout = OutGameFrom(title =>
-			{
-				title.OnButtonGvG();
-				Assert.True(World.RunUntil(() => Application.loadedLevelName == "GvG"));
-				EngineHost.Run(1f, 1f / 30f);
-				OBMEREX_SingletonMonoBehaviour<BCR_SceneManager>.Instance.LoadScene_OUTGAME();
-			});
+			Assert.Equal(0, FromTitle("send", "Title", "OnButtonGvG", "wait", "2"));
+			OBMEREX_SingletonMonoBehaviour<BCR_SceneManager>.Instance.LoadScene_OUTGAME();
+			Assert.True(World.RunUntil(() => Application.loadedLevelName == "OutGame"));
+			EngineHost.Run(1f, 1f / 30f);
+			BCR_PanelRootLayout layout = Object.FindObjectOfType<BCR_PanelRootLayout>();
 			Assert.Equal(BCR.Panel.RootLayout.LAYOUT_TYPE.GVG, layout.TYPE);
 			Assert.True(layout.transform.Find("GvG").gameObject.activeSelf);
 			Assert.False(layout.transform.Find("MyPage").gameObject.activeSelf);

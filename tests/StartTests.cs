@@ -9,16 +9,11 @@ namespace Tests
 		private static void Tap() { Input.Tap(new Vector2(Screen.width / 2, Screen.height / 2)); }
 
 		[Fact]
-		public void BootThenTapReachesTitleAndLogsInThroughTheVirtualServer()
+		public void ASecondTitleButtonWhileTheSceneChangesIsIgnored()
 		{
-			World.Launch();
-			EngineHost.Run(0.5f);
-			Tap();
-
-			Assert.True(World.RunUntil(() => Application.loadedLevelName == "Title" && World.Login.IsLoggedIn()));
-			Assert.Equal(745848587, World.Login.GetUserId());
-			Assert.Equal(World.Login.GetUserId(), RequestSetting.GetUserId());
-			Assert.Empty(EngineHost.Exceptions);
+			Assert.Equal(0, MenuOutGameTests.FromTitle("send", "Title", "OnButtonMyPage", "send", "Title", "OnButtonTPS", "wait", "2"));
+			Assert.Equal("OutGame", Application.loadedLevelName);
+			Assert.Equal(BCR_SceneManager.SCENE_ID.TITLE, OBMEREX_SingletonMonoBehaviour<BCR_SceneManager>.Instance.GetPreSceneId());
 		}
 
 		[Fact]

@@ -26,16 +26,18 @@ public class BCR_StatusPanel_UserDataUI : MonoBehaviour
 
 	private void SetUserLabel()
 	{
-		m_user_name.text = "user name";
-		m_user_rank.text = string.Format( "{0,3}", 123 );
-		m_user_xp.text = string.Format( "{0,6:#,0}/{1,6:#,0}", 999999, 999999 );
+		BCR_UserData_Status status = BCR_UserData.Instance.Status();
+		m_user_name.text = status.GetName();
+		m_user_rank.text = string.Format( "{0,3}", status.GetRank() );
+		m_user_xp.text = string.Format( "{0,6:#,0}/{1,6:#,0}", status.GetExp(), status.GetNextExp() );
 	}
 
 	private void SetValueLabel()
 	{
-		m_val_cash.text = string.Format( "{0,9:#,0}", 123456789 );
-		m_val_gold.text = string.Format( "{0,9:#,0}", 123456789 );
-		m_val_ticket.text = string.Format( "{0,1}", 5 );
-		m_val_time.text = string.Format( "{0,2:#,0}:{1,2:#,0}", 99, 59 );
+		BCR_UserData_Status status = BCR_UserData.Instance.Status();
+		m_val_cash.text = string.Format( "{0,9:#,0}", status.GetCash() );
+		m_val_gold.text = string.Format( "{0,9:#,0}", status.GetGold() );
+		m_val_ticket.text = string.Format( "{0,1}", status.GetTpsTicket() );
+		m_val_time.text = string.Format( "{0,2:#,0}:{1,2:#,0}", status.GetTpsTicketRestTime() / 60, status.GetTpsTicketRestTime() % 60 );
 	}
 }

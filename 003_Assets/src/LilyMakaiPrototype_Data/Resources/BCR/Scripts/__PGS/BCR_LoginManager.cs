@@ -231,6 +231,10 @@ public class BCR_LoginManager : OBMEREX_SingletonMonoBehaviour<BCR_LoginManager>
 	}
 	
 	private void CallbackComplete_StartSession (ResponseParamBase _res) {
+		// 受け取ったユーザデータを保持する（ランク別パラメータも引くので、無ければここに置く）
+		if (BCR_ParamManager.Instance == null) gameObject.AddComponent<BCR_ParamManager>();
+		if (BCR_UserData.Instance == null) gameObject.AddComponent<BCR_UserData>();
+		BCR_UserData.Instance.Receive(((TaskStartSession.HttpResponseParam)_res).udata);
 		this.mLoggedIn	= true;
 		this.mLoggingIn	= false;
 	}
