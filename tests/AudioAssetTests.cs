@@ -12,11 +12,10 @@ namespace Tests
 		[Fact]
 		public void LoadManagerFetchesABundleInTheBackgroundKeepsItGivesThePrefabByNameAndUnloadsIt()
 		{
-			World.Launch();
+			World.Resident();
 			World.Server.Answer("models/ModelViewer/Cube.assetbundle", 200, new byte[] { 1 });
 			{
 				LoadManager load = new GameObject("Load").AddComponent<LoadManager>();
-				load.gameObject.AddComponent<GlobalDataManager>();
 				LoadManager.LoadObjectInfo info = load.LoadObjectBackGround("ModelViewer/Cube", "models", 2);
 				Assert.True(World.RunUntil(() => load.GetLoadObjectInfo("ModelViewer/Cube") != null));
 				Assert.Contains("models/ModelViewer/Cube.assetbundle", World.Asked());
@@ -51,9 +50,7 @@ namespace Tests
 		[Fact]
 		public void ABundleDownloadAsksTheServerByEncodedNameAndFallsBackToAHeldBundleWhenTheServerFails()
 		{
-			World.Launch();
-			EngineHost.Step(0.1f);
-			ResourceManager resources = new GameObject("Resources").AddComponent<ResourceManager>();
+			ResourceManager resources = World.Resident().GetComponent<ResourceManager>();
 			string hex = AudioDownloadTests.Hex("bgm_mission");
 			{
 				AssetBundleManager bundle;
@@ -76,14 +73,7 @@ namespace Tests
 		[Fact]
 		public void TheBundleListFromTheServerGivesEachBundleItsVersionAndABrokenSavedListLeadsToTheFileBrokenScene()
 		{
-			World.Launch();
-			GameObject system = new GameObject("System");
-			system.AddComponent<GlobalDataManager>();
-			system.AddComponent<PlayerDataManager>();
-			system.AddComponent<SaveDataManager>();
-			system.AddComponent<SceneManager>();
-			EngineHost.Step(0.1f);
-			AssetBundleDataManager data = Singleton<AssetBundleDataManager>.Instance;
+			AssetBundleDataManager data = World.Resident().GetComponent<AssetBundleDataManager>();
 			data.StartCoroutine(data.AssetBundleDbDataUpdate(new JSONObject("[{\"id\":1,\"file_type\":0,\"dir\":\"common/sound/bgm\"," +
 				"\"file_name\":\"bgm_mission\",\"version\":7,\"date_start\":\"\",\"date_end\":\"\"}]")));
 			Assert.True(World.RunUntil(() => data.isUpdated));

@@ -10,19 +10,7 @@ namespace Tests
 
 		private static DownloadingLoad Downloading()
 		{
-			World.Launch();
-			EngineHost.Step(0.1f);
-			GameObject system = new GameObject("System");
-			system.AddComponent<GlobalDataManager>();
-			system.AddComponent<PlayerDataManager>();
-			system.AddComponent<SaveDataManager>();
-			system.AddComponent<ErrorManager>();
-			system.AddComponent<MasterDataManager>();
-			system.AddComponent<CommunicationManager>().popupWindowRoot = new GameObject("Popups");
-			system.AddComponent<ScreenFader>();
-			system.AddComponent<SceneManager>();
-			Object.DontDestroyOnLoad(system);
-			EngineHost.Step(0.1f);
+			World.Resident();
 			GameObject scene = new GameObject("NowDownloading");
 			scene.SetActive(false);
 			DownloadingLoad load = scene.AddComponent<DownloadingLoad>();
@@ -61,10 +49,7 @@ namespace Tests
 		[Fact]
 		public void AppUpdateAsksToGoToTheStoreAndAsksAgainAfterwards()
 		{
-			World.Launch();
-			GameObject system = new GameObject("System");
-			system.AddComponent<GlobalDataManager>();
-			system.AddComponent<CommunicationManager>().popupWindowRoot = system;
+			World.Resident();
 			AppUpdateLoad update = new GameObject("AppUpdateWait").AddComponent<AppUpdateLoad>();
 			update.anchor = new GameObject("Anchor").AddComponent<UIAnchor>();
 			EngineHost.Step(0.1f);

@@ -6,18 +6,11 @@ namespace Tests
 {
 	public class AudioSoundTests
 	{
+		/// <summary>The resident sound manager with the title sounds that the portal title loads, once the title's music has faded in.</summary>
 		private static SoundManager Sound()
 		{
-			World.Launch();
-			GameObject system = new GameObject("System");
-			system.AddComponent<GlobalDataManager>();
-			system.AddComponent<PlayerDataManager>().DeleteSerializeData<SaveDataOption>();
-			system.AddComponent<SaveDataManager>();
-			GameObject go = new GameObject("Sound");
-			SoundManager sound = go.AddComponent<SoundManager>();
-			sound.audioListener = go.AddComponent<AudioListener>();
-			sound.loader = go.AddComponent<Evac_SoundLoadManager>();
-			sound.loader.LoadTitleSound();
+			SoundManager sound = World.Resident().GetComponent<SoundManager>();
+			EngineHost.Run(1f);
 			return sound;
 		}
 
@@ -27,8 +20,7 @@ namespace Tests
 		[Fact]
 		public void SoundManagerPlaysTheTitleSoundsFromResourcesAndFadesTheMusicOut()
 		{
-			SoundManager sound = Sound();
-			sound.PlayBGM(Evac_SoundDefine.Bgm.fileName[0]);
+			SoundManager sound = Sound(); // the title plays its music
 			sound.PlaySE(Se.fileName[0]);
 			EngineHost.Step(0.1f);
 			Assert.True(sound.IsPlayingBGM());

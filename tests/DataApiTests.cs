@@ -8,6 +8,7 @@ namespace Tests
 	/// <summary>The game's global object with its data managers, and a game server on this machine that answers one request.</summary>
 	internal static class DataWorld
 	{
+		/// <summary>Built by hand; left for MissionResultSceneTests until that file takes World.Resident() (the tests here do).</summary>
 		public static void Global()
 		{
 			World.Launch();
@@ -36,7 +37,7 @@ namespace Tests
 
 		private static int MissionList()
 		{
-			DataWorld.Global();
+			World.Resident();
 			DataWorld.Master(M.STAGE, """[{"stage_id":1,"name_ja":"Slum","type":1}]""");
 			DataWorld.Master(M.AREA, """[{"area_id":11,"stage_id":1,"name_ja":"Under","area_no":1,"type":1,"condition_best":2},{"area_id":101,"stage_id":1,"type":11}]""");
 			DataWorld.Master(M.MISSION, $$"""[{"mission_id":1101,"area_id":11,"name_ja":"Sneak",{{Unlock}}},{"mission_id":1102,"area_id":11,{{Unlock}}},{"mission_id":10101,"area_id":101,{{Unlock}}}]""");
@@ -51,7 +52,7 @@ namespace Tests
 		[Fact]
 		public void ExStressCareAnswerUpdatesThePlayerAndTheSupportCharacters()
 		{
-			DataWorld.Global();
+			World.Resident();
 			DataWorld.Master(M.CHARACTER, """[{"character_id":2,"name_ja":"Masaoka","type":1},{"character_id":3,"type":2},{"character_id":10001,"type":1}]""");
 
 			int code = DataWorld.Answer(cm => cm.WebApiExStressCare("{}"), "api/character/exstresscare", WEBAPI_TYPE.EX_STRESS_CARE, CONNECTION_PROCESS.EX_STRESS_CARE_PROCESS, """
@@ -73,7 +74,7 @@ namespace Tests
 		[Fact]
 		public void AnswerWithAnErrorCodeOrWithoutOneSetsNoData()
 		{
-			DataWorld.Global();
+			World.Resident();
 			int Check(string json) => DataWorld.Answer(cm => cm.WebApiCheck("{}"), "api/check.php", WEBAPI_TYPE.CHECK, CONNECTION_PROCESS.CHECK_PROCESS, json);
 
 			Assert.Equal(4001, Check("""{"status_detail_code":4001,"theme_id":5}"""));
@@ -126,7 +127,7 @@ namespace Tests
 		[Fact]
 		public void BoxAndPhotoBookTakeTheirItemsAndLevelsFromTheMasters()
 		{
-			DataWorld.Global();
+			World.Resident();
 			DataWorld.Master(M.ITEM, """[{"item_id":3,"name_ja":"Drone","maximum":9}]""");
 			DataWorld.Master(M.PHOTO, """[{"photo_id":1001,"type":1,"stage":1,"voice_release_lv":2},{"photo_id":1002,"type":1,"stage":1},{"photo_id":3001,"type":3,"stage":5}]""");
 

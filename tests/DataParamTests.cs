@@ -104,11 +104,11 @@ namespace Tests
 		[Fact]
 		public void TpsStageInfoComesFromTheMissionParamsWithTheMasterTimeLimit()
 		{
-			World.Launch();
-			EngineHost.Step(1f / 30f);
+			World.Resident();
+			BCR_MainSystem.Setup();
 			Params();
 			Messages();
-			new GameObject("Master").AddComponent<MasterDataManager>().UpdateMasterData("""[{"mission_id":501,"time_limit":120}]""", MasterDataManager.MasterDataType.MISSION);
+			MasterDataManager.Instance.UpdateMasterData("""[{"mission_id":501,"time_limit":120}]""", MasterDataManager.MasterDataType.MISSION);
 			BCR_TPS_Database.ClearStageInfo();
 
 			BCR_TPS_Database.SetStageInfo(2, 1);

@@ -28,11 +28,11 @@ namespace Tests
 		[Fact]
 		public void ScreenFaderFadesOverTimeAndHoldsTouchesMeanwhile()
 		{
-			World.Launch();
-			GameObject go = new("Fader");
-			ScreenFader fader = go.AddComponent<ScreenFader>();
-			ScreenFaderWrapper wrapper = go.AddComponent<ScreenFaderWrapper>();
-			UIPanel panel = go.AddComponent<UIPanel>();
+			ScreenFader fader = World.Resident().GetComponent<ScreenFader>();
+			EngineHost.Run(1f, 1f / 30f); // the portal title's fade-in
+			GameObject go = fader.gameObject;
+			ScreenFaderWrapper wrapper = new GameObject("SubFader").AddComponent<ScreenFaderWrapper>();
+			UIPanel panel = wrapper.gameObject.AddComponent<UIPanel>();
 			wrapper.SetObject(Singleton<ScreenFader>.Instance, panel);
 
 			wrapper.FadeOut(Color.black, 0.5f, true);
@@ -57,8 +57,7 @@ namespace Tests
 		[Fact]
 		public void CommonButtonTakesATapAndIgnoresAnotherWithinATenthOfASecond()
 		{
-			World.Launch();
-			new GameObject("Global").AddComponent<GlobalDataManager>();
+			World.Resident();
 			GameObject go = new("Button");
 			UISprite sprite = go.AddComponent<UISprite>();
 			go.AddComponent<BoxCollider>().size = new Vector3(100f, 40f, 1f);
@@ -101,7 +100,7 @@ namespace Tests
 		[Fact]
 		public void WebViewDialogOpensItsPageWithTheUsersLoginOnTheGameServer()
 		{
-			DataWorld.Global();
+			World.Resident();
 			DialogWebView dialog = new GameObject("WebDialog").AddComponent<DialogWebView>();
 			dialog.webType = DialogWebView.WEBTYPE.OPEN_URL;
 			dialog.url = GlobalDataManager.SERVER_PATH + "news/index.html";
@@ -118,9 +117,7 @@ namespace Tests
 		[Fact]
 		public void ErrorMessagesComeFromTheirMasterFileWithAFallbackForUnknownCodes()
 		{
-			World.Launch();
-			MessageDataManager messages = new GameObject("Message").AddComponent<MessageDataManager>();
-			EngineHost.Step(1f / 30f);
+			MessageDataManager messages = World.Resident().GetComponent<MessageDataManager>();
 
 			Assert.Equal("通信がタイムアウトしました。\n通信環境の良い場所で再度お試しください。", messages.GetErrorMessage(99996));
 			Assert.Equal(messages.GetMessage(99999), messages.GetErrorMessage(4242));

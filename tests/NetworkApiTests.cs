@@ -12,20 +12,8 @@ namespace Tests
 {
 	public class NetworkApiTests
 	{
-		internal static CommunicationManager Boot()
-		{
-			World.Launch();
-			GameObject global = new GameObject("GlobalObject");
-			global.AddComponent<GlobalDataManager>();
-			global.AddComponent<SaveDataManager>();
-			global.AddComponent<PlayerDataManager>();
-			global.AddComponent<ErrorManager>();
-			global.AddComponent<MessageDataManager>();
-			CommunicationManager manager = global.AddComponent<CommunicationManager>();
-			GlobalDataManager.Instance.SetDialogObject(new GameObject("DialogAnchor"));
-			EngineHost.Step(1f / 30f);
-			return manager;
-		}
+		/// <summary>The resident API client, as the portal title leaves it (its dialogs open on the title's anchor).</summary>
+		internal static CommunicationManager Boot() { return World.Resident().GetComponent<CommunicationManager>(); }
 
 		/// <summary>Runs the screen's wait for the process as a coroutine; returns a check that it has ended.</summary>
 		private static Func<bool> Wait(CommunicationManager manager, ApiProcess api, CONNECTION_PROCESS process, DialogManager.DialogEventCallback callback = null)

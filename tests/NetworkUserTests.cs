@@ -59,27 +59,13 @@ namespace Tests
 			Assert.Null(player.GetLoginBonusData());
 		}
 
-		private static GameObject RetryPopupPrefab()
-		{
-			GameObject prefab = new GameObject("Popup");
-			Evac_PopupWindowGeneral window = prefab.AddComponent<Evac_PopupWindowGeneral>();
-			window.titleLabelJP = window.messageLabel = prefab.AddComponent<UILabel>();
-			window.alphaBG = prefab.AddComponent<UISprite>();
-			GameObject ok = new GameObject("ButtonOK");
-			ok.transform.parent = prefab.transform;
-			ok.AddComponent<Evac_UIButton>();
-			window.buttonLabel = new[] { ok.AddComponent<UILabel>() };
-			return prefab;
-		}
-
 		[Fact]
 		public void RetryPopupWaitsForTheNetworkAndConnectionOptionsLoadTheSavedSettings()
 		{
 			{
 				CommunicationManager manager = NetworkApiTests.Boot();
 				World.Server.Answer("api/shop/list", 0);
-				Evac_PopupWindowCommunicationManager popups = new GameObject("Popups").AddComponent<Evac_PopupWindowCommunicationManager>();
-				popups.defaultPrefabSubmit = RetryPopupPrefab();
+				Evac_PopupWindowCommunicationManager popups = manager.popupWindowRoot.GetComponent<Evac_PopupWindowCommunicationManager>();
 				Application.internetReachability = NetworkReachability.NotReachable;
 				try
 				{

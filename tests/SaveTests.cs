@@ -23,17 +23,11 @@ namespace Tests
 			PlayerPrefs.DeleteAll();
 		}
 
-		/// <summary>A (re)start of the game with the managers that its global object holds.</summary>
+		/// <summary>A (re)start of the game that reads back what it saved: the resident managers of the portal program.</summary>
 		internal static PlayerDataManager Launch()
 		{
 			PlayerPrefs.Reload();
-			World.Launch();
-			GameObject global = new GameObject("Global");
-			foreach (Type t in new[] { typeof(GlobalDataManager), typeof(SceneManager), typeof(SaveDataManager), typeof(TutorialDataManager), typeof(MasterDataManager), typeof(ShopDataManager) })
-				global.AddComponent(t);
-			PlayerDataManager player = global.AddComponent<PlayerDataManager>();
-			EngineHost.Step(1f / 30f);
-			return player;
+			return World.Resident(false).GetComponent<PlayerDataManager>();
 		}
 
 		private static byte[] Proto(SaveDataTestClass data)

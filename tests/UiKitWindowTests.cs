@@ -6,23 +6,13 @@ namespace Tests
 {
 	public class UiKitWindowTests
 	{
-		private static GameObject PopupPrefab()
-		{
-			GameObject prefab = new GameObject("Popup");
-			Evac_PopupWindowGeneral window = prefab.AddComponent<Evac_PopupWindowGeneral>();
-			window.messageLabel = prefab.AddComponent<UILabel>();
-			GameObject ok = new GameObject("ButtonOK");
-			ok.transform.parent = prefab.transform;
-			ok.AddComponent<Evac_UIButton>();
-			return prefab;
-		}
+		private static GameObject PopupPrefab() { return (GameObject)Resources.Load("Common/Prefabs/PopupWindowGeneral"); }
 
 		[Fact]
 		public void EvacPopupOpensFromItsPrefabAnswersItsButtonAndTheManagerClosesIt()
 		{
-			World.Launch();
+			Evac_PopupWindowManager manager = World.Resident().GetComponent<Evac_PopupWindowManager>();
 			ScreenColliderManager.SetCollider(false);
-			Evac_PopupWindowManager manager = new GameObject("Popups").AddComponent<Evac_PopupWindowManager>();
 			string pushed = null;
 			int closed = 0;
 
@@ -55,9 +45,7 @@ namespace Tests
 		[Fact]
 		public void DialogOpensWithItsButtonsTakesTheChoiceAfterItsInputWaitAndCloses()
 		{
-			World.Launch();
-			new GameObject("Communication").AddComponent<CommunicationManager>();
-			GlobalDataManager global = new GameObject("Global").AddComponent<GlobalDataManager>();
+			GlobalDataManager global = World.Resident().GetComponent<GlobalDataManager>();
 			GameObject anchor = new GameObject("DialogAnchor");
 
 			DialogManager dialog = global.OpenDialog(anchor.transform, 0, 2);

@@ -18,14 +18,15 @@ namespace Tests
 			Host.Scenes.Launch();
 		}
 
-		/// <summary>The portal program's first start on a new install: "InitialScene", whose resident managers (the GlobalObject prefab)
-		/// stay across scene loads, up to the portal title that it loads; returns the resident managers' object.</summary>
-		public static GameObject Resident()
+		/// <summary>The portal program's first start on a new install (or a restart that keeps the saved files): "InitialScene", whose resident
+		/// managers (the GlobalObject prefab) stay across scene loads, up to the portal title that it loads (FileBroken if a saved file is broken);
+		/// returns the resident managers' object.</summary>
+		public static GameObject Resident(bool wipe = true)
 		{
-			SaveTests.Wipe();
+			if (wipe) SaveTests.Wipe();
 			NetworkTaskManager.Terminate();
 			Host.Scenes.Launch("InitialScene");
-			Assert.True(RunUntil(() => Application.loadedLevelName == "PortalTitle"));
+			Assert.True(RunUntil(() => Application.loadedLevelName != "InitialScene"));
 			EngineHost.Step(1f / 30f);
 			return GameObject.Find("GlobalObject(Clone)");
 		}
