@@ -22,7 +22,8 @@ namespace UnityEngine
 		// Clips are made in the Unity editor: here a clip plays by name and is done at once, nothing moves.
 		private string m_Playing;
 
-		public AnimationClip clip { get; set; }
+		[SerializeField] private AnimationClip m_Animation;   // the default clip, as Unity serializes it
+		public AnimationClip clip { get { return m_Animation; } set { m_Animation = value; } }
 		public bool playAutomatically { get; set; } = true;
 
 		public bool Play(string animation)

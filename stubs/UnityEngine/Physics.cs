@@ -1,4 +1,5 @@
-// Stand-in for Unity's physics (Unity engine, not rebuilt): no physics world runs here, so a ray or a sweep hits nothing and
+// Stand-in for Unity's physics (Unity engine, not rebuilt): no physics world runs here, so a ray or a sweep hits nothing (but what
+// the player touched, see Physics.Touch.cs) and
 // nothing collides; colliders, contacts and planes keep the values that the code gives them, with real math.
 using System;
 
@@ -16,8 +17,7 @@ namespace UnityEngine
 
 		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask)
 		{
-			hitInfo = new RaycastHit();
-			return false;
+			return RaycastTouched(out hitInfo, layerMask);
 		}
 
 		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance) { return Raycast(ray, out hitInfo, maxDistance, DefaultRaycastLayers); }

@@ -1,10 +1,11 @@
-// Stand-in for UnityEngine.RaycastHit (Unity engine, not rebuilt): no ray hits anything here, so a hit names no collider.
+// Stand-in for UnityEngine.RaycastHit (Unity engine, not rebuilt): a ray hits nothing here but what the player touched (Physics.Touch.cs).
 namespace UnityEngine
 {
 	public partial struct RaycastHit
 	{
-		public Collider collider { get { return null; } }
-		public Transform transform { get { return null; } }
+		internal Collider m_Collider;
+		public Collider collider { get { return m_Collider; } }
+		public Transform transform { get { return m_Collider != null ? m_Collider.transform : null; } }
 		public Rigidbody rigidbody { get { return null; } }
 	}
 }

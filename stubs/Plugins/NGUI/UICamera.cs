@@ -1,4 +1,5 @@
-// Stand-in for NGUI's UICamera (Tasharen's NGUI asset, not served): the event camera's settings; a host delivers taps with Notify.
+// Stand-in for NGUI's UICamera (Tasharen's NGUI asset, not served): the event camera's settings; a host delivers taps with Notify
+// (a tap on a thing of the world is what the game's own rays then find, see Physics.Touch.cs).
 using UnityEngine;
 
 public partial class UICamera : MonoBehaviour
@@ -35,6 +36,8 @@ public partial class UICamera : MonoBehaviour
 	/// <summary>Sends an NGUI event (OnPress, OnClick...) to the object, as NGUI does when it is touched.</summary>
 	public static void Notify(GameObject go, string funcName, object obj)
 	{
-		if (go != null && go.activeInHierarchy) go.SendMessage(funcName, obj, SendMessageOptions.DontRequireReceiver);
+		if (go == null || !go.activeInHierarchy) return;
+		if (funcName == "OnClick") Physics.Touch(go);
+		go.SendMessage(funcName, obj, SendMessageOptions.DontRequireReceiver);
 	}
 }
