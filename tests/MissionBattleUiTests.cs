@@ -8,19 +8,13 @@ namespace Tests
 	{
 		private const string Ring = "BlowButton/HitTimerRing/";
 
-		/// <summary>The fighting part of the battle scene's UIRoot, as BCR_TPS_UI hands it to UIBattleFighting.</summary>
+		/// <summary>The fighting part of the battle's UI root (the TPS system scene's layout), as BCR_TPS_UI hands it to UIBattleFighting.</summary>
 		private static UIBattleFighting Fighting(Gauges taps)
 		{
-			World.Launch();
-			new GameObject("GlobalDataManager").AddComponent<GlobalDataManager>();
-			GameObject root = MissionScene.Node(new GameObject("UIRoot"), "UiBattle_Fighting");
-			MissionScene.Add<Animation>(root, "BlowButton");
-			MissionScene.Buttons(root, "BlowButton/BlowButton_btn");
-			MissionScene.Add<UILabel>(root, "EnemyHp/EnemeyName_lbl");
-			MissionScene.Add<UISprite>(root, Ring + "BlowRingBlue", Ring + "BlowRingYellow", Ring + "BlowRingRed", "EnemyHp/EnemyLifeGaugeOn",
-				"BlowButton/BlowButton_btn/Glimmering");
-			MissionScene.Node(root, Ring + "HitTimming_RotateCenter");
-			UIBattleFighting fighting = new UIBattleFighting(root);
+			World.Resident();
+			GameObject ui = Object.Instantiate(Resources.Load<GameObject>("Scenes/TPSSystem").transform.Find("UI/UIRoot").gameObject);
+			ui.name = "UIRoot";
+			UIBattleFighting fighting = new UIBattleFighting(ui.transform.Find("UiBattle_Fighting").gameObject);
 			fighting.ButtonClickHandler += (button, gauge) => taps.Add(gauge);
 			return fighting;
 		}

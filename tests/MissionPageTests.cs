@@ -12,7 +12,7 @@ namespace Tests
 		{
 			{
 				GameMenuManager menu = MenuWorld.Menu();
-				menu.footerManager.PushButton("MissionButton");
+				MissionFlow.Click("MissionButton");
 				GameMenuMissionPageManager mission = menu.primaryPageRoot[2].GetComponent<GameMenuMissionPageManager>();
 				Assert.True(World.RunUntil(() => mission.StageData != null), string.Join("\n", EngineHost.Exceptions));
 				EngineHost.Run(0.5f, 1f / 30f);

@@ -6,19 +6,12 @@ namespace Tests
 {
 	public class MissionStressCareTests
 	{
-		/// <summary>The menu scene with the character master of Masaoka (crime coefficient limits 20.0-220.0).</summary>
+		/// <summary>The resident managers with the character master of Masaoka (crime coefficient limits 20.0-220.0).</summary>
 		private static void MenuWithCharacterMaster()
 		{
-			MissionSelectTests.MenuScene();
+			World.Resident();
 			MasterDataManager.Instance.UpdateMasterData("[{'character_id':2001,'crime_coef_upper_limit':2200,'crime_coef_lower_limit':200," +
 				"'body_coef_corr':50,'intelli_coef_corr':0,'mental_coef_corr':100,'mental_coef_def':40}]", MasterDataManager.MasterDataType.CHARACTER);
-			GameObject ok = new GameObject("GeneralOk");
-			ok.SetActive(false);
-			Evac_PopupWindowGeneral general = ok.AddComponent<Evac_PopupWindowGeneral>();
-			general.titleLabelJP = ok.AddComponent<UILabel>();
-			general.messageLabel = MissionScene.Add<UILabel>(ok, "Message");
-			general.buttonLabel = new[] { MissionScene.Add<UILabel>(ok, "Button") };
-			Evac_PopupWindowManager.Instance.defaultPrefabSubmit = ok;
 		}
 
 		private static string Plates(Component window, string root)

@@ -5,47 +5,23 @@ using Xunit;
 
 namespace Tests
 {
-	/// <summary>The TPS actors (player, Dominator gun, bullets, enemy soldiers) in the battle that TpsBattleTests loads up to Ready.</summary>
+	/// <summary>The TPS actors (player, Dominator gun, bullets, enemy soldiers) in the mission's battle, its clock stopped.</summary>
 	public class TpsActorTests
 	{
-		/// <summary>Title → TPS → loading up to Ready, as TpsBattleTests does it; then the body.</summary>
+		/// <summary>The mission flow into play (MissionFlow.ToPlay); then the body.</summary>
 		private static void InBattle(Action<BCR_TPS_Manager> body)
 		{
 			{
 				try
 				{
-					TpsBattleTests.ToReady();
-					// the battle UI (no panels here) holds the clock at 0 until its Start has finished: leave it out
-					UnityEngine.Object.FindObjectOfType<BCR_TPS_Main>().enabled = false;   // the script flow stops at Ready: the test drives the actors
-					s_ui = Inspector.Get<BCR_TPS_UI>(BCR_TPS_Manager.Instance, "m_ui");
-					s_ui.enabled = false;
+					MissionFlow.ToPlay();
+					UnityEngine.Object.FindObjectOfType<BCR_TPS_Main>().enabled = false;   // the battle's clock and script stop: the test drives the actors
 					BCR_TPS_Time.SetTimeScale(1f);
 					body(BCR_TPS_Manager.Instance);
 					Assert.Empty(EngineHost.Exceptions);
 				}
 				finally { BCR_TPS_Database.ClearStageInfo(); }
 			}
-		}
-
-		private static BCR_TPS_UI s_ui;
-
-		/// <summary>Hands the battle UI (not built here) the life gauge, and the player camera the shake, that the player's damage reports to.</summary>
-		private static void WithLifeGauge(Action damage)
-		{
-			BCR_TPS_PlayerCamera camera = Inspector.Get<BCR_TPS_PlayerCamera>(BCR_TPS_Manager.Instance.GetPlayer(), "m_playerCamera");
-			PSY_FPS_PlayerCameraAnimCtrl shake = camera.transform.parent.gameObject.AddComponent<PSY_FPS_PlayerCameraAnimCtrl>();
-			Inspector.Set(shake, "AnimListDamage", new AnimationClip[0]);
-			Inspector.Set(shake, "AnimListAvoid", new AnimationClip[0]);
-			Inspector.Set(camera, "m_playerCameraAnimCtrl", shake);
-			EngineHost.Step(1f / 30f);
-			UIBattlePlayer gauge = new GameObject("Battle_Player").AddComponent<UIBattlePlayer>();
-			gauge.enabled = false;
-			for (int i = 0; i < gauge.m_Sprites.Length; i++) gauge.m_Sprites[i] = new GameObject("Sprite").AddComponent<UISprite>();
-			Inspector.Set(s_ui, "m_UIPlayer", gauge);
-			Inspector.Set(s_ui, "m_UIPinchAnimation", new UIBattlePinchAnimation(new GameObject("Battle_Hinshi")));
-			s_ui.m_PinchRate = -1f;   // no low-life alert: its message panel is not there either
-			damage();
-			Inspector.Set(s_ui, "m_UIPlayer", null);   // the rest of the panel (messages, shot marks) is not there
 		}
 
 		/// <summary>The first enemy soldier.</summary>
@@ -108,7 +84,7 @@ namespace Tests
 				Assert.True(hand.CanShoot());
 
 				BCR_TPS_Player player = manager.GetPlayer();
-				WithLifeGauge(() => Shot(player, 30));
+				Shot(player, 30);
 				Assert.Equal(70, player.GetLife());
 			});
 		}
@@ -152,7 +128,7 @@ namespace Tests
 				BCR_TPS_Bullet shot = Flying()[0];
 				Assert.Equal(20, Inspector.Get<int>(shot, "m_damage"));
 				// the enemy's bullet reaching the player, as its ray would
-				WithLifeGauge(() => Shot(player, Inspector.Get<int>(shot, "m_damage")));
+				Shot(player, Inspector.Get<int>(shot, "m_damage"));
 				Assert.Equal(80, player.GetLife());
 
 				Hit(enemy, 1000);
@@ -175,7 +151,7 @@ namespace Tests
 				Assert.True(Shot(player, 30));   // not taken: the bullet goes on
 				Assert.Equal(100, player.GetLife());
 				player.SetInvincible(false);
-				WithLifeGauge(() => Assert.False(Shot(player, 150)));
+				Assert.False(Shot(player, 150));
 				Assert.Equal(0, player.GetLife());
 				Assert.True(player.IsDying());
 				Assert.True(Shot(player, 30));   // a dying player takes no more

@@ -5,42 +5,31 @@ using Xunit;
 
 namespace Tests
 {
-	/// <summary>The TPS battle from Ready into play: a clear, a game over and the HUD (issue 9, jobs 1 and 3).</summary>
+	/// <summary>The TPS battle from Ready into play: a clear, a game over and the HUD (issue 9, jobs 1 and 3), and the title's TPS button with no mission.</summary>
 	public class TpsPlayTests
 	{
 		private static string State() { return Inspector.Get<object>(BCR_TPS_Manager.Instance, "m_state").ToString(); }
 
-		private static void ToReady()
-		{
-			TpsBattleTests.ToReady();
-			Transform uiRoot = UnityEngine.Object.FindObjectOfType<BCR_TPS_System>().GetUI().transform.Find("UIRoot");
-			// the start banners' and the decoration's clips are editor-made art, which the prefab form does not carry
-			foreach (string banner in new[] { "UiBattle_Conversion/Start", "UiBattle_Conversion/Zone", "UiBattle_Conversion/End", "UiBattle_Decoration" })
-				uiRoot.Find(banner).GetComponent<Animation>().clip = new AnimationClip { name = banner.Replace('/', '_') };
-			// so are the hand's motions
-			foreach (BCR_TPS_HandAnimation hand in UnityEngine.Object.FindObjectsOfType<BCR_TPS_HandAnimation>())
-				foreach (BCR_TPS_HandAnimationParam.Property motion in Inspector.Get<BCR_TPS_HandAnimation.Subset>(hand, "m_animSubsetList").animationList)
-					motion.clip = new AnimationClip { name = "hand" + motion.GetHashCode() };
-		}
-
-		/// <summary>Title → TPS → Ready (as TpsBattleTests), then the start delay until the manager is Playable with the HUD started.</summary>
-		private static BCR_TPS_Manager Play()
-		{
-			ToReady();
-			// a player past the first-result tutorials (whose mission data a first result would delete)
-			Singleton<TutorialDataManager>.Instance.TutorialData = (1L << (int)TutorialType.OLD_RESULT) | (1L << (int)TutorialType.FIRST_RESULT);
-			Assert.True(World.RunUntil(() => State() == "Playable" && Inspector.Get<bool>(UI(), "m_IsFinishStart") || EngineHost.Exceptions.Count > 0, 10f));
-			EngineHost.Run(0.5f);
-			Assert.Empty(EngineHost.Exceptions);
-			return BCR_TPS_Manager.Instance;
-		}
-
-		private static BCR_TPS_UI UI() { return UnityEngine.Object.FindObjectOfType<BCR_TPS_System>().GetUI(); }
-
 		private static void Battle(Action<BCR_TPS_Manager> play)
 		{
-			try { play(Play()); }
+			try { play(MissionFlow.ToPlay()); }
 			finally { BCR_TPS_Database.ClearStageInfo(); }
+		}
+
+		/// <summary>Boot → Title → its TPS button with no mission chosen: the battle scene, with one of each resident manager (the GlobalObject
+		/// that its singletonChecker makes), loads the param list from the download server and waits at the debug entrance, whose mission
+		/// buttons (the immediate-mode GUI) no one can press here.</summary>
+		[Fact]
+		public void TheTitlesTpsButtonWithNoMissionChosenWaitsAtTheDebugEntranceForAStage()
+		{
+			OBMEREX.Network.NetworkTaskManager.Terminate();
+			BCR_TPS_Database.ClearStageInfo();
+			Assert.Equal(0, Host.Program.Main(new[] { "Boot", "wait", "0.5", "tap", "wait", "5", "send", "Title", "OnButtonTPS", "wait", "5" }));
+			Assert.Equal("TPS", Application.loadedLevelName);
+			Assert.Equal(("DebugEntrance", "WaitSetup"), (Inspector.Get<object>(UnityEngine.Object.FindObjectOfType<BCR_TPS_Main>(), "m_state").ToString(), State()));
+			Assert.True(OBMEREX_SingletonMonoBehaviour<BCR_ParamManager>.Instance.IsInitialized);
+			Assert.Single(UnityEngine.Object.FindObjectsOfType<MissionDataManager>());
+			Assert.Single(UnityEngine.Object.FindObjectsOfType<PSY_SceneManager>());
 		}
 
 		/// <summary>The stage's one enemy post is entered and its enemy shot dead (the damage its ray would deal): no enemy is left,
