@@ -82,6 +82,7 @@ namespace Tests
 		{
 			SaveTests.Wipe();
 			GoogleIAB.testSkus = null;
+			OBMEREX.Network.NetworkTaskManager.Terminate();
 			int exit = Host.Program.Main(new[] { "InitialScene", "wait", "1", "click", "Attention", "wait", "1", "click", "GameStart", "wait", "3",
 				"click", "ToCreate", "wait", "1", "type", "Name", "Akane", "type", "NameRoman", "Akane", "click", "Female", "click", "Entry" });
 			Assert.True(exit == 0, string.Join("\n", EngineHost.Exceptions));
