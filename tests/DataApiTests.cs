@@ -5,19 +5,9 @@ using M = MasterDataManager.MasterDataType;
 
 namespace Tests
 {
-	/// <summary>The game's global object with its data managers, and a game server on this machine that answers one request.</summary>
+	/// <summary>Master data set for a test, and the game server's answer to one request.</summary>
 	internal static class DataWorld
 	{
-		/// <summary>Built by hand; left for MissionResultSceneTests until that file takes World.Resident() (the tests here do).</summary>
-		public static void Global()
-		{
-			World.Launch();
-			GameObject g = new("GlobalObject");
-			foreach (Type t in new[] { typeof(GlobalDataManager), typeof(ErrorManager), typeof(SaveDataManager), typeof(PlayerDataManager), typeof(MasterDataManager),
-				typeof(MissionDataManager), typeof(CharacterDataManager), typeof(BoxDataManager), typeof(PhotoDataManager), typeof(CommunicationManager) }) g.AddComponent(t);
-			EngineHost.Step(1f / 30f);
-		}
-
 		public static void Master(M type, string json) => MasterDataManager.Instance.UpdateMasterData(json, type);
 
 		/// <summary>Has the game server answer the request that the call sends (to the path) with the JSON; returns the error code the game keeps.</summary>
