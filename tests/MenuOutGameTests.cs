@@ -1,5 +1,4 @@
 using System.Linq;
-using OBMEREX.Network;
 using UnityEngine;
 using Xunit;
 
@@ -10,7 +9,7 @@ namespace Tests
 		/// <summary>Through the host: Boot, a tap, the title's login through the virtual server, then the player's further steps.</summary>
 		internal static int FromTitle(params string[] steps)
 		{
-			NetworkTaskManager.Terminate();
+			World.Fresh(false);
 			return Host.Program.Main(new[] { "Boot", "wait", "0.5", "tap", "wait", "5" }.Concat(steps).ToArray());
 		}
 

@@ -8,7 +8,7 @@ namespace Tests
 		/// <summary>Opens the initial scene on a new install, which loads the portal title; taps through its attention screen.</summary>
 		private static PortalTitleManager PortalTitle()
 		{
-			SaveTests.Wipe();
+			World.Fresh(true);
 			Host.Scenes.Launch("InitialScene");
 			EngineHost.Run(0.2f, 1f / 30f);
 			Assert.StartsWith("NOW LOADING", GameObject.Find("InitialScene/Loading").GetComponent<UILabel>().text);

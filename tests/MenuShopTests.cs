@@ -80,9 +80,7 @@ namespace Tests
 		/// (api/check.php, api/initialize.php), then the menu's start (master data, user boot) up to its main page.</summary>
 		public static GameMenuManager Menu()
 		{
-			SaveTests.Wipe();
-			GoogleIAB.testSkus = null;
-			OBMEREX.Network.NetworkTaskManager.Terminate();
+			World.Fresh(true);
 			int exit = Host.Program.Main(new[] { "InitialScene", "wait", "1", "click", "Attention", "wait", "1", "click", "GameStart", "wait", "3",
 				"click", "ToCreate", "wait", "1", "type", "Name", "Akane", "type", "NameRoman", "Akane", "click", "Female", "click", "Entry" });
 			Assert.True(exit == 0, string.Join("\n", EngineHost.Exceptions));

@@ -21,8 +21,7 @@ namespace Tests
 		/// mission, and the check popup's start: the battle scene "TPS" opens; returns the mission page.</summary>
 		public static GameMenuMissionPageManager Start()
 		{
-			// no BCR network task nor battle stage of an earlier launch runs on into this one
-			OBMEREX.Network.NetworkTaskManager.Terminate();
+			// no battle stage of an earlier launch runs on into this one (nor a network task: MenuWorld.Menu)
 			BCR_TPS_Database.ClearStageInfo();
 			GameMenuManager menu = MenuWorld.Menu();
 			GameMenuMissionPageManager page = menu.primaryPageRoot[(int)MENUPRIMARYPAGE.MISSION].GetComponent<GameMenuMissionPageManager>();

@@ -22,7 +22,7 @@ namespace Tests
 		[Fact]
 		public void TheTitlesTpsButtonWithNoMissionChosenWaitsAtTheDebugEntranceForAStage()
 		{
-			OBMEREX.Network.NetworkTaskManager.Terminate();
+			World.Fresh(false);
 			BCR_TPS_Database.ClearStageInfo();
 			Assert.Equal(0, Host.Program.Main(new[] { "Boot", "wait", "0.5", "tap", "wait", "5", "send", "Title", "OnButtonTPS", "wait", "5" }));
 			Assert.Equal("TPS", Application.loadedLevelName);

@@ -14,9 +14,17 @@ namespace Tests
 	{
 		public static void Launch()
 		{
+			Fresh(false);
+			Host.Scenes.Launch();
+		}
+
+		/// <summary>Before a launch in this test process: no store products, network task or (for a new install) saved file that an earlier
+		/// test left.</summary>
+		public static void Fresh(bool newInstall)
+		{
+			if (newInstall) SaveTests.Wipe();
 			GoogleIAB.testSkus = null;
 			NetworkTaskManager.Terminate();
-			Host.Scenes.Launch();
 		}
 
 		/// <summary>The portal program's first start on a new install (or a restart that keeps the saved files): "InitialScene", whose resident
@@ -24,9 +32,7 @@ namespace Tests
 		/// returns the resident managers' object.</summary>
 		public static GameObject Resident(bool wipe = true)
 		{
-			if (wipe) SaveTests.Wipe();
-			GoogleIAB.testSkus = null;
-			NetworkTaskManager.Terminate();
+			Fresh(wipe);
 			Host.Scenes.Launch("InitialScene");
 			Assert.True(RunUntil(() => Application.loadedLevelName != "InitialScene"));
 			EngineHost.Step(1f / 30f);

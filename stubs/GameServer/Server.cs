@@ -8,6 +8,7 @@
 // A path with no file is a 404. Only a test's own call (Answer) sets another answer for a path.
 using System;
 using System.Collections.Concurrent;
+using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.IO;
 using System.IO.Compression;
@@ -147,10 +148,10 @@ namespace GameServer
 				foreach (string b in bundles) { w.Write(Path.GetFileName(b)); w.Write(1); w.Write(string.Empty); w.Write(string.Empty); }
 				foreach (bool scenes in new[] { false, true })
 				{
-					ConcurrentQueue<string[]> entries = new ConcurrentQueue<string[]>();
+					List<string[]> entries = new List<string[]>();
 					foreach (string b in bundles)
 						foreach (string f in Directory.GetFiles(b))
-							if (f.EndsWith(".unity.json") == scenes) entries.Enqueue(new[] { Path.GetFileName(f).Split('.')[0], Path.GetFileName(b), Path.GetFileName(f) });
+							if (f.EndsWith(".unity.json") == scenes) entries.Add(new[] { Path.GetFileName(f).Split('.')[0], Path.GetFileName(b), Path.GetFileName(f) });
 					w.Write(entries.Count);
 					foreach (string[] e in entries) { w.Write(e[0]); w.Write(e[1]); w.Write(e[2]); }
 				}

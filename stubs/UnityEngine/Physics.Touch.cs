@@ -10,7 +10,8 @@ namespace UnityEngine
 		/// <summary>NGUI stand-in: the player's touch landed on this object; it counts if it is a thing of the world.</summary>
 		public static void Touch(GameObject go)
 		{
-			if (go.GetComponent<Collider>() != null && go.GetComponent<MonoBehaviour>() == null) s_Touched = go.GetComponent<Collider>();
+			Collider collider = go.GetComponent<Collider>();
+			if (collider != null && go.GetComponent<MonoBehaviour>() == null) s_Touched = collider;
 		}
 
 		private static bool RaycastTouched(out RaycastHit hitInfo, int layerMask)
