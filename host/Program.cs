@@ -5,6 +5,8 @@
 //     click <object>           a touch on the object (by name or path): NGUI's OnClick through UICamera
 //     send <object> <method>   what a scene's button sends to its target when pressed: its message
 //     type <object> <text>     the player types the text into the input field (an NGUI UIInput) on the object
+//     drag <object> <dx> <dy>  a finger pressed on the object moves by (dx, dy) pixels and lifts: NGUI's press, drag and release
+//     gui <text>               a press of the immediate-mode GUI button (GUILayout.Button) drawn with that text
 // With no arguments: Boot, a tap, and the title's login through the virtual server.
 using System;
 using System.Linq;
@@ -61,6 +63,24 @@ namespace Host
 						i += 2;
 						Frames(1);
 						break;
+					case "drag":
+						UnityEngine.Debug.Log("[Host] drag " + args[i + 1] + " " + args[i + 2] + " " + args[i + 3]);
+						if (!Drag(args[i + 1], new Vector2(float.Parse(args[i + 2], System.Globalization.CultureInfo.InvariantCulture),
+							float.Parse(args[i + 3], System.Globalization.CultureInfo.InvariantCulture)))) return 1;
+						i += 3;
+						break;
+					case "gui":
+						UnityEngine.Debug.Log("[Host] gui " + args[i + 1]);
+						GUI.Press(args[++i]);
+						Frames(1);
+						if (GUI.pressPending)
+						{
+							Console.Error.WriteLine("[Host] no GUI button '" + args[i] + "' in scene " + Application.loadedLevelName + "; buttons drawn: '"
+								+ string.Join("', '", GUI.drawnButtons) + "'");
+							GUI.Press(null);
+							return 1;
+						}
+						break;
 					default:
 						Console.Error.WriteLine("Unknown step '" + args[i] + "' (tap, wait <s>, click <object>, send <object> <method>, type <object> <text>)");
 						return 2;
@@ -71,6 +91,26 @@ namespace Host
 				if (!string.IsNullOrEmpty(label.text)) Console.WriteLine("  " + Path(label.transform) + ": " + label.text.Replace("\n", "\\n"));
 			foreach (Exception e in EngineHost.Exceptions) Console.Error.WriteLine("[Host] a script threw: " + e);
 			return EngineHost.Exceptions.Count == 0 ? 0 : 1;
+		}
+
+		/// <summary>A finger on the object, as NGUI gives it: the press, then the drag by that many pixels in one move, then the release.</summary>
+		private static bool Drag(string name, Vector2 delta)
+		{
+			GameObject target = GameObject.Find(name);
+			if (target == null)
+			{
+				Console.Error.WriteLine("[Host] no active object '" + name + "' in scene " + Application.loadedLevelName);
+				return false;
+			}
+			UICamera.Notify(target, "OnPress", true);
+			Frames(1);
+			UICamera.Notify(target, "OnDragStart", null);
+			UICamera.Notify(target, "OnDrag", delta);
+			Frames(1);
+			UICamera.Notify(target, "OnDragEnd", null);
+			UICamera.Notify(target, "OnPress", false);
+			Frames(1);
+			return true;
 		}
 
 		/// <summary>Boot, a tap on the screen, then the title's login through the virtual server.</summary>

@@ -103,7 +103,6 @@ namespace UnityEngine
 	{
 		public static GUILayoutOption Height(float h) { return new GUILayoutOption(); }
 		public static void Box(string text, params GUILayoutOption[] options) { }
-		public static bool Button(string text, params GUILayoutOption[] options) { return false; }
 		public static void BeginHorizontal(params GUILayoutOption[] options) { }
 		public static void EndHorizontal() { }
 		public static void BeginVertical(params GUILayoutOption[] options) { }

@@ -33,10 +33,13 @@ public partial class UICamera : MonoBehaviour
 	/// <summary>Whether the object is the one under the pointer; a host's taps leave nothing hovered.</summary>
 	public static bool IsHighlighted(GameObject go) { return mHover != null && mHover == go; }
 
-	/// <summary>Sends an NGUI event (OnPress, OnClick...) to the object, as NGUI does when it is touched.</summary>
+	/// <summary>Sends an NGUI event (OnPress, OnClick...) to the object, as NGUI does when it is touched: only through an event camera whose
+	/// eventReceiverMask holds the object's layer (a scene built here that holds no event camera lets each touch through).</summary>
 	public static void Notify(GameObject go, string funcName, object obj)
 	{
 		if (go == null || !go.activeInHierarchy) return;
+		UICamera[] cameras = FindObjectsOfType<UICamera>();
+		if (cameras.Length > 0 && !System.Array.Exists(cameras, c => (c.eventReceiverMask & (1 << go.layer)) != 0)) return;
 		if (funcName == "OnClick") Physics.Touch(go);
 		go.SendMessage(funcName, obj, SendMessageOptions.DontRequireReceiver);
 	}

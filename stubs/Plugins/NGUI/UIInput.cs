@@ -1,5 +1,5 @@
 // Stand-ins for NGUI's input and list widgets (Tasharen's NGUI asset, not served): UIInput keeps its value, UIProgressBar/
-// UISlider/UIScrollBar keep their value and run onChange, UICenterOnChild centers a child, UIWrapContent/UIDragDropItem keep state.
+// UISlider/UIScrollBar keep their value and run onChange, UICenterOnChild centers a child, UIWrapContent keeps state.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -64,12 +64,6 @@ public partial class UICenterOnChild : MonoBehaviour
 
 public partial class UIWrapContent : MonoBehaviour
 {
-}
-
-public partial class UIDragDropItem : MonoBehaviour
-{
-	protected virtual void OnDragDropMove(Vector2 delta) { }
-	protected virtual void OnDragDropRelease(GameObject surface) { }
 }
 
 public partial class TypewriterEffect : MonoBehaviour

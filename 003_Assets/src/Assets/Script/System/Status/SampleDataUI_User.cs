@@ -20,6 +20,7 @@ public class BCR_StatusPanel_UserDataUI : MonoBehaviour
 	// Use this for initialization
 	void Start()
 	{
+		if ( BCR_UserData.Instance == null ) return;
 		SetUserLabel();
 		SetValueLabel();
 	}
