@@ -48,21 +48,30 @@ namespace Tests
 			Assert.Equal(525, Singleton<CharacterDataManager>.Instance.GetSupportChara(2001).CrimeCoef);
 		}
 
+		/// <summary>The medal page's category tabs and a medal's information; a medal with no limit shows none, one with a limit its time left.</summary>
 		[Fact]
 		public void TheMainPagesMedalButtonOpensTheMedalPageWithTheServersMedalsOfEachCategory()
 		{
 			{
 				GameMenuManager menu = OpenMenuBackFromABattle();
-				menu.footerManager.PushButton("MainButton");
-				EngineHost.Run(1f, 1f / 30f);
-				UICamera.Notify(menu.primaryPageRoot[0].transform.Find("ButtonToMEDAL").gameObject, "OnClick", null);
+				Assert.Equal(0, Host.Program.Steps("click", "MainButton", "wait", "1", "click", "ButtonToMEDAL"));
 				Assert.True(World.RunUntil(() => menu.secondaryRoot.transform.localPosition.x == 0f));
+				Assert.NotNull(Object.FindObjectOfType<GameMenuMainPopupWindowMedalInfo>());
+				Assert.True(World.RunUntil(() => Object.FindObjectOfType<GameMenuMainPopupWindowMedalInfo>() == null));
 				GameMenuMainMedal medals = menu.secondaryRoot.GetComponentInChildren<GameMenuMainMedal>();
-				System.Func<string> shown = () => string.Join(",", System.Array.ConvertAll(medals.GetComponentsInChildren<GameMenuMainMedalList>(), l => l.data.AchName + l.data.NowCnt));
+				System.Func<string> shown = () => string.Join(",", System.Array.ConvertAll(medals.GetComponentsInChildren<GameMenuMainMedalList>(),
+					l => l.data.AchName + l.data.NowCnt + (l.transform.Find("Limit").GetComponent<UILabel>().enabled ? l.transform.Find("Limit").GetComponent<UILabel>().text : "")));
+				Assert.Equal(0, Host.Program.Steps("wait", "0.5"));
 				Assert.Equal("Win3,Hit5", shown());
-				medals.PushButton("ButtonToMission");
+				Assert.Equal(0, Host.Program.Steps("click", "ButtonToMission", "wait", "0.5"));
 				Assert.Equal("Clear0", shown());
-				Assert.Empty(EngineHost.Exceptions);
+				Assert.Equal(0, Host.Program.Steps("click", "ButtonToEvent", "wait", "0.5"));
+				Assert.Equal("Event1あと 3日", shown());
+
+				Assert.Equal(0, Host.Program.Steps("click", "MedalList(Clone)/Info", "wait", "0.5"));
+				Transform info = Object.FindObjectOfType<GameMenuMainPopupWindowMedalInfo>().transform;
+				Assert.Equal(("Event", "あと 3日", "[b]【報酬】フィルムｘ5"),
+					(info.Find("Name").GetComponent<UILabel>().text, info.Find("Limit").GetComponent<UILabel>().text, info.Find("Item").GetComponent<UILabel>().text));
 			}
 		}
 	}

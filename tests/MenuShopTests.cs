@@ -80,12 +80,18 @@ namespace Tests
 		/// (api/check.php, api/initialize.php), then the menu's start (master data, user boot) up to its main page.</summary>
 		public static GameMenuManager Menu()
 		{
+			Entry();
+			Assert.True(World.RunUntil(() => Application.loadedLevelName == "GameMenu" && Singleton<GlobalDataManager>.Instance.enableQuitOperation));
+			return Singleton<GameMenuManager>.Instance;
+		}
+
+		/// <summary>The same steps up to the new account's entry, after which the menu starts.</summary>
+		public static void Entry()
+		{
 			World.Fresh(true);
 			int exit = Host.Program.Main(new[] { "InitialScene", "wait", "1", "click", "Attention", "wait", "1", "click", "GameStart", "wait", "3",
 				"click", "ToCreate", "wait", "1", "type", "Name", "Akane", "type", "NameRoman", "Akane", "click", "Female", "click", "Entry" });
 			Assert.True(exit == 0, string.Join("\n", EngineHost.Exceptions));
-			Assert.True(World.RunUntil(() => Application.loadedLevelName == "GameMenu" && Singleton<GlobalDataManager>.Instance.enableQuitOperation));
-			return Singleton<GameMenuManager>.Instance;
 		}
 
 		/// <summary>Puts a real primary page in place of the menu scene's dummy one, before the menu initializes its pages.</summary>

@@ -22,7 +22,7 @@ using System.Threading.Tasks;
 
 namespace GameServer
 {
-	public sealed class Server : IDisposable
+	public sealed partial class Server : IDisposable
 	{
 		/// <summary>A request as the server saw it: the path without its leading "/" and query, the raw URL, the body and the headers.</summary>
 		public sealed class Request
@@ -77,6 +77,7 @@ namespace GameServer
 		{
 			m_answers.Clear();
 			SocketAnswer = null;
+			m_received.Clear();
 			Request r;
 			while (Requests.TryDequeue(out r)) { }
 		}
@@ -105,6 +106,7 @@ namespace GameServer
 				if (c.Request.IsWebSocketRequest) { await Socket(c); return; }
 				using (StreamReader r = new StreamReader(c.Request.InputStream)) request.Body = r.ReadToEnd();
 				Requests.Enqueue(request);
+				Receive(request);
 				Tuple<int, byte[]> own;
 				if (!m_answers.TryGetValue(request.Path, out own)) { byte[] file = FromFiles(request.Path); own = Tuple.Create(file == null ? 404 : 200, file); }
 				if (own.Item1 == 0) return;
@@ -123,7 +125,7 @@ namespace GameServer
 				return name == "AssetManagement" ? ManagementInfo() : Directory.Exists(Bundle(name)) ? Zip(Bundle(name)) : null;
 			}
 			string file = Path.Combine(m_data, path + ".json");
-			return File.Exists(file) ? Encoding.UTF8.GetBytes(Encrypt(File.ReadAllText(file))) : null;
+			return File.Exists(file) ? Encoding.UTF8.GetBytes(Encrypt(Unboxed(File.ReadAllText(file)))) : null;
 		}
 
 		private string Bundle(string name) { return Path.Combine(m_data, "bundles", name); }

@@ -41,6 +41,7 @@ public partial class UIToggle : MonoBehaviour
 		set
 		{
 			if (mValue == value) return;
+			if (value && group != 0) TurnOffGroup();
 			mValue = value;
 			UIToggle before = current;
 			current = this;
@@ -49,7 +50,7 @@ public partial class UIToggle : MonoBehaviour
 		}
 	}
 
-	private void OnClick() { if (enabled) value = !value; }
+	private void OnClick() { if (enabled && (group == 0 || !value)) value = !value; }
 }
 
 public partial class UIEventListener : MonoBehaviour

@@ -99,6 +99,7 @@ public class MedalDataManager : Singleton<MedalDataManager>
         medal.NextAchId = _GetInt(data, "next_ach_id");
         medal.RemainTime = _GetInt(data, "remain_time");
         medal.IsRequire = _GetInt(data, "is_require") != 0;
+        medal.LimitTime = DateTime.MaxValue;
         if (data.HasField("limit_time"))
         {
             medal.LimitTime = DateTime.Parse(data.GetField("limit_time").ToString());

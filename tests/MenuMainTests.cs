@@ -1,0 +1,104 @@
+using System;
+using System.Linq;
+using GameMenu;
+using UnityEngine;
+using Xunit;
+
+namespace Tests
+{
+	/// <summary>The menu's main page through the host, from a new player's menu: the box, the menu popup's pages, the banner, the item stock
+	/// and the medal-complete effect at the menu's start.</summary>
+	public class MenuMainTests
+	{
+		private static string Label(string path) { return GameObject.Find(path).GetComponent<UILabel>().text; }
+
+		[Fact]
+		public void TheBoxListsThePresentsGetsOneThenAllAndEachGetLeavesTheServersBox()
+		{
+			GameMenuManager menu = MenuWorld.Menu();
+			Assert.Equal(0, Host.Program.Steps("click", "ButtonToBOX", "wait", "2"));
+			GameMenuMainBox box = menu.secondaryRoot.GetComponentInChildren<GameMenuMainBox>();
+			Func<string> listed = () => string.Join(",", box.GetComponentsInChildren<GameMenuMainBoxList>().Select(l => l.data.BoxId + ":" + l.data.GetProcess));
+			Assert.Equal("1:ログインボーナス,2:メンテナンスのお詫び", listed());
+
+			Assert.Equal(0, Host.Program.Steps("click", "GameMenuMainBoxList(Clone)/ButtonToGet", "wait", "2"));
+			Assert.Equal(("5", "8"), (Label("GameMenuMainPopupWindowBoxGetInfo(Clone)/ToUser/Before"), Label("GameMenuMainPopupWindowBoxGetInfo(Clone)/ToUser/After")));
+			Assert.Equal("2:メンテナンスのお詫び", listed());
+
+			Assert.Equal(0, Host.Program.Steps("click", "GameMenuMainPopupWindowBoxGetInfo(Clone)/ButtonToClose", "wait", "1", "click", "ButtonToAllGet", "wait", "2"));
+			Assert.Equal("[b]フィルムｘ2", Label("GameMenuMainPopupWindowBoxGetInfoList(Clone)/Items"));
+			Assert.Equal("", listed());
+			Assert.Equal("No Items", box.transform.Find("PageNo1").GetComponent<UILabel>().text);
+			Assert.Equal(2, World.Asked().Count(p => p == "api/present/receive"));
+		}
+
+		[Fact]
+		public void TheMenusOptionTurnsTheBgmOffAndSavesItAndItsTakeOverShowsTheMigrationAccount()
+		{
+			MenuWorld.Menu();
+			Assert.Equal(0, Host.Program.Steps("click", "ButtonToMENU", "wait", "1", "click", "ButtonToOption", "wait", "1"));
+			Assert.True(GameObject.Find("GameMenuMainPopupWindowOption(Clone)/Bgm/On").GetComponent<UIToggle>().value);
+			Assert.Equal(0, Host.Program.Steps("click", "Bgm/Off", "wait", "1", "click", "GameMenuMainPopupWindowOption(Clone)/ButtonToClose", "wait", "1"));
+			Assert.Equal(0f, Singleton<PlayerDataManager>.Instance.LoadSerializeData<SaveDataOption>().bgmVolume);
+			Assert.Equal(1f, Singleton<GlobalDataManager>.Instance.optionData.seVolume);
+
+			Assert.Equal(0, Host.Program.Steps("click", "ButtonToTakeOver", "wait", "1", "click", "ButtonToStep", "wait", "1"));
+			Assert.Equal("745848587", Label("GameMenuMainPopupWindowUserInfoTakeOver(Clone)/UserId"));
+			Assert.Equal(("AKN745848587", "migrate-745848587"),
+				(Label("GameMenuMainPopupWindowUserInfoTakeOverStep(Clone)/Id"), Label("GameMenuMainPopupWindowUserInfoTakeOverStep(Clone)/Pass")));
+		}
+
+		[Fact]
+		public void ASerialCodeGoesToTheServerAndItsItemToTheBoxWhileAShortCodeOnlyWarns()
+		{
+			MenuWorld.Menu();
+			Assert.Equal(0, Host.Program.Steps("click", "ButtonToMENU", "wait", "1", "click", "ButtonToSerial", "wait", "1", "click", "ButtonToSend", "wait", "1"));
+			Assert.Equal("該当するキャンペーンが存在しません。", Label("GameMenuPopupWindowWarning(Clone)/Message"));
+			Assert.DoesNotContain("api/serial/input", World.Asked());
+
+			Assert.Equal(0, Host.Program.Steps("type", "Code0", "ABCD", "type", "Code1", "EFGH", "type", "Code2", "IJKL", "click", "ButtonToSend", "wait", "2"));
+			Assert.Contains("api/serial/input", World.Asked());
+			Assert.Equal(("[b]フィルム", "2"), (Label("GameMenuMainPopupWindowBoxGetInfo(Clone)/Name"), Label("GameMenuMainPopupWindowBoxGetInfo(Clone)/ToBox/Num")));
+			Assert.Equal("3", Label("ButtonToBOX/Notice(Clone)/Label"));
+		}
+
+		[Fact]
+		public void TheBootsBannerShowsOnTheMainPageAndATapOnItGoesWhereItsTypeSays()
+		{
+			GameMenuManager menu = MenuWorld.Menu();
+			GameMenuMainBannerList banner = Assert.Single(menu.primaryPageRoot[0].GetComponentsInChildren<GameMenuMainBannerList>());
+			Assert.True(World.RunUntil(() => banner.GetComponent<UITexture>().mainTexture != null));
+			Assert.Equal(0, Host.Program.Steps("click", "GameMenuMainBannerList(Clone)", "wait", "2"));
+			Assert.NotNull(menu.secondaryRoot.GetComponentInChildren<GameMenuMainMedal>());
+		}
+
+		[Fact]
+		public void TheItemStockShowsThePlayersItemsAndATapOnTheListClosesIt()
+		{
+			GameMenuManager menu = MenuWorld.Menu();
+			Transform main = menu.primaryPageRoot[0].transform;
+			Evac_UIButton button = main.Find("ButtonToItemStock").GetComponent<Evac_UIButton>();
+			Assert.Equal(0, Host.Program.Steps("click", "ButtonToItemStock", "wait", "1", "click", "ButtonToItemStock", "wait", "1"));
+			Assert.True(main.Find("ItemStock").gameObject.activeSelf);
+			Assert.Equal("5", Label("ItemStock/Film"));
+			Assert.False(button.enabled);
+
+			Assert.Equal(0, Host.Program.Steps("click", "ItemStock", "wait", "1"));
+			Assert.False(main.Find("ItemStock").gameObject.activeSelf);
+			Assert.True(button.enabled);
+		}
+
+		[Fact]
+		public void TheMenuStartShowsTheBootsCompletedMedalAndOpensOnlyAfterTheEffect()
+		{
+			MenuWorld.Entry();
+			GameMenuMainPopupWindowMedalInfo info = null;
+			Assert.True(World.RunUntil(() => (info = UnityEngine.Object.FindObjectOfType<GameMenuMainPopupWindowMedalInfo>()) != null));
+			Assert.Equal("Hit", info.transform.Find("Name").GetComponent<UILabel>().text);
+			Assert.False(Singleton<GlobalDataManager>.Instance.enableQuitOperation);
+			Assert.True(World.RunUntil(() => Singleton<GlobalDataManager>.Instance.enableQuitOperation));
+			Assert.Null(UnityEngine.Object.FindObjectOfType<GameMenuMainPopupWindowMedalInfo>());
+			Assert.Empty(EngineHost.Exceptions);
+		}
+	}
+}
