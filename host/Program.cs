@@ -3,7 +3,8 @@
 //     tap                      a tap on the middle of the screen
 //     wait <seconds>           the player loop runs on for that long
 //     click <object>           a touch on the object (by name or path): NGUI's OnClick through UICamera
-//     send <object> <method>   what a scene's button sends to its target when pressed: its message
+//     send <object> <method> [<text>]   what a scene's button (or the native side) sends to its target: its message, with the text if the
+//                              word after the method is not a step
 //     type <object> <text>     the player types the text into the input field (an NGUI UIInput) on the object
 // With no arguments: Boot, a tap, and the title's login through the virtual server.
 using System;
@@ -50,9 +51,11 @@ namespace Host
 						Frames(1);
 						break;
 					case "send":
-						UnityEngine.Debug.Log("[Host] send " + args[i + 1] + " " + args[i + 2]);
-						target.SendMessage(args[i + 2]);
-						i += 2;
+						bool withText = i + 3 < args.Length && Array.IndexOf(new[] { "tap", "wait", "click", "send", "type", "drag", "gui" }, args[i + 3]) < 0;
+						UnityEngine.Debug.Log("[Host] send " + args[i + 1] + " " + args[i + 2] + (withText ? " " + args[i + 3] : string.Empty));
+						if (withText) target.SendMessage(args[i + 2], args[i + 3]);
+						else target.SendMessage(args[i + 2]);
+						i += withText ? 3 : 2;
 						Frames(1);
 						break;
 					case "type":

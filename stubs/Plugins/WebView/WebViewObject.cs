@@ -1,4 +1,5 @@
-// Stand-in for unity-webview's WebViewObject (gree/unity-webview, not served): a browser view that keeps its URL, margins and visibility; no page is loaded or drawn, so it calls back nothing by itself.
+// Stand-in for unity-webview's WebViewObject (gree/unity-webview, not served): a browser view that keeps its URL, margins and visibility and
+// prints the page it is given; no page is loaded or drawn, so the page's messages come only as the native side sends them (CallFromJS).
 using System;
 using UnityEngine;
 
@@ -30,12 +31,13 @@ public partial class WebViewObject : MonoBehaviour
 	public void LoadURL(string url)
 	{
 		Url = url;
+		Debug.Log("[WebViewObject] " + url);
 	}
 
 	// loads the URL with HTTP basic authentication (user id and password) and the app version
 	public void LoadURLWithBasic(string url, string id, string password, string appVer)
 	{
-		Url = url;
+		LoadURL(url);
 	}
 
 	public void SetVisibility(bool v)
@@ -46,5 +48,11 @@ public partial class WebViewObject : MonoBehaviour
 	// no page runs here: the script has nothing to run in
 	public void EvaluateJS(string js)
 	{
+	}
+
+	// the native side's message to the web view's object: the text that the page sent with Unity.call(msg), handed to the callback
+	public void CallFromJS(string message)
+	{
+		if (callback != null) callback(message);
 	}
 }
