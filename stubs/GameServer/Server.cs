@@ -5,7 +5,9 @@
 //                                 → data/bundles/<name>/ zipped (the engine stand-in's plain bundle form); the bundle "AssetManagement"
 //                                   is the asset manager's management info, listing every bundle folder, its assets and its scenes (*.unity.json)
 //   WebSocket ws/                 → each request {"e_name":..,"e_id":..} answered {"response":<data/ws/<e_name>.json>,"e_name":..,"e_id":..}
-// A path with no file is a 404. Only a test's own call (Answer) sets another answer for a path.
+// The stand-in keeps, for its run, the account that api/convert.php took over (its transfer id: an existing player's) and the mission that the
+// last api/ingame/start began: their answers are data/<path>/<mission id or transfer id>.json where there is such a file (a mission's start and
+// result, an existing player's boot). A path with no file is a 404. Only a test's own call (Answer) sets another answer for a path.
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -37,6 +39,9 @@ namespace GameServer
 		private readonly HttpListener m_listener = new HttpListener();
 		private readonly string m_data;
 		private readonly ConcurrentDictionary<string, Tuple<int, byte[]>> m_answers = new ConcurrentDictionary<string, Tuple<int, byte[]>>();
+
+		/// <summary>The transfer id of the account that api/convert.php took over, the mission that the last api/ingame/start began (empty before).</summary>
+		private string m_account = string.Empty, m_mission = string.Empty;
 
 		/// <summary>"http://127.0.0.1:port/"</summary>
 		public readonly string Url;
@@ -77,6 +82,7 @@ namespace GameServer
 		{
 			m_answers.Clear();
 			SocketAnswer = null;
+			m_account = m_mission = string.Empty;
 			Request r;
 			while (Requests.TryDequeue(out r)) { }
 		}
@@ -104,6 +110,8 @@ namespace GameServer
 				Request request = new Request { Path = c.Request.Url.AbsolutePath.TrimStart('/'), RawUrl = c.Request.RawUrl, Headers = c.Request.Headers };
 				if (c.Request.IsWebSocketRequest) { await Socket(c); return; }
 				using (StreamReader r = new StreamReader(c.Request.InputStream)) request.Body = r.ReadToEnd();
+				if (request.Path == "api/convert.php") m_account = Named(request.Body, "id");
+				if (request.Path == "api/ingame/start") m_mission = Named(request.Body, "mission_id");
 				Requests.Enqueue(request);
 				Tuple<int, byte[]> own;
 				if (!m_answers.TryGetValue(request.Path, out own)) { byte[] file = FromFiles(request.Path); own = Tuple.Create(file == null ? 404 : 200, file); }
@@ -123,7 +131,16 @@ namespace GameServer
 				return name == "AssetManagement" ? ManagementInfo() : Directory.Exists(Bundle(name)) ? Zip(Bundle(name)) : null;
 			}
 			string file = Path.Combine(m_data, path + ".json");
+			foreach (string own in new[] { m_account, m_mission })
+				if (File.Exists(Path.Combine(m_data, path, own + ".json"))) file = Path.Combine(m_data, path, own + ".json");
 			return File.Exists(file) ? Encoding.UTF8.GetBytes(Encrypt(File.ReadAllText(file))) : null;
+		}
+
+		/// <summary>The value of a key in a request's JSON, which the client sends as "c=" and the URL-encoded form of Encrypt.</summary>
+		private static string Named(string body, string key)
+		{
+			string json = Encoding.UTF8.GetString(Convert.FromBase64String(new BlowFishCS.BlowFish(ApiKey).Decrypt_CBC(WebUtility.UrlDecode(body.Substring("c=".Length)))));
+			return Regex.Match(json, "\"" + key + "\":\"?([^\",}]*)").Groups[1].Value;
 		}
 
 		private string Bundle(string name) { return Path.Combine(m_data, "bundles", name); }

@@ -1,6 +1,7 @@
 // Stand-in for Utage's AdvEngine with its data manager, config and UI manager (Madnesslabo's Utage scenario engine asset, not served).
 // The scenarios are data made with Utage's tools, of which none is here: a label is ready at once (nothing to load, no label replaced)
-// and a scenario that is jumped to ends at once. The skip/auto settings and the UI status keep what the code sets.
+// and a scenario that is jumped to (its label printed) has nothing to show: it waits, as Utage does at the end of a page, for the player's tap, and ends.
+// The parameters, the skip/auto settings and the UI status keep what the code sets.
 using UnityEngine;
 
 namespace Utage
@@ -31,8 +32,14 @@ namespace Utage
 
 		public void JumpScenario(string label)
 		{
-			// No scenario data: the scenario is over as soon as it starts.
-			IsEndScenario = true;
+			Debug.Log("[AdvEngine] scenario " + label);
+			IsEndScenario = false;
+		}
+
+		// No scenario data: the player's tap on the empty page ends the scenario.
+		private void Update()
+		{
+			if (!IsEndScenario && Input.GetMouseButtonDown(0)) IsEndScenario = true;
 		}
 
 		/// <summary>Clears what the last scenario left on screen (nothing is shown here).</summary>

@@ -1,5 +1,5 @@
-// Stand-in for Utage's scenario parameter settings (Madnesslabo's Utage scenario engine asset, not served): named parameters, declared by the
-// scenario data (none is here); a value is set only on a declared parameter of the same type.
+// Stand-in for Utage's scenario parameter settings (Madnesslabo's Utage scenario engine asset, not served): named parameters, which the
+// scenario data declares; none is here, so a parameter is declared by the first value set on it, and a later value must be of its type.
 using System;
 using System.Collections.Generic;
 
@@ -27,17 +27,17 @@ namespace Utage
 			return Params.TryGetValue(key, out data) ? data : null;
 		}
 
-		/// <summary>Whether the value can be set on the parameter: declared, and of its type.</summary>
+		/// <summary>Whether the value can be set on the parameter: a new one, or of its type.</summary>
 		public bool CheckSetParameter(string key, object value)
 		{
 			AdvParamSettingData data = GetValue(key);
-			if (data == null) return false;
-			return data.Parameter == null || value == null || data.Parameter.GetType() == value.GetType();
+			return data == null || data.Parameter == null || value == null || data.Parameter.GetType() == value.GetType();
 		}
 
 		public bool TrySetParameter(string key, object value)
 		{
 			if (!CheckSetParameter(key, value)) return false;
+			if (GetValue(key) == null) Params[key] = new AdvParamSettingData();
 			GetValue(key).Parameter = value;
 			return true;
 		}

@@ -53,6 +53,7 @@ public class ScenarioPlayer : MonoBehaviour
     /// </summary>
     void Awake()
     {
+        BCR_MainSystem.Setup();
         PSY_UILoading.SetProgress(0);
         PSY_UILoading.SetActive(false);
 

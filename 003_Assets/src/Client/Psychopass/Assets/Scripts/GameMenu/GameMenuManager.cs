@@ -245,7 +245,7 @@ public class GameMenuManager : Singleton<GameMenuManager>
                     Singleton<MissionDataManager>.Instance.Core.NextInGameState();
                     Singleton<ScreenFader>.Instance.FadeOut(Color.black, 0.3f);
                     yield return new WaitForSeconds(0.3f);
-                    Application.LoadLevel("ADV");
+                    Application.LoadLevel(Singleton<MissionDataManager>.Instance.Core.InGameStateValue == MissionCoreManager.InGameState.Battle ? "TPS" : "ADV");
                     Singleton<ScreenColliderManager>.Instance.SetColliderWithTag("GameMenuInitialize", false);
                     Singleton<GlobalDataManager>.Instance.enableQuitOperation = true;
                     yield break;

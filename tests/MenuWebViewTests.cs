@@ -1,0 +1,61 @@
+using UnityEngine;
+using Xunit;
+
+namespace Tests
+{
+	/// <summary>The web view dialogs and the portal menu, as the player opens them through the host's steps.</summary>
+	public class MenuWebViewTests
+	{
+		private static string[] Steps(string steps) { return steps.Split(' '); }
+
+		private static WebViewObject View() { return Object.FindObjectOfType<WebViewObject>(); }
+
+		[Fact]
+		public void TheAccountPagesTermsButtonShowsThePrivacyPolicyInTheWebViewDialog()
+		{
+			World.Fresh(true);
+			Assert.Equal(0, Host.Program.Main(Steps("InitialScene wait 1 click Attention wait 1 click GameStart wait 3 click ToCreate wait 1 click Kiyaku wait 1")));
+			Assert.Equal(GlobalDataManager.SERVER_DOMAIN + "psychopass_portal/privacypolicy.php", View().Url);
+			Assert.True(View().Visibility);
+		}
+
+		[Fact]
+		public void TheMainPagesInfoButtonShowsTheNewsUntilItsDialogIsClosed()
+		{
+			MenuWorld.Menu();
+			Assert.Equal(0, Host.Program.Steps(Steps("click ButtonToINFO wait 1")));
+			Assert.Equal(GlobalDataManager.GAME_SERVER_PATH + "resource/infoList", View().Url);
+			Assert.Equal(0, Host.Program.Steps(Steps("click DialogButton(Clone) wait 1")));
+			Assert.Null(View());
+		}
+
+		/// <summary>An existing player's account taken over on a new install: the server's boot has the first run's tutorial done, so the
+		/// menu starts on the main page with the news and no tutorial, and sends the merged tutorial step back.</summary>
+		[Fact]
+		public void AReturningPlayersMenuStartsWithTheNewsAndNoTutorial()
+		{
+			World.Fresh(true);
+			Assert.Equal(0, Host.Program.Main(Steps("InitialScene wait 1 click Attention wait 1 click GameStart wait 3 click ToConvert wait 1 "
+				+ "type Id AKN745848587 type Pass migrate-745848587 click Convert")));
+			Assert.True(World.RunUntil(() => Application.loadedLevelName == "GameMenu" && View() != null));
+			Assert.Equal(GlobalDataManager.GAME_SERVER_PATH + "resource/infoList", View().Url);
+			Assert.False(ScreenColliderManager.IsActive());
+			Assert.False(Singleton<TutorialDataManager>.Instance.IsNeedTutorial(TutorialType.FIRST_MENU));
+			Assert.Contains("api/tutorial/set", World.Asked());
+			Assert.Empty(EngineHost.Exceptions);
+		}
+
+		/// <summary>Main page → PORTAL → a page button loads its page in the web view → the page's message takes the player back to the game.</summary>
+		[Fact]
+		public void ThePortalMenusPageButtonsLoadTheirPagesAndThePagesMessageGoesBackToTheGame()
+		{
+			MenuWorld.Menu();
+			Assert.Equal(0, Host.Program.Steps(Steps("click ButtonToPORTAL wait 3 click News wait 1")));
+			Assert.Equal("PortalMenu", Application.loadedLevelName);
+			Assert.Equal(GlobalDataManager.SERVER_PATH + "news.php", View().Url);
+			Assert.Equal(0, Host.Program.Steps(Steps("send WebViewObject CallFromJS jump_to_game wait 2")));
+			Assert.True(World.RunUntil(() => Application.loadedLevelName == "GameMenu" && Singleton<GlobalDataManager>.Instance.enableQuitOperation));
+			Assert.Empty(EngineHost.Exceptions);
+		}
+	}
+}
