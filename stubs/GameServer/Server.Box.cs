@@ -3,8 +3,6 @@
 using System;
 using System.Collections.Concurrent;
 using System.Linq;
-using System.Net;
-using System.Text;
 using System.Text.Encodings.Web;
 using System.Text.Json;
 using System.Text.Json.Nodes;
@@ -20,9 +18,7 @@ namespace GameServer
 		private void Receive(Request request)
 		{
 			if (request.Path != "api/present/receive") return;
-			string c = WebUtility.UrlDecode(Regex.Match(request.Body, "(?:^|&)c=([^&]*)").Groups[1].Value);
-			string json = Encoding.UTF8.GetString(Convert.FromBase64String(new BlowFishCS.BlowFish(ApiKey).Decrypt_CBC(c)));
-			foreach (Match id in Regex.Matches(Regex.Match(json, "\"present_id\":\"([^\"]*)\"").Groups[1].Value, "\\d+")) m_received[id.Value] = true;
+			foreach (Match id in Regex.Matches(Named(request.Body, "present_id"), "\\d+")) m_received[id.Value] = true;
 		}
 
 		private string Unboxed(string json)
