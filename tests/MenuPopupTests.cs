@@ -86,9 +86,7 @@ namespace Tests
 				GameMenuPopupWindowItemGet popup = Singleton<Evac_PopupWindowCommunicationManager>.Instance.GetComponentInChildren<GameMenuPopupWindowItemGet>();
 				Assert.Equal(expected, popup.ObjItemUse[1].GetComponent<UILabel>().text + " " + popup.ObjItemUse[2].GetComponent<UILabel>().text.Substring(3)
 					+ " " + popup.ObjItemUse[3].GetComponent<UILabel>().text.Substring(3));
-				GameObject close = popup.transform.Find("ButtonToClose").gameObject;
-				close.GetComponent<UIButton>().onClick.Add(new EventDelegate(popup.closePop));
-				UICamera.Notify(close, "OnClick", null);
+				UICamera.Notify(popup.transform.Find("ButtonToClose").gameObject, "OnClick", null);
 				EngineHost.Step(1f / 30f);
 			}
 			Assert.Null(Singleton<Evac_PopupWindowCommunicationManager>.Instance.GetComponentInChildren<GameMenuPopupWindowItemGet>());

@@ -49,15 +49,9 @@ namespace Tests
 				"ResultStatusParts03Font/StatusCount", "ResultStatusParts03Font/RiseValue" }.Select(p => Text("SupportMember/" + p)));
 			Assert.Equal(new[] { "65", "+25", "-2.5", "+3", "+1", "+0" }, new[] { "ResultvalueParts13/PortalPointFont/Num", "ResultvalueParts13/PortalPointFont/RiseValue",
 				"ResultvalueParts12/PsychohazardFont/RiseValue" }.Concat(Enumerable.Range(1, 3).Select(i => $"ResultDominatorParts0{i}/ResultDominatorParts0{i}Font/Value")).Select(Text));
-			Assert.True(Shown("NORMALCLEAR") && Shown("Player/ResultStatusParts01Font/RiseValue") && !Shown("NORMALCLEAR/NormalClearFontImage"));
-			// The stand-in's Animation plays a named clip until stopped: stopping it stands for the frame's clip ending.
+			// The frame's open and font clips are done at once: its font images show and its looping tween plays on.
 			Animation frame = ui.Find(Main + "NORMALCLEAR").GetComponent<Animation>();
-			Assert.True(frame.IsPlaying("NormalClearFrame_op"));
-			frame.Stop();
-			EngineHost.Step(1f / 30f);
-			Assert.True(frame.IsPlaying("NORMALCLEAR"));
-			frame.Stop();
-			EngineHost.Step(1f / 30f);
+			Assert.True(Shown("NORMALCLEAR") && Shown("Player/ResultStatusParts01Font/RiseValue"));
 			Assert.True(frame.IsPlaying("NormalClear_Tween") && Shown("NORMALCLEAR/NormalClearFontImage") && Shown("NORMALCLEAR/NormalClearFontImage_0"));
 			Assert.False(Shown("BESTCLEAR") || Shown("RETIRE"));
 			Assert.Empty(EngineHost.Exceptions);

@@ -15,7 +15,7 @@ namespace UnityEngine
 		public override string name
 		{
 			get { return m_GameObject == null ? base.name : m_GameObject.name; }
-			set { if (m_GameObject != null) m_GameObject.name = value; }
+			set { if (m_GameObject != null) m_GameObject.name = value; else base.name = value; }
 		}
 
 

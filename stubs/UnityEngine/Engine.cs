@@ -21,6 +21,7 @@ namespace UnityEngine
 	{
 		// Clips are made in the Unity editor: here a clip plays by name and is done at once, nothing moves.
 		private string m_Playing;
+		private int m_PlayedFrame = -1;
 
 		[SerializeField] private AnimationClip m_Animation;   // the default clip, as Unity serializes it
 		public AnimationClip clip { get { return m_Animation; } set { m_Animation = value; } }
@@ -29,6 +30,7 @@ namespace UnityEngine
 		public bool Play(string animation)
 		{
 			m_Playing = animation;
+			m_PlayedFrame = Time.frameCount;
 			return true;
 		}
 
@@ -37,11 +39,22 @@ namespace UnityEngine
 
 		public bool Play() { return clip != null && Play(clip.name); }
 
-		public void Stop() { m_Playing = null; }
+		public void Stop()
+		{
+			m_Playing = null;
+			m_States.ForEach(x => x.enabled = false);
+		}
 
 		public void Rewind() { }
 
-		public bool IsPlaying(string name) { return m_Playing == name; }
+		// Played in this frame, or still running: its state (looping, or with a length that a prefab gives), else a looping wrap mode.
+		public bool IsPlaying(string name)
+		{
+			if (m_Playing == name && m_PlayedFrame == Time.frameCount) return true;
+			AnimationState s = m_States.Find(x => x.name == name && x.enabled);
+			if (s != null) return s.running;
+			return m_Playing == name && (wrapMode == WrapMode.Loop || wrapMode == WrapMode.PingPong);
+		}
 	}
 
 	public partial class AnimationClip : Object { }

@@ -12,4 +12,12 @@ public class MasterDataDefine
         SPECIAL = 2,    // 特別エリア
         KARANOMORI = 3, // 殻の森エリア
     }
+
+    /// <summary>
+    /// ステージの種類（StageMaster.type）.
+    /// </summary>
+    public enum StageType
+    {
+        NORMAL = 1,     // 通常ステージ
+    }
 }

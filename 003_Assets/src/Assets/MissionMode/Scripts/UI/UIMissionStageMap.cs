@@ -1,7 +1,8 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using static UIMissionCommon;
+using eAreaType = MasterDataDefine.AreaType;
+using eStageType = MasterDataDefine.StageType;
 
 public class UIMissionStageMap : GameMenuSecondaryPage
 {

@@ -26,14 +26,6 @@ public class UIMissionCommon
     };
 
     /// <summary>
-    /// ステージの種類.
-    /// </summary>
-    public enum eStageType
-    {
-        NORMAL = 0, // 通常ステージ.
-    }
-
-    /// <summary>
     /// ステージ切り替えの方向.
     /// </summary>
     public enum eStageChangeDirection
