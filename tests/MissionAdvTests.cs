@@ -29,7 +29,7 @@ namespace Tests
 		{
 			StartMission("AreaTarget_0", "MissionListTab_0(Clone)_1");
 			Assert.Equal((MissionCoreManager.InGameState.PreBattleAdv, "10010102"), (Core.InGameStateValue, Core.GetCurrentAdvScriptId()));
-			Assert.Equal(("100101", "Kabukicho", "Second", "30"), (Label("AreaId"), Label("AreaName"), Label("MissionName"), Label("StressLevel")));
+			Assert.Equal(("100101", "Kabukicho", "Second", "2"), (Label("AreaId"), Label("AreaName"), Label("MissionName"), Label("StressLevel")));
 			Assert.Equal(0, Host.Program.Steps("tap"));
 			Assert.True(World.RunUntil(() => Application.loadedLevelName == "TPS"));
 			Assert.Equal((MissionCoreManager.InGameState.Battle, 10010102), (Core.InGameStateValue, Core.GetCurrentBattleId()));
