@@ -23,7 +23,7 @@ namespace UnityEngine
 	public static partial class Resources
 	{
 		private static readonly string[] s_TextExtensions = { ".txt", ".json", ".bytes", ".csv", ".xml", ".html" };
-		private static readonly Type[] s_ArtTypes = { typeof(Texture), typeof(AudioClip), typeof(Material) };
+		private static readonly Type[] s_ArtTypes = { typeof(Texture), typeof(AudioClip), typeof(Material), typeof(Sprite) };
 		private static readonly Dictionary<string, Object> s_Loaded = new Dictionary<string, Object>();
 
 		public static string Root { get { return Path.Combine(AppContext.BaseDirectory, "Resources"); } }

@@ -508,7 +508,7 @@ public class GameMenuPhotoPageManager : GameMenuPrimaryPage
 			eventButton.SetActive(false);
 			
 			listName.text = "[b][i]OTHER PHOTO LIST";
-			for( int i = 0 ; i < kAreaNum ; i++ )
+			for( int i = 0 ; i < areaHeaderList.Length ; i++ )
 			{
 				areaHeaderList[ i ].SetActive( false );
 			}
