@@ -48,6 +48,35 @@ namespace Tests
 			Assert.Equal(525, Singleton<CharacterDataManager>.Instance.GetSupportChara(2001).CrimeCoef);
 		}
 
+		/// <summary>Therapy from the support character's information through the host, the shop's products loaded by its page: with the new
+		/// player's certificate, its diagnosis and the certificate's use (api/item/use); with none left, the shop warning for it, whose shop button
+		/// goes through the age check of a player not yet verified (api/user/age/verification) to the certificate's buy check.</summary>
+		[Fact]
+		public void TherapyUsesTheCertificateAndWithNoneLeftTheShopWarningLeadsThroughTheAgeCheckToItsPurchase()
+		{
+			MenuWorld.Menu();
+			Assert.Equal(0, Host.Program.Steps("click", "ShopButton", "wait", "2", "click", "CharaButton", "wait", "2", "click", "Icons/Icon_1/Button", "wait", "1",
+				"click", "ButtonToTherapy", "wait", "1"));
+			GameMenuCharacterPopWindowTherapyDiagnosis diagnosis = Object.FindObjectOfType<GameMenuCharacterPopWindowTherapyDiagnosis>();
+			Assert.Equal(("85.0", "20.0", "1", "0"), (diagnosis.CrimeCoefBeforeLabel.text, diagnosis.CrimeCoefAfterLabel.text, diagnosis.TherapyMediCertBeforeCount.text,
+				diagnosis.TherapyMediCertAfterCount.text));
+			Assert.Equal(0, Host.Program.Steps("click", "ButtonToAccept", "wait", "1", "click", "YES", "wait", "2"));
+			Assert.Contains("api/item/use", World.Asked());
+			Assert.True(diagnosis == null);
+			Assert.Equal(0, Singleton<ItemDataManager>.Instance.GetUserItemNum(1002));
+
+			Assert.Equal(0, Host.Program.Steps("click", "ButtonToTherapy", "wait", "1"));
+			Assert.Null(Object.FindObjectOfType<GameMenuCharacterPopWindowTherapyDiagnosis>());
+			Assert.Equal("セラピー受診命令書のストックがありません。", Object.FindObjectOfType<GameMenuShopPopupWindowWarning>().Message.text);
+			Assert.Equal(0, Host.Program.Steps("click", "ButtonToShop", "wait", "1"));
+			Assert.NotNull(GameObject.Find("GameMenuShopPopupWindowAgeCheck(Clone)"));
+			Assert.Equal(0, Host.Program.Steps("click", "Button_03", "wait", "2"));
+			Assert.Contains("api/user/age/verification", World.Asked());
+			Assert.Equal(("[b]セラピー受診命令書", "[b]240"), (GameObject.Find("GameMenuShopPopupWindowBuyCheck(Clone)/Name").GetComponent<UILabel>().text,
+				GameObject.Find("GameMenuShopPopupWindowBuyCheck(Clone)/Price").GetComponent<UILabel>().text));
+			Assert.Empty(EngineHost.Exceptions);
+		}
+
 		[Fact]
 		public void TheMainPagesMedalButtonOpensTheMedalPageWithTheServersMedalsOfEachCategory()
 		{

@@ -22,13 +22,24 @@ namespace Tests
 			MenuWorld.Menu();
 			Assert.Equal(0, Host.Program.Steps("click", "ShopButton", "wait", "2"));
 			Assert.Contains("api/shop/list", World.Asked());
-			Assert.Equal(new[] { "[b]120", "[b]360" }, System.Array.ConvertAll(Object.FindObjectsOfType<GameMenuShopPageListIndividualControl>(), c => c.Price.GetComponent<UILabel>().text));
+			Assert.Equal(new[] { "[b]120", "[b]360", "[b]240" }, System.Array.ConvertAll(Object.FindObjectsOfType<GameMenuShopPageListIndividualControl>(), c => c.Price.GetComponent<UILabel>().text));
 			Assert.Equal(0, Host.Program.Steps("click", "button_1/Button_1", "wait", "1", "click", "ButtonToBuy", "wait", "2"));
 			DialogManager dialog = Object.FindObjectOfType<DialogManager>();
 			Assert.StartsWith("5423 : ", dialog.mainMessage.text);
 			Assert.False(Singleton<PaymentControlManager>.Instance.saveData.isPurchaseNow);
 			Assert.DoesNotContain("api/shop/purchase", World.Asked());
 			Assert.Equal(5, Singleton<ItemDataManager>.Instance.GetUserItemNum(1001));
+		}
+
+		/// <summary>A product's icon on the shop page opens its item's description from the item master.</summary>
+		[Fact]
+		public void AProductsIconOpensItsItemsDescription()
+		{
+			MenuWorld.Menu();
+			Assert.Equal(0, Host.Program.Steps("click", "ShopButton", "wait", "2", "click", "button_2/IconFrame/Button_2", "wait", "1"));
+			Transform popup = Object.FindObjectOfType<GameMenuShopPopupWindowShop>().transform;
+			Assert.Equal(("[b]セラピー受診命令書", "犯罪係数をデメリットなしで下げるセラピーを受けられる"), (popup.Find("Name").GetComponent<UILabel>().text,
+				popup.Find("Description").GetComponent<UILabel>().text));
 		}
 
 		[Fact]
@@ -55,6 +66,7 @@ namespace Tests
 			player.AgeVerification = (int)AGE_VERIFICATION_STATUS.UNDER_18;
 			player.Purchased = 4500;
 			player.PurchasedMax = 5000;
+			GlobalDataManager.shopListIndx = 0;
 
 			ShopPopup().Pop_BuyResult(null);
 			GameMenuPopupWindowWarning warning = Singleton<Evac_PopupWindowCommunicationManager>.Instance.GetComponentInChildren<GameMenuPopupWindowWarning>();

@@ -5,14 +5,31 @@ namespace Tests
 {
 	public class MenuTutorialTests
 	{
+		/// <summary>A new player's menu through the host's steps: the first tutorial's message goes on (typed out, faded in) as the player takes
+		/// each step it points at, the footer's mission button, an area of the map, then the area's first mission, where the character release
+		/// window opens.</summary>
+		[Fact]
+		public void TheFirstMenuTutorialGoesOnAsThePlayerTakesTheStepsItPointsAt()
+		{
+			MenuWorld.Menu();
+			GameMenuTutorialManager tutorial = Singleton<GameMenuTutorialManager>.Instance;
+			GameMenuTutorial.Entry[] steps = GameMenuTutorialData.entry[(int)TutorialType.FIRST_MENU - 1];
+			Assert.True(World.RunUntil(() => tutorial.messageLabel.text == steps[0].text));
+			Assert.Equal(0, Host.Program.Steps("click", "MissionButton", "wait", "3"));
+			Assert.Equal(steps[1].text, tutorial.messageLabel.text);
+			Assert.Equal(0, Host.Program.Steps("click", "AreaTarget_0", "click", "BGCollider", "wait", "2"));
+			Assert.Equal(steps[2].text, tutorial.messageLabel.text);
+			Assert.Equal(0, Host.Program.Steps("click", "MissionListTab_0/MissionTab_btn", "wait", "2"));
+			Assert.NotNull(GameObject.Find("GameMenuTutorialRoot(Clone)/UiResult_CharaRelease"));
+			Assert.True(Singleton<TutorialDataManager>.Instance.IsNeedTutorial(TutorialType.FIRST_MENU));
+		}
+
 		[Fact]
 		public void ATutorialStepShowsAroundItsTargetOnlyLetsTheTargetBeTappedAndMovesOnWhenTapped()
 		{
 			MenuWorld.Systems();
 			GameMenuTutorialManager.Initialize();
 			GameMenuTutorialManager tutorial = Singleton<GameMenuTutorialManager>.Instance;
-			tutorial.typeWriter.onFinished.Add(new EventDelegate(tutorial, "EndTypeWriter"));
-			tutorial.messageTween.onFinished.Add(new EventDelegate(tutorial, "AnimeNextMessageEndCallback"));
 			GameMenuTutorialColliderManager limit = tutorial.colMgr;
 			GameObject fullScreen = limit.gameObject;
 
