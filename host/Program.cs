@@ -1,13 +1,15 @@
 // Plays Unity's part for the game: opens the first scene, runs the player loop and gives the player's steps, then prints what is shown.
 //   Host [<first scene> [<step>...]]   first scene: "Boot" (default) or "InitialScene" (the portal program); steps, in order:
-//     tap                      a tap on the middle of the screen
+//     tap                      a tap on the middle of the screen (a touch of one finger, down then up)
 //     wait <seconds>           the player loop runs on for that long
-//     click <object>           a touch on the object (by name or path): NGUI's OnClick through UICamera
+//     click <object>           a touch on the object (by name or path): NGUI's OnClick through UICamera on an object that takes it,
+//                              else a tap on the object's screen point where a camera of the 3D world shows it
 //     send <object> <method>   what a scene's button sends to its target when pressed: its message
 //     type <object> <text>     the player types the text into the input field (an NGUI UIInput) on the object
 // With no arguments: Boot, a tap, and the title's login through the virtual server.
 using System;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 
 namespace Host
@@ -45,9 +47,16 @@ namespace Host
 						break;
 					case "click":
 						UnityEngine.Debug.Log("[Host] click " + args[i + 1]);
-						UICamera.Notify(target, "OnClick", null);
 						i++;
-						Frames(1);
+						Vector3? point = WorldPoint(target);
+						if (point == null)
+						{
+							UICamera.Notify(target, "OnClick", null);
+							Frames(1);
+							break;
+						}
+						Input.Tap(point.Value);
+						Frames(2);
 						break;
 					case "send":
 						UnityEngine.Debug.Log("[Host] send " + args[i + 1] + " " + args[i + 2]);
@@ -106,6 +115,24 @@ namespace Host
 				EngineHost.Step(1f / 30f);
 				System.Threading.Thread.Sleep(8);
 			}
+		}
+
+		/// <summary>The screen point of an object of the 3D world (one that takes no NGUI click): where a camera of the world (not NGUI's event
+		/// camera) shows the middle of its collider, or its position; null for an object of the UI or one that no such camera shows.</summary>
+		private static Vector3? WorldPoint(GameObject target)
+		{
+			foreach (MonoBehaviour b in target.GetComponents<MonoBehaviour>())
+				for (Type t = b.GetType(); t != typeof(MonoBehaviour); t = t.BaseType)
+					if (t.GetMethod("OnClick", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly) != null) return null;
+			Collider collider = target.GetComponent<Collider>();
+			Vector3 point = collider != null ? collider.bounds.center : target.transform.position;
+			foreach (Camera camera in UnityEngine.Object.FindObjectsOfType<Camera>())
+			{
+				if (camera.GetComponent<UICamera>() != null || (camera.cullingMask & (1 << target.layer)) == 0) continue;
+				Vector3 viewport = camera.WorldToViewportPoint(point);
+				if (viewport.z > 0f && camera.rect.Contains(viewport)) return camera.ViewportToScreenPoint(viewport);
+			}
+			return null;
 		}
 
 		private static string Path(Transform t)

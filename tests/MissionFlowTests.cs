@@ -7,14 +7,12 @@ namespace Tests
 	/// <summary>The mission flow as the player runs it through the host's steps, from the menu's main page.</summary>
 	public static class MissionFlow
 	{
-		/// <summary>A touch on the object (by name or path) as the host's "click" gives it, once it is there.</summary>
+		/// <summary>The host's "click" on the object (by name or path), once it is there.</summary>
 		public static void Click(string path)
 		{
-			GameObject target = null;
-			Assert.True(World.RunUntil(() => (target = GameObject.Find(path)) != null), "no " + path + " in " + Application.loadedLevelName);
+			Assert.True(World.RunUntil(() => GameObject.Find(path) != null), "no " + path + " in " + Application.loadedLevelName);
 			EngineHost.Run(0.3f);
-			UICamera.Notify(target, "OnClick", null);
-			EngineHost.Step(1f / 30f);
+			Host.Program.Steps("click", path);
 		}
 
 		/// <summary>The new player's menu (MenuWorld.Menu), the footer to the mission page, the area map's first area target, its first

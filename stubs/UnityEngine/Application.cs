@@ -36,7 +36,8 @@ namespace UnityEngine
 		private static bool s_Pending, s_Down, s_Held, s_Up, s_Release;
 
 		public static Vector3 mousePosition { get; set; }
-		public static int touchCount { get { return 0; } }
+		// the host's tap is also one finger on the screen: down in one frame, up in the next
+		public static int touchCount { get { return s_Down || s_Up ? 1 : 0; } }
 
 		public static bool GetMouseButtonDown(int button) { return button == 0 && s_Down; }
 		public static bool GetMouseButton(int button) { return button == 0 && s_Held; }

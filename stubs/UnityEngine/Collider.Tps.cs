@@ -1,5 +1,5 @@
-// Stand-in for UnityEngine.Collider (Unity engine, not rebuilt): the settings that the TPS battle sets and reads and the collider's box;
-// no physics world runs here.
+// Stand-in for UnityEngine.Collider (Unity engine, not rebuilt): the settings that the TPS battle sets and reads, the collider's box and a
+// ray's test against it; no physics world runs here.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -33,5 +33,38 @@ namespace UnityEngine
 		}
 
 		public Vector3 ClosestPointOnBounds(Vector3 position) { return bounds.ClosestPoint(position); }
+
+		/// <summary>Where the ray enters the collider's world bounds, within maxDistance; as in Unity, a ray that starts inside the collider
+		/// does not find it.</summary>
+		public bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
+		{
+			hitInfo = new RaycastHit();
+			Bounds b = bounds;
+			float[] origin = { ray.origin.x, ray.origin.y, ray.origin.z }, dir = { ray.direction.x, ray.direction.y, ray.direction.z };
+			float[] lo = { b.min.x, b.min.y, b.min.z }, hi = { b.max.x, b.max.y, b.max.z };
+			float enter = 0f, exit = float.PositiveInfinity;
+			int face = -1;
+			for (int i = 0; i < 3; i++)
+			{
+				if (dir[i] == 0f)
+				{
+					if (origin[i] < lo[i] || origin[i] > hi[i]) return false;
+					continue;
+				}
+				float t0 = (lo[i] - origin[i]) / dir[i], t1 = (hi[i] - origin[i]) / dir[i];
+				if (t0 > t1) { float t = t0; t0 = t1; t1 = t; }
+				if (t0 > enter) { enter = t0; face = i; }
+				exit = Mathf.Min(exit, t1);
+				if (enter > exit) return false;
+			}
+			if (face < 0 || enter > maxDistance) return false;
+			float[] normal = new float[3];
+			normal[face] = dir[face] > 0f ? -1f : 1f;
+			hitInfo.m_Collider = this;
+			hitInfo.distance = enter;
+			hitInfo.point = ray.origin + ray.direction * enter;
+			hitInfo.normal = new Vector3(normal[0], normal[1], normal[2]);
+			return true;
+		}
 	}
 }

@@ -119,20 +119,15 @@ namespace UnityEngine
 		public Vector3 angularVelocity { get; set; }
 	}
 
-	public partial class Collider : Component
-	{
-		// No physics world runs here: a ray hits nothing.
-		public bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
-		{
-			hitInfo = new RaycastHit();
-			return false;
-		}
-	}
+	public partial class Collider : Component { }
 
 	public partial class BoxCollider : Collider
 	{
-		public Vector3 center { get; set; }
-		public Vector3 size { get; set; } = Vector3.one;
+		// serialized as in Unity, so that a prefab gives the box and Instantiate copies it
+		[SerializeField] private Vector3 m_Center;
+		[SerializeField] private Vector3 m_Size = Vector3.one;
+		public Vector3 center { get { return m_Center; } set { m_Center = value; } }
+		public Vector3 size { get { return m_Size; } set { m_Size = value; } }
 	}
 
 	public partial struct Ray

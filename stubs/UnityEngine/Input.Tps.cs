@@ -1,4 +1,5 @@
-// Stand-in for Unity's touch input (Unity engine, not rebuilt): the host's taps come as mouse buttons, so no finger touches the screen here.
+// Stand-in for Unity's touch input (Unity engine, not rebuilt): the host's tap is one finger, touching the screen at the tap's point in
+// one frame (Began) and leaving it in the next (Ended), as the mouse button goes down and up.
 namespace UnityEngine
 {
 	public enum TouchPhase { Began = 0, Moved = 1, Stationary = 2, Ended = 3, Canceled = 4 }
@@ -15,12 +16,12 @@ namespace UnityEngine
 
 	public static partial class Input
 	{
-		public static Touch[] touches { get { return new Touch[touchCount]; } }
+		public static Touch[] touches { get { return touchCount == 0 ? new Touch[0] : new[] { GetTouch(0) }; } }
 
 		public static Touch GetTouch(int index)
 		{
 			if (index < 0 || index >= touchCount) throw new System.ArgumentException("Index out of bounds.");
-			return new Touch();
+			return new Touch { position = mousePosition, deltaTime = Time.deltaTime, tapCount = 1, phase = GetMouseButtonDown(0) ? TouchPhase.Began : TouchPhase.Ended };
 		}
 	}
 }

@@ -1,7 +1,8 @@
-// Stand-in for Unity's physics (Unity engine, not rebuilt): no physics world runs here, so a ray or a sweep hits nothing (but what
-// the player touched, see Physics.Touch.cs) and
-// nothing collides; colliders, contacts and planes keep the values that the code gives them, with real math.
+// Stand-in for Unity's physics (Unity engine, not rebuilt): no physics world runs here, so nothing moves or collides and a sweep
+// hits nothing; a ray tests the world bounds of the active colliders in its layer mask, nearest first (Collider.Raycast); colliders,
+// contacts and planes keep the values that the code gives them, with real math.
 using System;
+using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -17,7 +18,9 @@ namespace UnityEngine
 
 		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask)
 		{
-			return RaycastTouched(out hitInfo, layerMask);
+			RaycastHit[] hits = RaycastAll(ray, maxDistance, layerMask);
+			hitInfo = hits.Length > 0 ? hits[0] : new RaycastHit();
+			return hits.Length > 0;
 		}
 
 		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance) { return Raycast(ray, out hitInfo, maxDistance, DefaultRaycastLayers); }
@@ -46,7 +49,17 @@ namespace UnityEngine
 
 		public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance) { return Raycast(origin, direction, maxDistance, DefaultRaycastLayers); }
 
-		public static RaycastHit[] RaycastAll(Ray ray, float maxDistance, int layerMask) { return new RaycastHit[0]; }
+		public static RaycastHit[] RaycastAll(Ray ray, float maxDistance, int layerMask)
+		{
+			List<RaycastHit> hits = new List<RaycastHit>();
+			foreach (Collider collider in Object.FindObjectsOfType<Collider>())
+			{
+				RaycastHit hit;
+				if (collider.enabled && (layerMask & (1 << collider.gameObject.layer)) != 0 && collider.Raycast(ray, out hit, maxDistance)) hits.Add(hit);
+			}
+			hits.Sort((a, b) => a.distance.CompareTo(b.distance));
+			return hits.ToArray();
+		}
 
 		public static RaycastHit[] RaycastAll(Ray ray, float maxDistance) { return RaycastAll(ray, maxDistance, DefaultRaycastLayers); }
 

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.RaycastHit (Unity engine, not rebuilt): a ray hits nothing here but what the player touched (Physics.Touch.cs).
+// Stand-in for UnityEngine.RaycastHit (Unity engine, not rebuilt): the collider that a ray found (Physics.cs, Collider.Raycast).
 namespace UnityEngine
 {
 	public partial struct RaycastHit

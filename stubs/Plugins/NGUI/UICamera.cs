@@ -1,5 +1,4 @@
-// Stand-in for NGUI's UICamera (Tasharen's NGUI asset, not served): the event camera's settings; a host delivers taps with Notify
-// (a tap on a thing of the world is what the game's own rays then find, see Physics.Touch.cs).
+// Stand-in for NGUI's UICamera (Tasharen's NGUI asset, not served): the event camera's settings; a host delivers taps with Notify.
 using UnityEngine;
 
 public partial class UICamera : MonoBehaviour
@@ -37,7 +36,6 @@ public partial class UICamera : MonoBehaviour
 	public static void Notify(GameObject go, string funcName, object obj)
 	{
 		if (go == null || !go.activeInHierarchy) return;
-		if (funcName == "OnClick") Physics.Touch(go);
 		go.SendMessage(funcName, obj, SendMessageOptions.DontRequireReceiver);
 	}
 }
