@@ -1,4 +1,7 @@
 using System.Linq;
+using System.Net;
+using System.Text.RegularExpressions;
+using BlowFishCS;
 using UnityEngine;
 using Xunit;
 
@@ -41,46 +44,92 @@ namespace Tests
 			Assert.Empty(EngineHost.Exceptions);
 		}
 
-		/// <summary>ToReady, then the start delay until the manager is Playable with the HUD started.</summary>
+		/// <summary>ToReady, then the start delay until the manager is Playable with the HUD started and the stage's script has entered its
+		/// enemy, who has reached its post (where the player's camera sees it).</summary>
 		public static BCR_TPS_Manager ToPlay()
 		{
 			ToReady();
 			BCR_TPS_UI ui = Object.FindObjectOfType<BCR_TPS_System>().GetUI();
 			Assert.True(World.RunUntil(() => Inspector.Get<object>(BCR_TPS_Manager.Instance, "m_state").ToString() == "Playable" && Inspector.Get<bool>(ui, "m_IsFinishStart")
 				|| EngineHost.Exceptions.Count > 0, 10f));
-			EngineHost.Run(0.5f);
+			Assert.True(World.RunUntil(() => GameObject.Find(Enemy) != null && GameObject.Find(Enemy).GetComponent<BCR_TPS_Enemy>().IsAttackable() || EngineHost.Exceptions.Count > 0, 10f));
 			Assert.Empty(EngineHost.Exceptions);
 			return BCR_TPS_Manager.Instance;
 		}
+
+		/// <summary>The stage's enemy (the model BD_ENEMY_E1 that its post enters) and the HUD's paralyzer button.</summary>
+		public const string Enemy = "BD_ENEMY_E1(Clone)", Paralyzer = "UiBattle_Player/DominatorButton/Paralyzerr_btn";
+
+		/// <summary>The status of the last result the battle sent to the game server at that path, as the server decrypts it.</summary>
+		public static int SentStatus(string path)
+		{
+			string c = WebUtility.UrlDecode(World.Server.Requests.Last(r => r.Path == path).Body.Substring("c=".Length));
+			string sent = JSONThread.Decode64String(new BlowFish("BLOWFISH_KEY_PLACEHOLDER").Decrypt_CBC(c));
+			return int.Parse(Regex.Match(sent, "\"status\":(\\d+)").Groups[1].Value);
+		}
 	}
 
+	/// <summary>The mission's battle as the player plays it through the host's steps, from the menu's mission page to the Result scene.</summary>
 	public class MissionFlowTests
 	{
 		private static string Text(string path) { return GameObject.Find(path).GetComponent<UILabel>().text; }
 
-		/// <summary>Menu → mission page → Kabukicho's first mission → its check popup → start → the battle, which runs out of time (no shot
-		/// hits anything here) → the result sent to the server → the Result scene with the server's result.</summary>
-		[Fact]
-		public void TheFirstMissionOfTheAreaMapPlaysItsBattleToTheTimeLimitAndTheResultSceneShowsTheServersResult()
+		private static void ToResult()
 		{
-			GameMenuMissionPageManager page = MissionFlow.Start();
-			Assert.Equal(10010101, page.MissionId);
-			Assert.True(World.RunUntil(() => BCR_TPS_Manager.Instance != null && BCR_TPS_Manager.Instance.IsReady() || EngineHost.Exceptions.Count > 0));
-			BCR_TPS_Manager manager = BCR_TPS_Manager.Instance;
-			Assert.Equal((10010101, 1f, 100), (BCR_TPS_Database.GetMissionId(), manager.GetSetupProgress(), manager.GetPlayer().GetLife()));
-			Assert.True(Object.FindObjectOfType<BCR_TPS_Stage>() != null && Object.FindObjectOfType<BCR_TPS_Environment>() != null);
-			Assert.Equal("BGM", AudioController.GetAudioItem("bgm_battle_001").category.Name);
-			int enemies = 0;
-			manager.EnumerateEnemy(e => { enemies += e.IsReady() && !e.IsActive() ? 1 : 0; return true; });
-			Assert.Equal(5, enemies);
-			Assert.True(World.RunUntil(() => Application.loadedLevelName == "Result" || EngineHost.Exceptions.Count > 0, 60f));
+			try { Assert.True(World.RunUntil(() => Application.loadedLevelName == "Result" || EngineHost.Exceptions.Count > 0, 90f)); }
+			finally { BCR_TPS_Database.ClearStageInfo(); }
 			EngineHost.Run(1f);
 			Assert.Empty(EngineHost.Exceptions);
+		}
+
+		/// <summary>Kabukicho's first mission: its enemy comes on (the HUD counts it), the player's click on it locks on and scans it, the click on
+		/// the paralyzer once it is unlocked shoots it down; the clear demo sends a clear to api/ingame/result and the Result scene shows the answer.</summary>
+		[Fact]
+		public void TheFirstMissionsEnemyIsLockedOnScannedAndShotDownAndTheClearIsSentBeforeTheResultScene()
+		{
+			BCR_TPS_Manager manager = MissionFlow.ToPlay();
+			Assert.Equal(10010101, BCR_TPS_Database.GetMissionId());
+			UILabel count = GameObject.Find("UiBattle_Upper").transform.Find("StageProcessMap/StageProcessMapFont/Count").GetComponent<UILabel>();
+			Assert.Equal(("1/1", "30", "40", "50"), (count.text, Text("UiBattle_Player/BodyCoefficientCount_lbl"),
+				Text("UiBattle_Player/IntelligenceCoefficientCount_lbl"), Text("UiBattle_Player/MentalCoefficientCount_lbl")));
+			Assert.Equal(0, Host.Program.Steps("click", MissionFlow.Enemy, "wait", "7", "click", MissionFlow.Paralyzer, "wait", "1"));
+			Assert.True(manager.IsAllEnemyDead());
+			Assert.Equal("0/1", count.text);
+			ToResult();
+			Assert.Equal(1, MissionFlow.SentStatus("api/ingame/result"));
 			string[] asked = World.Asked().Where(p => p.StartsWith("api/")).ToArray();
 			Assert.Equal(new[] { "api/mission/list", "api/ingame/start", "api/ingame/result" }, asked.SkipWhile(p => p != "api/mission/list"));
-			Assert.Equal(("Kabukicho", "First", "Akane", "12.0", "征陸 智己"), (Text("UiResult_Main/Title/AreaName"), Text("UiResult_Main/Title/MissionName"),
-				Text("UiResult_Main/Player/CharacterNameFont/PlayerName"), Text("UiResult_Main/Player/CrimeCoefficientParts02Font/CC"),
-				Text("UiResult_Main/SupportMember/CharacterNameFont/CharacterName")));
+			Assert.Equal(("Kabukicho", "First", "Akane", "征陸 智己"), (Text("UiResult_Main/Title/AreaName"), Text("UiResult_Main/Title/MissionName"),
+				Text("UiResult_Main/Player/CharacterNameFont/PlayerName"), Text("UiResult_Main/SupportMember/CharacterNameFont/CharacterName")));
+		}
+
+		/// <summary>The player does nothing: the enemy's attacks bring the life gauge down to 0, the game-over demo sends the loss (status 2)
+		/// to api/ingame/result, and the Result scene follows.</summary>
+		[Fact]
+		public void ThePlayerWhoDoesNothingIsShotDownAndTheLossIsSentBeforeTheResultScene()
+		{
+			BCR_TPS_Player player = MissionFlow.ToPlay().GetPlayer();
+			UISprite gauge = GameObject.Find("UiBattle_Player/LifeGauge/LifeGauge").GetComponent<UISprite>();
+			Assert.True(World.RunUntil(() => player.GetLife() < 100, 30f));
+			Assert.Equal(player.GetLife() / 100f, gauge.fillAmount, 3);
+			Assert.True(World.RunUntil(() => player.GetLife() == 0, 60f));
+			Assert.Equal(0f, gauge.fillAmount);
+			ToResult();
+			Assert.Equal(2, MissionFlow.SentStatus("api/ingame/result"));
+		}
+
+		/// <summary>The pause button opens the battle's menu, its retire button the retire window, whose yes retires: the retire (status 4) goes
+		/// to api/ingame/gameover and the Result scene shows its answer.</summary>
+		[Fact]
+		public void PauseThenRetireByClicksSendsTheRetireAndEndsInTheResultScene()
+		{
+			MissionFlow.ToPlay();
+			Assert.Equal(0, Host.Program.Steps("click", "Standard_btn_04", "wait", "1", "click", "MainObject01/Button02A_btn", "wait", "1",
+				"click", "MainObject01Re/MainObject/Button02A_btn"));
+			Assert.True(BCR_TPS_Manager.Instance.IsRetire());
+			ToResult();
+			Assert.Equal(4, MissionFlow.SentStatus("api/ingame/gameover"));
+			Assert.Equal("First", Text("UiResult_Main/Title/MissionName"));
 		}
 	}
 }

@@ -1,18 +1,24 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
 namespace Tests
 {
-	/// <summary>The TPS battle from Ready into play: a clear, a game over and the HUD (issue 9, jobs 1 and 3), and the title's TPS button with no mission.</summary>
+	/// <summary>The rules the TPS battle's jobs rest on, in the mission's battle (MissionFlow.ToPlay): rays against the colliders' bounds, the
+	/// lock-on and scan, the Dominator's energy; and the title's TPS button with no mission.</summary>
 	public class TpsPlayTests
 	{
 		private static string State() { return Inspector.Get<object>(BCR_TPS_Manager.Instance, "m_state").ToString(); }
 
 		private static void Battle(Action<BCR_TPS_Manager> play)
 		{
-			try { play(MissionFlow.ToPlay()); }
+			try
+			{
+				play(MissionFlow.ToPlay());
+				Assert.Empty(EngineHost.Exceptions);
+			}
 			finally { BCR_TPS_Database.ClearStageInfo(); }
 		}
 
@@ -32,57 +38,66 @@ namespace Tests
 			Assert.Single(UnityEngine.Object.FindObjectsOfType<PSY_SceneManager>());
 		}
 
-		/// <summary>The stage's one enemy post is entered and its enemy shot dead (the damage its ray would deal): no enemy is left,
-		/// so the manager plays the game-clear demo and ends in GameClear.</summary>
+		/// <summary>A ray finds the nearest active collider whose world bounds it enters within its length (the enemy's box at its post, 12 m
+		/// ahead), and nothing above the box or short of it; the player's tap on the screen locks on only what its ray finds: a tap beside the
+		/// enemy does nothing, the click on the enemy locks it on and starts the scan, which after the scan time shows its crime coefficient and
+		/// unlocks the paralyzer (under 300).</summary>
 		[Fact]
-		public void KillingTheLastEnemyPlaysTheGameClearDemoToTheClear()
+		public void ARayFindsTheNearestBoundsItEntersAndATapLocksOnOnlyTheEnemyItsRayFinds()
 		{
 			Battle(manager =>
 			{
-				manager.PopEnemy("enemy1", GameObject.Find("Stage/PlayerEntry").GetComponent<BCR_TPS_PathNode>());
-				BCR_TPS_Enemy enemy = manager.FindActiveEnemyByName("enemy1");
-				Assert.NotNull(enemy);
-				((BCR_TPS_EnemySoldier)enemy).Damage(10000, 100, enemy.transform.position, true, 0, BCR_TPS_EnemySoldier.DeadAction.Normal, Vector3.zero);
-				Assert.True(manager.IsAllEnemyDead());
-				Assert.Equal("GameClearDemo", State());
-				// the demo sends the result to the game server and plays on
-				Assert.True(World.RunUntil(() => manager.IsGameClear() || EngineHost.Exceptions.Count > 0, 20f));
-				Assert.Empty(EngineHost.Exceptions);
+				BCR_TPS_Enemy enemy = GameObject.Find(MissionFlow.Enemy).GetComponent<BCR_TPS_Enemy>();
+				Vector3 eye = BCR_TPS_Camera.GetWorldCamera().transform.position, body = enemy.GetComponent<Collider>().bounds.center;
+				BCR_TPS_Manager.RaycastResult hit;
+				Assert.True(manager.Raycast(new Ray(eye, body - eye), 100f, BCR_TPS_Target.Attribute.Lockable, BCR_TPS_Manager.TargetFilter.Include, out hit));
+				Assert.Same(enemy, hit.target);
+				Assert.Equal(11.6f, hit.hitInfo.point.z, 2);
+				RaycastHit[] hits = Physics.RaycastAll(new Ray(eye, body - eye), 100f, 1);
+				Assert.Equal(hits.Select(h => h.distance).OrderBy(d => d), hits.Select(h => h.distance));
+				Assert.False(manager.Raycast(new Ray(eye, body + Vector3.up * 2f - eye), 100f, BCR_TPS_Target.Attribute.Lockable, BCR_TPS_Manager.TargetFilter.Include, out hit));
+				Assert.False(manager.Raycast(new Ray(eye, body - eye), 10f, BCR_TPS_Target.Attribute.Lockable, BCR_TPS_Manager.TargetFilter.Include, out hit));
+
+				Input.Tap(new Vector2(40f, 200f));
+				EngineHost.Run(0.2f);
+				Assert.Null(manager.GetPlayer().getLockOnTarget());
+				Assert.Equal(0, Host.Program.Steps("click", MissionFlow.Enemy, "wait", "1"));
+				Assert.Same(enemy, manager.GetPlayer().getLockOnTarget());
+				Assert.True(enemy.isStartScan() && !enemy.isScaned());
+				Assert.Null(GameObject.Find(MissionFlow.Paralyzer));
+				Assert.Equal(0, Host.Program.Steps("wait", "6"));
+				Assert.True(enemy.isScaned());
+				UILabel crime = GameObject.Find("UiBattle_ShotMode/Analyze/CrimeCoefficientCountMain_lbl").GetComponent<UILabel>();
+				Assert.True(World.RunUntil(() => crime.text == "200.0", 5f), crime.text);   // counted up to the enemy's 200.0
+				Assert.NotNull(GameObject.Find(MissionFlow.Paralyzer));
 			});
 		}
 
-		/// <summary>An enemy's shot takes the player's life to 0: the player dies, the manager waits out the delay, plays the
-		/// game-over demo (which sends the result) and ends in GameOver.</summary>
+		/// <summary>The Dominator's energy (the gun's consumption, as the HUD's battery counts it): a paralyzer shot uses none, an eliminator shot a
+		/// quarter; below a quarter the gun is out, and the battle leaves play for the out-of-energy demo.</summary>
 		[Fact]
-		public void LosingAllLifePlaysTheGameOverDemoToTheGameOver()
+		public void TheParalyzerUsesNoEnergyTheEliminatorAQuarterAndAnEmptyGunStopsPlay()
 		{
 			Battle(manager =>
 			{
-				manager.GetPlayer().Damage(1000, 100, BCR_TPS_WeaponHoldType.HandGun, Vector3.zero, Vector3.forward);
-				Assert.Equal(0, manager.GetPlayer().GetLife());
-				Assert.True(World.RunUntil(() => State() == "GameOverDemo" || EngineHost.Exceptions.Count > 0, 20f));
-				Assert.True(World.RunUntil(() => manager.IsGameOver() || EngineHost.Exceptions.Count > 0, 20f));
-				Assert.Empty(EngineHost.Exceptions);
-				// then BCR_TPS_Main leaves for the result scene
-				Assert.True(World.RunUntil(() => Application.loadedLevelName == PSY_SceneManager.SCENE_RESULT, 10f));
-			});
-		}
-
-		/// <summary>The HUD shows the battle's numbers: the mission's 60 s on the upper time label, and the player's life on the gauge.</summary>
-		[Fact]
-		public void TheHudShowsTheTimeLimitAndThePlayersLife()
-		{
-			Battle(manager =>
-			{
-				GameObject upper = GameObject.Find("UIRoot/UiBattle_Upper");
-				string time = upper.transform.Find("TimeLimit/TimeCount_lbl").GetComponent<UILabel>().text;
-				Assert.Equal("01.00", time);
-				manager.GetPlayer().Damage(30);
-				Assert.Equal(70, manager.GetPlayer().GetLife());
-				UISprite gauge = GameObject.Find("UIRoot/UiBattle_Player/LifeGauge/LifeGauge").GetComponent<UISprite>();
-				Assert.Equal(0.7f, gauge.fillAmount, 3);
-				EngineHost.Run(0.5f);
-				Assert.Empty(EngineHost.Exceptions);
+				BCR_TPS_PlayerHand hand = manager.GetPlayerHand();
+				BCR_TPS_Gun gun = UnityEngine.Object.FindObjectOfType<BCR_TPS_Gun>();
+				Vector3 aside = new Vector3(20f, 1f, 30f);
+				hand.Shoot(null, aside);
+				Assert.Equal(100f, gun.GetBulletEnergy());
+				Assert.False(hand.CanShoot());   // the shot's delay
+				hand.ChangeWeapon(BCR_TPS_PlayerHand.DominatorType.eliminator);
+				List<float> left = new List<float>();
+				for (int i = 0; i < 4; i++)
+				{
+					Assert.True(World.RunUntil(() => hand.CanShoot() || hand.IsOutOfBullet(), 5f));
+					hand.Shoot(null, aside);
+					left.Add(gun.GetBulletEnergy());
+				}
+				Assert.Equal(new[] { 75f, 50f, 25f, 0f }, left);
+				Assert.True(hand.IsOutOfBullet());
+				EngineHost.Step(1f / 30f);
+				Assert.Equal("OutofAmmoDemoDelay", State());
 			});
 		}
 	}

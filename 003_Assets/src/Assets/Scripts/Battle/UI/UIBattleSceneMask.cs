@@ -28,12 +28,14 @@ public class UIBattleSceneMask
 	// 外部からのメソッド・変数
 	public void FadeOut( float i_Duration )		// フェードアウト
 	{
-		m_Tween.Play ( FTWEENSTYLE.FORWARD, i_Duration );
+		m_Tween.duration = i_Duration;
+		m_Tween.Play ( FTWEENSTYLE.FORWARD, 0f );
 	}
 
 	public void FadeIn( float i_Duration )		// フェードイン
 	{
-		m_Tween.Play ( FTWEENSTYLE.REVERSE, i_Duration );
+		m_Tween.duration = i_Duration;
+		m_Tween.Play ( FTWEENSTYLE.REVERSE, 0f );
 	}
 
 	public bool IsPlaying()						// 演出中か？
