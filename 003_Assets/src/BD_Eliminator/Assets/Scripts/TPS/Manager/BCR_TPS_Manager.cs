@@ -952,7 +952,7 @@ public class BCR_TPS_Manager
 		
 		m_ui.SetDeadFlag( false );
 		
-		if( m_ui.GetUIBattleUpper() != null ) m_ui.GetUIBattleUpper().SetTimeLabel( BCR_TPS_Manager.Instance.GetLimitTime() );
+		m_ui.GetUIBattleUpper().SetTimeLabel( BCR_TPS_Manager.Instance.GetLimitTime() );
 	
 		animationWaiteTimeFlag = false;
 		StartStatePlayable();
