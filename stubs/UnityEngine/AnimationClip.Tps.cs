@@ -4,7 +4,8 @@ namespace UnityEngine
 {
 	public partial class AnimationClip
 	{
-		public float length { get; set; }
+		[SerializeField] private float m_Length;   // as Unity serializes it, so that an asset can give it
+		public float length { get { return m_Length; } set { m_Length = value; } }
 		public float frameRate { get; set; } = 60f;
 		public WrapMode wrapMode { get; set; }
 	}

@@ -1,5 +1,4 @@
-// Stand-in for NGUI's UICamera (Tasharen's NGUI asset, not served): the event camera's settings; a host delivers taps with Notify
-// (a tap on a thing of the world is what the game's own rays then find, see Physics.Touch.cs).
+// Stand-in for NGUI's UICamera (Tasharen's NGUI asset, not served): the event camera's settings; a host delivers taps with Notify.
 using UnityEngine;
 
 public partial class UICamera : MonoBehaviour
@@ -40,7 +39,6 @@ public partial class UICamera : MonoBehaviour
 		if (go == null || !go.activeInHierarchy) return;
 		UICamera[] cameras = FindObjectsOfType<UICamera>();
 		if (cameras.Length > 0 && !System.Array.Exists(cameras, c => (c.eventReceiverMask & (1 << go.layer)) != 0)) return;
-		if (funcName == "OnClick") Physics.Touch(go);
 		go.SendMessage(funcName, obj, SendMessageOptions.DontRequireReceiver);
 	}
 }
