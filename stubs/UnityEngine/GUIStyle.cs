@@ -1,5 +1,5 @@
 // Stand-in for Unity's immediate-mode GUI skin and buttons (Unity engine, not rebuilt): styles keep their settings;
-// nothing is drawn, so no button is ever pressed.
+// nothing is drawn, so a button at a rect (GUI.Button) is never pressed; GUILayout's buttons are pressed by the host (GUI.Press.cs).
 namespace UnityEngine
 {
 	public partial class GUIStyleState

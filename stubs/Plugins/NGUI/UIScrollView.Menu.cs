@@ -1,5 +1,5 @@
 // Stand-in for NGUI's UIScrollView (Tasharen's NGUI asset, not served): its panel and vertical scroll bar, whether its content is taller
-// than the panel's clip region, and scrolling, which moves the scroll bar's value. The host only taps, so nothing is dragged.
+// than the panel's clip region, and scrolling, which moves the scroll bar's value. No drag reaches a scroll view here (see UIDragScrollView).
 using UnityEngine;
 
 public partial class UIScrollView
