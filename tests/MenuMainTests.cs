@@ -33,7 +33,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void TheMenusOptionTurnsTheBgmOffAndSavesItAndItsTakeOverShowsTheMigrationAccount()
+		public void TheMenusOptionTurnsTheBgmOffAndSavesItItsHelpShowsTheHelpPageAndItsTakeOverShowsTheMigrationAccount()
 		{
 			MenuWorld.Menu();
 			Assert.Equal(0, Host.Program.Steps("click", "ButtonToMENU", "wait", "1", "click", "ButtonToOption", "wait", "1"));
@@ -41,6 +41,12 @@ namespace Tests
 			Assert.Equal(0, Host.Program.Steps("click", "Bgm/Off", "wait", "1", "click", "GameMenuMainPopupWindowOption(Clone)/ButtonToClose", "wait", "1"));
 			Assert.Equal(0f, Singleton<PlayerDataManager>.Instance.LoadSerializeData<SaveDataOption>().bgmVolume);
 			Assert.Equal(1f, Singleton<GlobalDataManager>.Instance.optionData.seVolume);
+			AudioSource[] audio = GameObject.Find("GlobalObject(Clone)").GetComponents<AudioSource>();
+			Assert.True(audio[0].mute == false && audio[1].mute);
+
+			Assert.Equal(0, Host.Program.Steps("click", "ButtonToHelp", "wait", "1"));
+			Assert.Equal(GlobalDataManager.GAME_SERVER_PATH + "resource/helpList", UnityEngine.Object.FindObjectOfType<WebViewObject>().Url);
+			Assert.Equal(0, Host.Program.Steps("click", "DialogButton(Clone)", "wait", "1"));
 
 			Assert.Equal(0, Host.Program.Steps("click", "ButtonToTakeOver", "wait", "1", "click", "ButtonToStep", "wait", "1"));
 			Assert.Equal("745848587", Label("GameMenuMainPopupWindowUserInfoTakeOver(Clone)/UserId"));

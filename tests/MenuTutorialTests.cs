@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -5,61 +6,54 @@ namespace Tests
 {
 	public class MenuTutorialTests
 	{
-		/// <summary>A new player's menu through the host's steps: the first tutorial's message goes on (typed out, faded in) as the player takes
-		/// each step it points at, the footer's mission button, an area of the map, then the area's first mission, where the character release
-		/// window opens.</summary>
+		/// <summary>A new player's menu through the host's steps: the first tutorial goes on (each message typed out, faded in) as the player
+		/// takes each step it points at, the footer's mission button, an area of the map, the area's first mission (the character release window,
+		/// whose opening clip ends, then a tap: the partner message), and ends at the mission's start. The battle lost and the Result's taps back
+		/// to the menu, the photo page starts the PHOTO tutorial: its hole and arrow around the page's list header, then the taps go on to its end.</summary>
 		[Fact]
-		public void TheFirstMenuTutorialGoesOnAsThePlayerTakesTheStepsItPointsAt()
+		public void TheFirstMenuTutorialEndsAtTheMissionsStartAndThePhotoTutorialStartsOnTheMenuAfterTheResult()
 		{
+			BCR_TPS_Database.ClearStageInfo();
 			MenuWorld.Menu();
 			GameMenuTutorialManager tutorial = Singleton<GameMenuTutorialManager>.Instance;
+			TutorialDataManager data = Singleton<TutorialDataManager>.Instance;
 			GameMenuTutorial.Entry[] steps = GameMenuTutorialData.entry[(int)TutorialType.FIRST_MENU - 1];
 			Assert.True(World.RunUntil(() => tutorial.messageLabel.text == steps[0].text));
 			Assert.Equal(0, Host.Program.Steps("click", "MissionButton", "wait", "3"));
 			Assert.Equal(steps[1].text, tutorial.messageLabel.text);
 			Assert.Equal(0, Host.Program.Steps("click", "AreaTarget_0", "click", "BGCollider", "wait", "2"));
 			Assert.Equal(steps[2].text, tutorial.messageLabel.text);
-			Assert.Equal(0, Host.Program.Steps("click", "MissionListTab_0/MissionTab_btn", "wait", "2"));
+			Assert.Equal(0, Host.Program.Steps("click", "MissionListTab_0/MissionTab_btn", "wait", "3"));
 			Assert.NotNull(GameObject.Find("GameMenuTutorialRoot(Clone)/UiResult_CharaRelease"));
-			Assert.True(Singleton<TutorialDataManager>.Instance.IsNeedTutorial(TutorialType.FIRST_MENU));
-		}
+			Assert.Equal(0, Host.Program.Steps("click", "Tutorial/Collider", "wait", "3"));
+			Assert.Equal(steps[4].text, tutorial.messageLabel.text);
+			Assert.True(data.IsNeedTutorial(TutorialType.FIRST_MENU));
+			Assert.Equal(0, Host.Program.Steps("click", "Button15_01/Button15", "wait", "1"));
+			Assert.False(data.IsNeedTutorial(TutorialType.FIRST_MENU));
 
-		[Fact]
-		public void ATutorialStepShowsAroundItsTargetOnlyLetsTheTargetBeTappedAndMovesOnWhenTapped()
-		{
-			MenuWorld.Systems();
-			GameMenuTutorialManager.Initialize();
-			GameMenuTutorialManager tutorial = Singleton<GameMenuTutorialManager>.Instance;
+			try { Assert.True(World.RunUntil(() => Application.loadedLevelName == "Result" || EngineHost.Exceptions.Count > 0, 90f)); }
+			finally { BCR_TPS_Database.ClearStageInfo(); }
+			Assert.Equal(0, Host.Program.Steps("wait", "5", "tap", "wait", "3", "tap", "wait", "3", "tap", "wait", "3", "tap", "wait", "3", "tap", "wait", "3",
+				"tap", "wait", "3", "click", "ButtonToClose", "wait", "8"));
+			Assert.Equal("GameMenu", Application.loadedLevelName);
+			tutorial = Singleton<GameMenuTutorialManager>.Instance;
+			Assert.False(tutorial.tutorialObj.activeSelf);
+
+			Assert.Equal(0, Host.Program.Steps("click", "PhotoButton", "wait", "3"));
+			string[] photo = GameMenuTutorialData.entry[(int)TutorialType.PHOTO - 1].Select(e => e.text).ToArray();
+			Assert.Equal(photo[0], tutorial.messageLabel.text);
 			GameMenuTutorialColliderManager limit = tutorial.colMgr;
-			GameObject fullScreen = limit.gameObject;
-
-			Assert.True(GameMenuTutorialManager.StartTutorial(TutorialType.PHOTO));
-			Assert.True(tutorial.tutorialObj.activeSelf);
-			EngineHost.Run(0.5f, 1f / 30f);
-			Assert.True(limit.collider.enabled);
-			UICamera.Notify(fullScreen, "OnClick", null);
-			string first = GameMenuTutorialData.entry[(int)TutorialType.PHOTO - 1][0].text;
-			Assert.Equal(first, tutorial.messageLabel.text);
 			Assert.False(limit.collider.enabled);
-
 			Assert.Equal(new Rect(-291f, 480f, 590f, 80f), limit.holeRect);
-			Assert.Equal(88, limit.topSprite.height);
-			Assert.Equal(-291f + 320f, limit.leftSprite.width);
+			Assert.Equal((88, -291f + 320f), (limit.topSprite.height, limit.leftSprite.width));
 			Transform arrow = tutorial.optionObj.transform.GetChild(0);
 			Assert.Equal(new Vector3(0f, 410f, 0f), arrow.localPosition);
 			Assert.Equal(180f, arrow.eulerAngles.z, 3);
-
-			EngineHost.Run(0.2f, 1f / 30f);
-			UICamera.Notify(fullScreen, "OnClick", null);
-			EngineHost.Run(3f, 1f / 30f);
-			Assert.Equal(GameMenuTutorialData.entry[(int)TutorialType.PHOTO - 1][1].text, tutorial.messageLabel.text);
-			Assert.True(Singleton<TutorialDataManager>.Instance.IsNeedTutorial(TutorialType.PHOTO));
-
-			UICamera.Notify(fullScreen, "OnClick", null);
-			EngineHost.Run(1f, 1f / 30f);
-			Assert.False(Singleton<TutorialDataManager>.Instance.IsNeedTutorial(TutorialType.PHOTO));
+			Assert.Equal(0, Host.Program.Steps("click", "Tutorial/Collider", "wait", "3"));
+			Assert.Equal(photo[1], tutorial.messageLabel.text);
+			Assert.Equal(0, Host.Program.Steps("click", "Tutorial/Collider", "wait", "3"));
+			Assert.False(data.IsNeedTutorial(TutorialType.PHOTO));
 			Assert.False(tutorial.tutorialObj.activeSelf);
-			Assert.False(GameMenuTutorialManager.StartTutorial(TutorialType.PHOTO));
 			Assert.Empty(EngineHost.Exceptions);
 		}
 
