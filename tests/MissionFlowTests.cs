@@ -69,7 +69,7 @@ namespace Tests
 		}
 	}
 
-	/// <summary>The mission's battle as the player plays it through the host's steps, from the menu's mission page to the Result scene.</summary>
+	/// <summary>The mission's battle lost and retired through the host's steps, from the menu's mission page to the Result scene (won: MissionResultFlowTests).</summary>
 	public class MissionFlowTests
 	{
 		private static string Text(string path) { return GameObject.Find(path).GetComponent<UILabel>().text; }
@@ -80,27 +80,6 @@ namespace Tests
 			finally { BCR_TPS_Database.ClearStageInfo(); }
 			EngineHost.Run(1f);
 			Assert.Empty(EngineHost.Exceptions);
-		}
-
-		/// <summary>Kabukicho's first mission: its enemy comes on (the HUD counts it), the player's click on it locks on and scans it, the click on
-		/// the paralyzer once it is unlocked shoots it down; the clear demo sends a clear to api/ingame/result and the Result scene shows the answer.</summary>
-		[Fact]
-		public void TheFirstMissionsEnemyIsLockedOnScannedAndShotDownAndTheClearIsSentBeforeTheResultScene()
-		{
-			BCR_TPS_Manager manager = MissionFlow.ToPlay();
-			Assert.Equal(10010101, BCR_TPS_Database.GetMissionId());
-			UILabel count = GameObject.Find("UiBattle_Upper").transform.Find("StageProcessMap/StageProcessMapFont/Count").GetComponent<UILabel>();
-			Assert.Equal(("1/1", "30", "40", "50"), (count.text, Text("UiBattle_Player/BodyCoefficientCount_lbl"),
-				Text("UiBattle_Player/IntelligenceCoefficientCount_lbl"), Text("UiBattle_Player/MentalCoefficientCount_lbl")));
-			Assert.Equal(0, Host.Program.Steps("click", MissionFlow.Enemy, "wait", "7", "click", MissionFlow.Paralyzer, "wait", "1"));
-			Assert.True(manager.IsAllEnemyDead());
-			Assert.Equal("0/1", count.text);
-			ToResult();
-			Assert.Equal(1, MissionFlow.SentStatus("api/ingame/result"));
-			string[] asked = World.Asked().Where(p => p.StartsWith("api/")).ToArray();
-			Assert.Equal(new[] { "api/mission/list", "api/ingame/start", "api/ingame/result" }, asked.SkipWhile(p => p != "api/mission/list"));
-			Assert.Equal(("Kabukicho", "First", "Akane", "征陸 智己"), (Text("UiResult_Main/Title/AreaName"), Text("UiResult_Main/Title/MissionName"),
-				Text("UiResult_Main/Player/CharacterNameFont/PlayerName"), Text("UiResult_Main/SupportMember/CharacterNameFont/CharacterName")));
 		}
 
 		/// <summary>The player does nothing: the enemy's attacks bring the life gauge down to 0, the game-over demo sends the loss (status 2)
@@ -119,7 +98,7 @@ namespace Tests
 		}
 
 		/// <summary>The pause button opens the battle's menu, its retire button the retire window, whose yes retires: the retire (status 4) goes
-		/// to api/ingame/gameover and the Result scene shows its answer.</summary>
+		/// to api/ingame/gameover and the Result scene shows its answer (the stage's average area stress as it was).</summary>
 		[Fact]
 		public void PauseThenRetireByClicksSendsTheRetireAndEndsInTheResultScene()
 		{
@@ -130,6 +109,8 @@ namespace Tests
 			ToResult();
 			Assert.Equal(4, MissionFlow.SentStatus("api/ingame/gameover"));
 			Assert.Equal("First", Text("UiResult_Main/Title/MissionName"));
+			Assert.Equal(0, Host.Program.Steps("wait", "5"));
+			Assert.Equal(("3.0", "+0.0"), (Text("AreaStressAverageValueFont/Num"), Text("AreaStressAverageValueFont/RiseValue")));   // the 0-9 scale
 		}
 	}
 }

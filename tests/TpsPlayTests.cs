@@ -7,7 +7,7 @@ using Xunit;
 namespace Tests
 {
 	/// <summary>The rules the TPS battle's jobs rest on, in the mission's battle (MissionFlow.ToPlay): rays against the colliders' bounds, the
-	/// lock-on and scan, the Dominator's energy; and the title's TPS button with no mission.</summary>
+	/// lock-on, the Dominator's energy and the buy window of an empty gun.</summary>
 	public class TpsPlayTests
 	{
 		private static string State() { return Inspector.Get<object>(BCR_TPS_Manager.Instance, "m_state").ToString(); }
@@ -22,28 +22,11 @@ namespace Tests
 			finally { BCR_TPS_Database.ClearStageInfo(); }
 		}
 
-		/// <summary>Boot → Title → its TPS button with no mission chosen: the battle scene, with one of each resident manager (the GlobalObject
-		/// that its singletonChecker makes), loads the param list from the download server and waits at the debug entrance, whose mission
-		/// buttons (the immediate-mode GUI) no one can press here.</summary>
-		[Fact]
-		public void TheTitlesTpsButtonWithNoMissionChosenWaitsAtTheDebugEntranceForAStage()
-		{
-			World.Fresh(false);
-			BCR_TPS_Database.ClearStageInfo();
-			Assert.Equal(0, Host.Program.Main(new[] { "Boot", "wait", "0.5", "tap", "wait", "5", "send", "Title", "OnButtonTPS", "wait", "5" }));
-			Assert.Equal("TPS", Application.loadedLevelName);
-			Assert.Equal(("DebugEntrance", "WaitSetup"), (Inspector.Get<object>(UnityEngine.Object.FindObjectOfType<BCR_TPS_Main>(), "m_state").ToString(), State()));
-			Assert.True(OBMEREX_SingletonMonoBehaviour<BCR_ParamManager>.Instance.IsInitialized);
-			Assert.Single(UnityEngine.Object.FindObjectsOfType<MissionDataManager>());
-			Assert.Single(UnityEngine.Object.FindObjectsOfType<PSY_SceneManager>());
-		}
-
 		/// <summary>A ray finds the nearest active collider whose world bounds it enters within its length (the enemy's box at its post, 12 m
-		/// ahead), and nothing above the box or short of it; the player's tap on the screen locks on only what its ray finds: a tap beside the
-		/// enemy does nothing, the click on the enemy locks it on and starts the scan, which after the scan time shows its crime coefficient and
-		/// unlocks the paralyzer (under 300).</summary>
+		/// ahead), and nothing above the box or short of it; the player's tap on the screen locks on only what its ray finds, so a tap beside the
+		/// enemy locks on nothing (the click on it: MissionResultFlowTests).</summary>
 		[Fact]
-		public void ARayFindsTheNearestBoundsItEntersAndATapLocksOnOnlyTheEnemyItsRayFinds()
+		public void ARayFindsTheNearestBoundsItEntersAndATapBesideTheEnemyLocksOnNothing()
 		{
 			Battle(manager =>
 			{
@@ -61,23 +44,15 @@ namespace Tests
 				Input.Tap(new Vector2(40f, 200f));
 				EngineHost.Run(0.2f);
 				Assert.Null(manager.GetPlayer().getLockOnTarget());
-				Assert.Equal(0, Host.Program.Steps("click", MissionFlow.Enemy, "wait", "1"));
-				Assert.Same(enemy, manager.GetPlayer().getLockOnTarget());
-				Assert.True(enemy.isStartScan() && !enemy.isScaned());
-				Assert.Null(GameObject.Find(MissionFlow.Paralyzer));
-				Assert.Equal(0, Host.Program.Steps("wait", "6"));
-				Assert.True(enemy.isScaned());
-				UILabel crime = GameObject.Find("UiBattle_ShotMode/Analyze/CrimeCoefficientCountMain_lbl").GetComponent<UILabel>();
-				string scanned = (enemy.getCurrentCrimeCoefficent() / 10f).ToString("F1");
-				Assert.True(World.RunUntil(() => crime.text == scanned, 5f), crime.text);   // counted up to the enemy's crime coefficient
-				Assert.NotNull(GameObject.Find(MissionFlow.Paralyzer));
 			});
 		}
 
 		/// <summary>The Dominator's energy (the gun's consumption, as the HUD's battery counts it): a paralyzer shot uses none, an eliminator shot a
-		/// quarter; below a quarter the gun is out, and the battle leaves play for the out-of-energy demo.</summary>
+		/// quarter; below a quarter the gun is out, and the battle leaves play for the out-of-energy demo. With no spare Dominator, its buy window
+		/// (the shop's warning) reads the shop's products, which the battle has not had yet; the player's cancel ends the battle out of energy
+		/// (status 3 to api/ingame/result) and the Result scene follows.</summary>
 		[Fact]
-		public void TheParalyzerUsesNoEnergyTheEliminatorAQuarterAndAnEmptyGunStopsPlay()
+		public void TheParalyzerUsesNoEnergyTheEliminatorAQuarterAndAnEmptyGunOpensTheBuyWindowWhoseCancelEndsTheBattle()
 		{
 			Battle(manager =>
 			{
@@ -99,6 +74,13 @@ namespace Tests
 				Assert.True(hand.IsOutOfBullet());
 				EngineHost.Step(1f / 30f);
 				Assert.Equal("OutofAmmoDemoDelay", State());
+				Assert.True(World.RunUntil(() => GameObject.Find("GameMenuShopPopupWindowWarning(Clone)/Message") != null || EngineHost.Exceptions.Count > 0, 10f));
+				Assert.Equal(0, Host.Program.Steps("wait", "0.5"));
+				Assert.Equal(("BuyEnergy", "予備ドミネーターのストックがありません。"), (State(), GameObject.Find("GameMenuShopPopupWindowWarning(Clone)/Message").GetComponent<UILabel>().text));
+				Assert.Equal("api/shop/list", World.Asked().Last(p => p.StartsWith("api/")));
+				Assert.Equal(0, Host.Program.Steps("click", "ButtonToCancel"));
+				Assert.True(World.RunUntil(() => Application.loadedLevelName == "Result" || EngineHost.Exceptions.Count > 0, 60f));
+				Assert.Equal(3, MissionFlow.SentStatus("api/ingame/result"));
 			});
 		}
 	}

@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -294,10 +295,23 @@ public partial class GlobalDataManager
 	/// <param name="callback">購入結果（買ったか）</param>
 	public void DialogShop(int itemId, DialogShopEndCallback callback = null)
 	{
-		List<ShopItem> shopItems = Singleton<ShopDataManager>.Instance.ShopItems;
-		shopListIndx = shopItems.FindIndex((ShopItem item) => item.ItemId == itemId);
 		shopNowPopIndx = (int)ShopPopIndx.None;
 		dialogShopEndCallback = callback;
+		StartCoroutine(DialogShopCoroutine(itemId));
+	}
+
+	/// <summary>
+	/// 商品がまだ一覧にないときは（ショップのページを開く前、バトル中）ショップのページと同じ通信で一覧を読んでから警告を出す
+	/// </summary>
+	private IEnumerator DialogShopCoroutine(int itemId)
+	{
+		Predicate<ShopItem> match = (ShopItem item) => item.ItemId == itemId;
+		if (Singleton<ShopDataManager>.Instance.ShopItems.FindIndex(match) < 0)
+		{
+			Singleton<CommunicationManager>.Instance.Send.Payment_ShopListProcess();
+			yield return StartCoroutine(new ApiProcess().Process(CONNECTION_PROCESS.PAYMENT_SHOP_LIST_PROCESS));
+		}
+		shopListIndx = Singleton<ShopDataManager>.Instance.ShopItems.FindIndex(match);
 
 		Singleton<Evac_PopupWindowCommunicationManager>.Instance.SetOpenSeType(Evac_PopupWindowManager.SE_TYPE.WARNING);
 		Singleton<Evac_PopupWindowCommunicationManager>.Instance.OpenFromPrefab(kPopupShopWarningPath, null, null);

@@ -717,7 +717,7 @@ public class BCR_TPS_Main : MonoBehaviour
     /// </summary>
     private void ChangeScene()
     {
-        bool isDemoStage = false; // いづれブレイクポイントフラグで行う（マップIDで判断しない）
+        bool isDemoStage = Singleton<MissionDataManager>.Instance.Core.BattleId == MissionCoreManager.BATTLE_ID_NONE; // いづれブレイクポイントフラグで行う（マップIDで判断しない）
 
         // 通常ステージ時
         if (!isDemoStage)
