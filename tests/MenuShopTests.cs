@@ -22,7 +22,7 @@ namespace Tests
 			MenuWorld.Menu();
 			Assert.Equal(0, Host.Program.Steps("click", "ShopButton", "wait", "2"));
 			Assert.Contains("api/shop/list", World.Asked());
-			Assert.Equal(new[] { "[b]120", "[b]360", "[b]240", "[b]240" }, System.Array.ConvertAll(Object.FindObjectsOfType<GameMenuShopPageListIndividualControl>(), c => c.Price.GetComponent<UILabel>().text));
+			Assert.Equal(new[] { "[b]120", "[b]360", "[b]240", "[b]240", "[b]120" }, System.Array.ConvertAll(Object.FindObjectsOfType<GameMenuShopPageListIndividualControl>(), c => c.Price.GetComponent<UILabel>().text));
 			Assert.Equal(0, Host.Program.Steps("click", "button_1/Button_1", "wait", "1", "click", "ButtonToBuy", "wait", "2"));
 			DialogManager dialog = Object.FindObjectOfType<DialogManager>();
 			Assert.StartsWith("5423 : ", dialog.mainMessage.text);
