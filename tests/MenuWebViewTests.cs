@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -55,6 +56,24 @@ namespace Tests
 			Assert.Equal(GlobalDataManager.SERVER_PATH + "news.php", View().Url);
 			Assert.Equal(0, Host.Program.Steps(Steps("send WebViewObject CallFromJS jump_to_game wait 2")));
 			Assert.True(World.RunUntil(() => Application.loadedLevelName == "GameMenu" && Singleton<GlobalDataManager>.Instance.enableQuitOperation));
+			Assert.Empty(EngineHost.Exceptions);
+		}
+
+		/// <summary>The first mission's result takes the player back to the menu's mission page with no user boot; later, the portal's way back
+		/// to the game starts the menu as any start does: the user boot, then the main page.</summary>
+		[Fact]
+		public void AfterAMissionThePortalsWayBackToTheGameStartsTheMenuWithItsBoot()
+		{
+			MissionFlow.Start();
+			try { Assert.True(World.RunUntil(() => Application.loadedLevelName == "Result" || EngineHost.Exceptions.Count > 0, 90f)); }
+			finally { BCR_TPS_Database.ClearStageInfo(); }
+			Assert.Equal(0, Host.Program.Steps(Steps("wait 5 tap wait 3 tap wait 3 tap wait 3 tap wait 3 tap wait 3 tap wait 3 click ButtonToClose wait 8")));
+			Assert.Equal(MENUPRIMARYPAGE.MISSION, Singleton<GameMenuManager>.Instance.nowPrimary);
+			int asked = World.Asked().Length;
+			Assert.Equal(0, Host.Program.Steps(Steps("click MainButton wait 2 click ButtonToPORTAL wait 3 send WebViewObject CallFromJS jump_to_game")));
+			Assert.True(World.RunUntil(() => Application.loadedLevelName == "GameMenu" && Singleton<GlobalDataManager>.Instance.enableQuitOperation));
+			Assert.Contains("api/user/boot", World.Asked().Skip(asked));
+			Assert.Equal(MENUPRIMARYPAGE.MAIN, Singleton<GameMenuManager>.Instance.nowPrimary);
 			Assert.Empty(EngineHost.Exceptions);
 		}
 	}

@@ -37,9 +37,10 @@ namespace Tests
 		}
 
 		/// <summary>A mission whose start the server answers with a Karanomori report: the stage's first Karanomori communication comes before
-		/// the battle.</summary>
+		/// the battle; the result's Karanomori status 3 (the criminal lost) sends the player from the Result on to the stage's lost report, and
+		/// its end back to the menu's mission page.</summary>
 		[Fact]
-		public void AKaranomoriCommunicationPlaysTheStagesCommunicationBeforeTheBattle()
+		public void AKaranomoriCommunicationPlaysTheStagesCommunicationBeforeTheBattleAndItsLostReportAfterTheResult()
 		{
 			StartMission("AreaTarget_1", "MissionListTab_0");
 			Assert.Equal((MissionCoreManager.InGameState.KaranomoriAdv1, "1001001"), (Core.InGameStateValue, Core.GetCurrentAdvScriptId()));
@@ -47,6 +48,14 @@ namespace Tests
 			Assert.Equal(0, Host.Program.Steps("tap"));
 			Assert.True(World.RunUntil(() => Application.loadedLevelName == "TPS"));
 			Assert.Equal((MissionCoreManager.InGameState.Battle, 10010201), (Core.InGameStateValue, Core.GetCurrentBattleId()));
+			try { Assert.True(World.RunUntil(() => Application.loadedLevelName == "Result" || EngineHost.Exceptions.Count > 0, 90f)); }
+			finally { BCR_TPS_Database.ClearStageInfo(); }
+			Assert.Equal(0, Host.Program.Steps(Steps("wait 3 tap wait 3 tap wait 3 tap wait 3 tap wait 3 tap wait 3 tap wait 5")));
+			Assert.True(World.RunUntil(() => Application.loadedLevelName == "ADV" && GameObject.Find("UIRoot/AreaInfo/MissionName") != null && Label("MissionName").Length > 0), string.Join("\n", EngineHost.Exceptions));
+			Assert.Equal((MissionCoreManager.InGameState.KaranomoriAdv2, "1001021"), (Core.InGameStateValue, Core.GetCurrentAdvScriptId()));
+			Assert.Equal(0, Host.Program.Steps("tap"));
+			Assert.True(World.RunUntil(() => Application.loadedLevelName == "GameMenu" && Singleton<GlobalDataManager>.Instance.enableQuitOperation));
+			Assert.Equal((MissionCoreManager.InGameState.End, MENUPRIMARYPAGE.MISSION), (Core.InGameStateValue, Singleton<GameMenuManager>.Instance.nowPrimary));
 			Assert.Empty(EngineHost.Exceptions);
 		}
 

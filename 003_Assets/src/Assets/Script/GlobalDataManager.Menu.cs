@@ -97,6 +97,15 @@ public partial class GlobalDataManager
 	/// <summary>メニューへの戻り方（ゲームのリザルトから戻ったか）</summary>
 	public RETURN_MENU_TYPE returnMenuType = RETURN_MENU_TYPE.NONE;
 
+	/// <summary>リザルトからの戻り方はその直後のメニューの起動だけのもの：メニュー以外のシーン（ポータルなど）を開いたら戻す</summary>
+	private void OnLevelWasLoaded(int level)
+	{
+		if (Application.loadedLevelName != "GameMenu")
+		{
+			returnMenuType = RETURN_MENU_TYPE.NONE;
+		}
+	}
+
 	/// <summary>シリアルコードで有効にした特別表示</summary>
 	public EXTRA_UI extraType = EXTRA_UI.NONE;
 
