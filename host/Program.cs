@@ -94,7 +94,7 @@ namespace Host
 						}
 						break;
 					default:
-						Console.Error.WriteLine("Unknown step '" + args[i] + "' (tap, wait <s>, click <object>, send <object> <method>, type <object> <text>)");
+						Console.Error.WriteLine("Unknown step '" + args[i] + "' (tap, wait <s>, click <object>, send <object> <method> [<text>], type <object> <text>, drag <object> <dx> <dy>, gui <text>)");
 						return 2;
 				}
 			}
