@@ -21,16 +21,16 @@ namespace Tests
 		}
 
 		/// <summary>The portal program as a new player runs it through the host: game start (api/check.php), a new account
-		/// (api/initialize.php), then the menu's main page shows the player and the support character of the user boot's answer, and the
-		/// first run's tutorial starts.</summary>
+		/// (api/initialize.php), then the menu's main page shows the player by the name and sex that the account was made with and the
+		/// support character of the user boot's answer, and the first run's tutorial starts.</summary>
 		[Fact]
 		public void ANewPlayersGameStartCreatesTheAccountAndTheMenuShowsThePlayerAndTheSupportCharacter()
 		{
-			GameMenuManager menu = MenuWorld.Menu();
+			GameMenuManager menu = MenuWorld.Menu("Shinya", "Male");
 			Assert.Equal(new[] { "api/check.php", "api/initialize.php", "api/user/boot" }, System.Array.FindAll(World.Asked(), p => p.StartsWith("api/")));
 			Transform main = menu.primaryPageRoot[0].transform;
-			Assert.Equal(("ID-CTRL:745-848-587", "[b]Akane", "[i]征陸 智己"),
-				(main.Find("UserId").GetComponent<UILabel>().text, main.Find("UserName").GetComponent<UILabel>().text, main.Find("SupportName").GetComponent<UILabel>().text));
+			Assert.Equal(("ID-CTRL:745-848-587", "[b]Shinya", "[i]征陸 智己", 1), (main.Find("UserId").GetComponent<UILabel>().text,
+				main.Find("UserName").GetComponent<UILabel>().text, main.Find("SupportName").GetComponent<UILabel>().text, PlayerDataManager.Instance.Player.Gender));
 			Assert.True(GameMenuTutorialManager.IsActive && Singleton<GameMenuTutorialManager>.Instance.tutorialObj.activeSelf);
 			Assert.Empty(EngineHost.Exceptions);
 		}

@@ -90,19 +90,19 @@ namespace Tests
 
 		/// <summary>The portal program as a new player runs it through the host: the attention screen, game start, a new account
 		/// (api/check.php, api/initialize.php), then the menu's start (master data, user boot) up to its main page.</summary>
-		public static GameMenuManager Menu()
+		public static GameMenuManager Menu(string name = "Akane", string sex = "Female")
 		{
-			Entry();
+			Entry(name, sex);
 			Assert.True(World.RunUntil(() => Application.loadedLevelName == "GameMenu" && Singleton<GlobalDataManager>.Instance.enableQuitOperation));
 			return Singleton<GameMenuManager>.Instance;
 		}
 
 		/// <summary>The same steps up to the new account's entry, after which the menu starts.</summary>
-		public static void Entry()
+		public static void Entry(string name = "Akane", string sex = "Female")
 		{
 			World.Fresh(true);
 			int exit = Host.Program.Main(new[] { "InitialScene", "wait", "1", "click", "Attention", "wait", "1", "click", "GameStart", "wait", "3",
-				"click", "ToCreate", "wait", "1", "type", "Name", "Akane", "type", "NameRoman", "Akane", "click", "Female", "click", "Entry" });
+				"click", "ToCreate", "wait", "1", "type", "Name", name, "type", "NameRoman", name, "click", sex, "click", "Entry" });
 			Assert.True(exit == 0, string.Join("\n", EngineHost.Exceptions));
 		}
 

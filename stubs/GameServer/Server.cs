@@ -7,7 +7,8 @@
 //   WebSocket ws/                 → each request {"e_name":..,"e_id":..} answered {"response":<data/ws/<e_name>.json>,"e_name":..,"e_id":..}
 // The stand-in keeps, for its run, the account that api/convert.php took over (its transfer id: an existing player's) and the mission that the
 // last api/ingame/start began: their answers are data/<path>/<mission id or transfer id>.json where there is such a file (a mission's start and
-// result, an existing player's boot). A path with no file is a 404. Only a test's own call (Answer) sets another answer for a path.
+// result, an existing player's boot), and the name and sex of the new account that the last api/initialize.php made (Server.Account.cs).
+// A path with no file is a 404. Only a test's own call (Answer) sets another answer for a path.
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -84,6 +85,7 @@ namespace GameServer
 			SocketAnswer = null;
 			m_received.Clear();
 			m_account = m_mission = string.Empty;
+			m_player = null;
 			Request r;
 			while (Requests.TryDequeue(out r)) { }
 		}
@@ -115,6 +117,7 @@ namespace GameServer
 				if (request.Path == "api/ingame/start") m_mission = Named(request.Body, "mission_id");
 				Requests.Enqueue(request);
 				Receive(request);
+				Initialize(request);
 				Tuple<int, byte[]> own;
 				if (!m_answers.TryGetValue(request.Path, out own)) { byte[] file = FromFiles(request.Path); own = Tuple.Create(file == null ? 404 : 200, file); }
 				if (own.Item1 == 0) return;
@@ -135,7 +138,7 @@ namespace GameServer
 			string file = Path.Combine(m_data, path + ".json");
 			foreach (string own in new[] { m_account, m_mission })
 				if (File.Exists(Path.Combine(m_data, path, own + ".json"))) file = Path.Combine(m_data, path, own + ".json");
-			return File.Exists(file) ? Encoding.UTF8.GetBytes(Encrypt(Unboxed(File.ReadAllText(file)))) : null;
+			return File.Exists(file) ? Encoding.UTF8.GetBytes(Encrypt(Renamed(Unboxed(File.ReadAllText(file))))) : null;
 		}
 
 		/// <summary>The value of a key in a request's JSON, which the client sends as "c=" and the URL-encoded form of Encrypt.</summary>
