@@ -1,8 +1,6 @@
 // Part of the stand-in for the game's servers (a game's server is not rebuilt): the new account's nickname and sex that the last
 // api/initialize.php sent, which every later answer puts into its user_base (an account that api/convert.php took over keeps the files').
 using System;
-using System.Text.Encodings.Web;
-using System.Text.Json;
 using System.Text.Json.Nodes;
 
 namespace GameServer
@@ -18,16 +16,14 @@ namespace GameServer
 			if (request.Path == "api/initialize.php") m_player = Tuple.Create(Uri.UnescapeDataString(Named(request.Body, "nickname")), int.Parse(Named(request.Body, "sex")));
 		}
 
-		private string Renamed(string json)
+		/// <summary>Puts the new account's name and sex into an answer's user_base.</summary>
+		private void Rename(JsonNode answer)
 		{
 			Tuple<string, int> player = m_player;
-			if (player == null || !json.Contains("\"user_base\"")) return json;
-			JsonNode answer = JsonNode.Parse(json);
 			JsonObject user = answer["user_base"] as JsonObject;
-			if (user == null) return json;
+			if (player == null || user == null) return;
 			user["name"] = player.Item1;
 			user["gender"] = player.Item2;
-			return answer.ToJsonString(new JsonSerializerOptions { Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping });
 		}
 	}
 }

@@ -3,8 +3,6 @@
 using System;
 using System.Collections.Concurrent;
 using System.Linq;
-using System.Text.Encodings.Web;
-using System.Text.Json;
 using System.Text.Json.Nodes;
 using System.Text.RegularExpressions;
 
@@ -21,15 +19,13 @@ namespace GameServer
 			foreach (Match id in Regex.Matches(Named(request.Body, "present_id"), "\\d+")) m_received[id.Value] = true;
 		}
 
-		private string Unboxed(string json)
+		/// <summary>Leaves the presents received out of an answer's user_box.</summary>
+		private void Unbox(JsonNode answer)
 		{
-			if (m_received.IsEmpty || !json.Contains("\"user_box\"")) return json;
-			JsonNode answer = JsonNode.Parse(json);
 			JsonArray box = answer["user_box"] as JsonArray;
-			if (box == null) return json;
+			if (box == null) return;
 			foreach (JsonNode present in box.ToArray())
 				if (m_received.ContainsKey(present["present_id"].ToString())) box.Remove(present);
-			return answer.ToJsonString(new JsonSerializerOptions { Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping });
 		}
 	}
 }

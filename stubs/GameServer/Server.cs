@@ -19,6 +19,9 @@ using System.Net;
 using System.Net.Sockets;
 using System.Net.WebSockets;
 using System.Text;
+using System.Text.Encodings.Web;
+using System.Text.Json;
+using System.Text.Json.Nodes;
 using System.Text.RegularExpressions;
 using System.Threading;
 using System.Threading.Tasks;
@@ -138,7 +141,18 @@ namespace GameServer
 			string file = Path.Combine(m_data, path + ".json");
 			foreach (string own in new[] { m_account, m_mission })
 				if (File.Exists(Path.Combine(m_data, path, own + ".json"))) file = Path.Combine(m_data, path, own + ".json");
-			return File.Exists(file) ? Encoding.UTF8.GetBytes(Encrypt(Renamed(Unboxed(File.ReadAllText(file))))) : null;
+			return File.Exists(file) ? Encoding.UTF8.GetBytes(Encrypt(Kept(File.ReadAllText(file)))) : null;
+		}
+
+		/// <summary>A file's answer with what the run keeps: the presents received left out of its user_box (Server.Box.cs), the new
+		/// account's name and sex in its user_base (Server.Account.cs); parsed only when one of them applies.</summary>
+		private string Kept(string json)
+		{
+			if ((m_received.IsEmpty || !json.Contains("\"user_box\"")) && (m_player == null || !json.Contains("\"user_base\""))) return json;
+			JsonNode answer = JsonNode.Parse(json);
+			Unbox(answer);
+			Rename(answer);
+			return answer.ToJsonString(new JsonSerializerOptions { Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping });
 		}
 
 		/// <summary>The value of a key in a request's JSON, which the client sends as "c=" and the URL-encoded form of Encrypt.</summary>
