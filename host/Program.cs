@@ -31,7 +31,7 @@ namespace Host
 		{
 			for (int i = 0; i < args.Length; i++)
 			{
-				bool onObject = args[i] == "click" || args[i] == "send" || args[i] == "type";
+				bool onObject = args[i] == "click" || args[i] == "send" || args[i] == "type" || args[i] == "drag";
 				GameObject target = onObject ? GameObject.Find(args[i + 1]) : null;
 				if (target == null && onObject)
 				{
@@ -77,8 +77,8 @@ namespace Host
 						break;
 					case "drag":
 						UnityEngine.Debug.Log("[Host] drag " + args[i + 1] + " " + args[i + 2] + " " + args[i + 3]);
-						if (!Drag(args[i + 1], new Vector2(float.Parse(args[i + 2], System.Globalization.CultureInfo.InvariantCulture),
-							float.Parse(args[i + 3], System.Globalization.CultureInfo.InvariantCulture)))) return 1;
+						Drag(target, new Vector2(float.Parse(args[i + 2], System.Globalization.CultureInfo.InvariantCulture),
+							float.Parse(args[i + 3], System.Globalization.CultureInfo.InvariantCulture)));
 						i += 3;
 						break;
 					case "gui":
@@ -106,14 +106,8 @@ namespace Host
 		}
 
 		/// <summary>A finger on the object, as NGUI gives it: the press, then the drag by that many pixels in one move, then the release.</summary>
-		private static bool Drag(string name, Vector2 delta)
+		private static void Drag(GameObject target, Vector2 delta)
 		{
-			GameObject target = GameObject.Find(name);
-			if (target == null)
-			{
-				Console.Error.WriteLine("[Host] no active object '" + name + "' in scene " + Application.loadedLevelName);
-				return false;
-			}
 			UICamera.Notify(target, "OnPress", true);
 			Frames(1);
 			UICamera.Notify(target, "OnDragStart", null);
@@ -122,7 +116,6 @@ namespace Host
 			UICamera.Notify(target, "OnDragEnd", null);
 			UICamera.Notify(target, "OnPress", false);
 			Frames(1);
-			return true;
 		}
 
 		/// <summary>Boot, a tap on the screen, then the title's login through the virtual server.</summary>

@@ -10,7 +10,6 @@ namespace Tests
 	/// and the medal-complete effect at the menu's start.</summary>
 	public class MenuMainTests
 	{
-		private static string Label(string path) { return GameObject.Find(path).GetComponent<UILabel>().text; }
 
 		[Fact]
 		public void TheBoxListsThePresentsGetsOneThenAllAndEachGetLeavesTheServersBox()
@@ -22,11 +21,11 @@ namespace Tests
 			Assert.Equal("1:ログインボーナス,2:メンテナンスのお詫び", listed());
 
 			Assert.Equal(0, Host.Program.Steps("click", "GameMenuMainBoxList(Clone)/ButtonToGet", "wait", "2"));
-			Assert.Equal(("5", "8"), (Label("GameMenuMainPopupWindowBoxGetInfo(Clone)/ToUser/Before"), Label("GameMenuMainPopupWindowBoxGetInfo(Clone)/ToUser/After")));
+			Assert.Equal(("5", "8"), (World.Label("GameMenuMainPopupWindowBoxGetInfo(Clone)/ToUser/Before"), World.Label("GameMenuMainPopupWindowBoxGetInfo(Clone)/ToUser/After")));
 			Assert.Equal("2:メンテナンスのお詫び", listed());
 
 			Assert.Equal(0, Host.Program.Steps("click", "GameMenuMainPopupWindowBoxGetInfo(Clone)/ButtonToClose", "wait", "1", "click", "ButtonToAllGet", "wait", "2"));
-			Assert.Equal("[b]フィルムｘ2", Label("GameMenuMainPopupWindowBoxGetInfoList(Clone)/Items"));
+			Assert.Equal("[b]フィルムｘ2", World.Label("GameMenuMainPopupWindowBoxGetInfoList(Clone)/Items"));
 			Assert.Equal("", listed());
 			Assert.Equal("No Items", box.transform.Find("PageNo1").GetComponent<UILabel>().text);
 			Assert.Equal(2, World.Asked().Count(p => p == "api/present/receive"));
@@ -49,9 +48,9 @@ namespace Tests
 			Assert.Equal(0, Host.Program.Steps("click", "DialogButton(Clone)", "wait", "1"));
 
 			Assert.Equal(0, Host.Program.Steps("click", "ButtonToTakeOver", "wait", "1", "click", "ButtonToStep", "wait", "1"));
-			Assert.Equal("745848587", Label("GameMenuMainPopupWindowUserInfoTakeOver(Clone)/UserId"));
+			Assert.Equal("745848587", World.Label("GameMenuMainPopupWindowUserInfoTakeOver(Clone)/UserId"));
 			Assert.Equal(("AKN745848587", "migrate-745848587"),
-				(Label("GameMenuMainPopupWindowUserInfoTakeOverStep(Clone)/Id"), Label("GameMenuMainPopupWindowUserInfoTakeOverStep(Clone)/Pass")));
+				(World.Label("GameMenuMainPopupWindowUserInfoTakeOverStep(Clone)/Id"), World.Label("GameMenuMainPopupWindowUserInfoTakeOverStep(Clone)/Pass")));
 		}
 
 		[Fact]
@@ -59,13 +58,13 @@ namespace Tests
 		{
 			MenuWorld.Menu();
 			Assert.Equal(0, Host.Program.Steps("click", "ButtonToMENU", "wait", "1", "click", "ButtonToSerial", "wait", "1", "click", "ButtonToSend", "wait", "1"));
-			Assert.Equal("該当するキャンペーンが存在しません。", Label("GameMenuPopupWindowWarning(Clone)/Message"));
+			Assert.Equal("該当するキャンペーンが存在しません。", World.Label("GameMenuPopupWindowWarning(Clone)/Message"));
 			Assert.DoesNotContain("api/serial/input", World.Asked());
 
 			Assert.Equal(0, Host.Program.Steps("type", "Code0", "ABCD", "type", "Code1", "EFGH", "type", "Code2", "IJKL", "click", "ButtonToSend", "wait", "2"));
 			Assert.Contains("api/serial/input", World.Asked());
-			Assert.Equal(("[b]フィルム", "2"), (Label("GameMenuMainPopupWindowBoxGetInfo(Clone)/Name"), Label("GameMenuMainPopupWindowBoxGetInfo(Clone)/ToBox/Num")));
-			Assert.Equal("3", Label("ButtonToBOX/Notice(Clone)/Label"));
+			Assert.Equal(("[b]フィルム", "2"), (World.Label("GameMenuMainPopupWindowBoxGetInfo(Clone)/Name"), World.Label("GameMenuMainPopupWindowBoxGetInfo(Clone)/ToBox/Num")));
+			Assert.Equal("3", World.Label("ButtonToBOX/Notice(Clone)/Label"));
 		}
 
 		[Fact]
@@ -86,7 +85,7 @@ namespace Tests
 			Evac_UIButton button = main.Find("ButtonToItemStock").GetComponent<Evac_UIButton>();
 			Assert.Equal(0, Host.Program.Steps("click", "ButtonToItemStock", "wait", "1", "click", "ButtonToItemStock", "wait", "1"));
 			Assert.True(main.Find("ItemStock").gameObject.activeSelf);
-			Assert.Equal("5", Label("ItemStock/Film"));
+			Assert.Equal("5", World.Label("ItemStock/Film"));
 			Assert.False(button.enabled);
 
 			Assert.Equal(0, Host.Program.Steps("click", "ItemStock", "wait", "1"));

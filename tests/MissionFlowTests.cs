@@ -72,7 +72,6 @@ namespace Tests
 	/// <summary>The mission's battle lost and retired through the host's steps, from the menu's mission page to the Result scene (won: MissionResultFlowTests).</summary>
 	public class MissionFlowTests
 	{
-		private static string Text(string path) { return GameObject.Find(path).GetComponent<UILabel>().text; }
 
 		private static void ToResult()
 		{
@@ -108,9 +107,9 @@ namespace Tests
 			Assert.True(BCR_TPS_Manager.Instance.IsRetire());
 			ToResult();
 			Assert.Equal(4, MissionFlow.SentStatus("api/ingame/gameover"));
-			Assert.Equal("First", Text("UiResult_Main/Title/MissionName"));
+			Assert.Equal("First", World.Label("UiResult_Main/Title/MissionName"));
 			Assert.Equal(0, Host.Program.Steps("wait", "5"));
-			Assert.Equal(("3.0", "+0.0"), (Text("AreaStressAverageValueFont/Num"), Text("AreaStressAverageValueFont/RiseValue")));   // the 0-9 scale
+			Assert.Equal(("3.0", "+0.0"), (World.Label("AreaStressAverageValueFont/Num"), World.Label("AreaStressAverageValueFont/RiseValue")));   // the 0-9 scale
 		}
 	}
 }

@@ -6,7 +6,6 @@ namespace Tests
 {
 	public class MissionResultFlowTests
 	{
-		private static string Text(string path) { return GameObject.Find(path).GetComponent<UILabel>().text; }
 
 		private static string[] Labels(string under)
 		{
@@ -24,8 +23,8 @@ namespace Tests
 		{
 			BCR_TPS_Manager manager = MissionFlow.ToPlay();
 			UILabel count = GameObject.Find("UiBattle_Upper").transform.Find("StageProcessMap/StageProcessMapFont/Count").GetComponent<UILabel>();
-			Assert.Equal(("1/1", "30", "40", "50"), (count.text, Text("UiBattle_Player/BodyCoefficientCount_lbl"),
-				Text("UiBattle_Player/IntelligenceCoefficientCount_lbl"), Text("UiBattle_Player/MentalCoefficientCount_lbl")));
+			Assert.Equal(("1/1", "30", "40", "50"), (count.text, World.Label("UiBattle_Player/BodyCoefficientCount_lbl"),
+				World.Label("UiBattle_Player/IntelligenceCoefficientCount_lbl"), World.Label("UiBattle_Player/MentalCoefficientCount_lbl")));
 			BCR_TPS_Enemy enemy = GameObject.Find(MissionFlow.Enemy).GetComponent<BCR_TPS_Enemy>();
 			Assert.Equal(0, Host.Program.Steps("click", MissionFlow.Enemy, "wait", "1"));
 			Assert.Same(enemy, manager.GetPlayer().getLockOnTarget());
@@ -33,7 +32,7 @@ namespace Tests
 			Assert.Null(GameObject.Find(MissionFlow.Paralyzer));
 			Assert.Equal(0, Host.Program.Steps("wait", "6"));
 			Assert.True(enemy.isScaned());
-			Assert.True(World.RunUntil(() => Text("UiBattle_ShotMode/Analyze/CrimeCoefficientCountMain_lbl") == "132.0", 5f));   // Kabukicho's stress 2
+			Assert.True(World.RunUntil(() => World.Label("UiBattle_ShotMode/Analyze/CrimeCoefficientCountMain_lbl") == "132.0", 5f));   // Kabukicho's stress 2
 			Assert.Equal(0, Host.Program.Steps("click", MissionFlow.Paralyzer, "wait", "1"));
 			Assert.True(manager.IsAllEnemyDead());
 			Assert.Equal("0/1", count.text);
@@ -43,13 +42,13 @@ namespace Tests
 			Assert.Equal(new[] { "api/mission/list", "api/ingame/start", "api/ingame/result" }, World.Asked().Where(p => p.StartsWith("api/")).SkipWhile(p => p != "api/mission/list"));
 
 			Assert.Equal(0, Host.Program.Steps("wait", "5", "tap", "wait", "3", "tap", "wait", "3"));
-			Assert.Equal(("Kabukicho", "First", "Akane"), (Text("UiResult_Main/Title/AreaName"), Text("UiResult_Main/Title/MissionName"),
-				Text("UiResult_Main/Player/CharacterNameFont/PlayerName")));
+			Assert.Equal(("Kabukicho", "First", "Akane"), (World.Label("UiResult_Main/Title/AreaName"), World.Label("UiResult_Main/Title/MissionName"),
+				World.Label("UiResult_Main/Player/CharacterNameFont/PlayerName")));
 			Assert.Equal(new[] { "Value:1.0", "AreaName:Kabukicho", "RiseValue:-1.0" }, Labels("AreaName01"));
 			Assert.Equal(new[] { "Fail:0/2", "Normal:0/2", "Best:0/1" }, Labels("MainObject"));
 			Assert.Equal(0, Host.Program.Steps("tap", "wait", "3", "tap", "wait", "3", "tap", "wait", "3", "tap", "wait", "3"));
 			Assert.Equal(new[] { "Name:[b]フィルム", "Before:[b]5", "After:[b]7", "Name:[b]巡査ドローン", "Before:[b]0", "After:[b]1" }, Labels("ItemGetParts(Clone)"));
-			Assert.Equal("2.5", Text("ResultvalueParts11/AreaStressAverageValueFont/Num"));
+			Assert.Equal("2.5", World.Label("ResultvalueParts11/AreaStressAverageValueFont/Num"));
 
 			Assert.Equal(0, Host.Program.Steps("click", "ButtonToClose", "wait", "8"));
 			Assert.Equal("GameMenu", Application.loadedLevelName);

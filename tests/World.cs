@@ -58,6 +58,9 @@ namespace Tests
 		/// <summary>The paths asked of the game's servers so far.</summary>
 		public static string[] Asked() { return System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Select(Server.Requests, r => r.Path)); }
 
+		/// <summary>The text of the NGUI label at that path of the scene.</summary>
+		public static string Label(string path) { return GameObject.Find(path).GetComponent<UILabel>().text; }
+
 		public static BCR_LoginManager Login { get { return OBMEREX_SingletonMonoBehaviour<BCR_LoginManager>.Instance; } }
 		public static BCR_MainSystem MainSystem { get { return OBMEREX_SingletonMonoBehaviour<BCR_MainSystem>.Instance; } }
 	}

@@ -10,9 +10,10 @@ namespace GameServer
 		/// <summary>The nickname (unescaped, as the client sends it URI-escaped) and the sex of the last api/initialize.php; null before it and after an api/convert.php.</summary>
 		private Tuple<string, int> m_player;
 
-		private void Initialize(Request request)
+		/// <summary>The account that the request takes over (api/convert.php's transfer id, whose files answer) or makes (api/initialize.php).</summary>
+		private void Account(Request request)
 		{
-			if (request.Path == "api/convert.php") m_player = null;
+			if (request.Path == "api/convert.php") { m_account = Named(request.Body, "id"); m_player = null; }
 			if (request.Path == "api/initialize.php") m_player = Tuple.Create(Uri.UnescapeDataString(Named(request.Body, "nickname")), int.Parse(Named(request.Body, "sex")));
 		}
 

@@ -116,11 +116,10 @@ namespace GameServer
 				Request request = new Request { Path = c.Request.Url.AbsolutePath.TrimStart('/'), RawUrl = c.Request.RawUrl, Headers = c.Request.Headers };
 				if (c.Request.IsWebSocketRequest) { await Socket(c); return; }
 				using (StreamReader r = new StreamReader(c.Request.InputStream)) request.Body = r.ReadToEnd();
-				if (request.Path == "api/convert.php") m_account = Named(request.Body, "id");
 				if (request.Path == "api/ingame/start") m_mission = Named(request.Body, "mission_id");
 				Requests.Enqueue(request);
 				Receive(request);
-				Initialize(request);
+				Account(request);
 				Tuple<int, byte[]> own;
 				if (!m_answers.TryGetValue(request.Path, out own)) { byte[] file = FromFiles(request.Path); own = Tuple.Create(file == null ? 404 : 200, file); }
 				if (own.Item1 == 0) return;
