@@ -68,8 +68,8 @@ namespace SaveDataClass
 			sdcd = 0;
 			sdci = 0;
 			sdcl = 0;
-			sdcil.Clear();
-			sdbs.InitBitch();
+			if (sdcil != null) sdcil.Clear();
+			if (sdbs != null) sdbs.InitBitch();
 		}
 
 		public void LogWriteAll()
@@ -79,7 +79,7 @@ namespace SaveDataClass
 			Console.WriteLine("LWA this.sdcd = " + sdcd);
 			Console.WriteLine("LWA this.sdci = " + sdci);
 			Console.WriteLine("LWA this.sdcl = " + sdcl);
-			for (int i = 0; i < sdcil.Count; i++)
+			for (int i = 0; sdcil != null && i < sdcil.Count; i++)
 			{
 				Console.WriteLine("LWA this.sdcil[" + i + "] = " + sdcil[i]);
 			}
