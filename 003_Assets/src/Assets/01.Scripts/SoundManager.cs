@@ -118,16 +118,16 @@ public class SoundManager : Singleton<SoundManager> {
 
 	// SEを再生しているか
 	// ch:指定チャンネル（指定し無い場合は全チャンネルを探す）
-	public bool IsPlayingSE ( Evac_SoundDefine.CHANNEL ch = Evac_SoundDefine.CHANNEL.BGM_INTRO_LOOP )
+	public bool IsPlayingSE ( Evac_SoundDefine.CHANNEL ch = Evac_SoundDefine.CHANNEL.SE_MAX )
 	{
-		return IsPlaying( sePlayer, ch, Evac_SoundDefine.CHANNEL.BGM_MAX );
+		return IsPlaying( sePlayer, ch, Evac_SoundDefine.CHANNEL.SE_MAX );
 	}
 
 	// VOICEを再生しているか
 	// ch:指定チャンネル（指定し無い場合は全チャンネルを探す）
-	public bool IsPlayingVOICE ( Evac_SoundDefine.CHANNEL ch = Evac_SoundDefine.CHANNEL.BGM_INTRO_LOOP )
+	public bool IsPlayingVOICE ( Evac_SoundDefine.CHANNEL ch = Evac_SoundDefine.CHANNEL.VOICE_MAX )
 	{
-		return IsPlaying( voicePlayer, ch, Evac_SoundDefine.CHANNEL.BGM_INTRO_LOOP );
+		return IsPlaying( voicePlayer, ch, Evac_SoundDefine.CHANNEL.VOICE_MAX );
 	}
 
 	// BGMを停止
@@ -139,16 +139,16 @@ public class SoundManager : Singleton<SoundManager> {
 
 	// SEを停止
 	// ch:指定チャンネル（指定し無い場合は全チャンネル）
-	public void StopSE ( Evac_SoundDefine.CHANNEL ch = Evac_SoundDefine.CHANNEL.BGM_MAX )
+	public void StopSE ( Evac_SoundDefine.CHANNEL ch = Evac_SoundDefine.CHANNEL.SE_MAX )
 	{
-		StopSound( sePlayer, ch, Evac_SoundDefine.CHANNEL.BGM_MAX );
+		StopSound( sePlayer, ch, Evac_SoundDefine.CHANNEL.SE_MAX );
 	}
 
 	// VOICEを停止
 	// ch:指定チャンネル（指定し無い場合は全チャンネル）
-	public void StopVOICE ( Evac_SoundDefine.CHANNEL ch = Evac_SoundDefine.CHANNEL.BGM_INTRO_LOOP )
+	public void StopVOICE ( Evac_SoundDefine.CHANNEL ch = Evac_SoundDefine.CHANNEL.VOICE_MAX )
 	{
-		StopSound( voicePlayer, ch, Evac_SoundDefine.CHANNEL.BGM_INTRO_LOOP );
+		StopSound( voicePlayer, ch, Evac_SoundDefine.CHANNEL.VOICE_MAX );
 	}
 
 	// 音関連をミュート設定する
