@@ -64,6 +64,8 @@ public class SpriteAnimePatern2 : MonoBehaviour
 
 		intervalTime = intervalFrame;
 
+		beforeTime = Time.realtimeSinceStartup;
+
 		if( autoPlay )
 			playing = true;
 	}
@@ -118,7 +120,7 @@ public class SpriteAnimePatern2 : MonoBehaviour
 					}
 
 					// 再生時間の計測
-					durationTime += Time.deltaTime;
+					durationTime += ignoreTimeScale ? Time.realtimeSinceStartup - beforeTime : Time.deltaTime;
 					if (duration <= durationTime) {
 
 						if (playEndedDestroy) {
