@@ -91,7 +91,7 @@ public class BCR_TPS_Missile : BCR_TPS_Ammo
 					m_manager.Explode(m_explosionType, result.hitInfo.point, m_explosionDuration, m_explosionRadius, m_explosionDamageMin, m_explosionDamageMax, m_explosionImpactMin, m_explosionImpactMax, m_damageAttr);
 					
 					m_missile.gameObject.SetActive(false);	// ミサイルを非表示に
-					m_trail.End();							// トレイル終了
+					if(m_trail != null) m_trail.End();		// トレイル終了
 					m_state = State.Trail;					// トレイルを表示しつつ削除待ち状態に
 					return;
 				}
@@ -171,7 +171,7 @@ public class BCR_TPS_Missile : BCR_TPS_Ammo
 		m_timer = 0f;
 		
 		m_missile.gameObject.SetActive(true);
-		m_trail.Begin();
+		if(m_trail != null) m_trail.Begin();
 
 		// SE再生
 		m_audioObject = BCR_TPS_Audio.Instance.Play(flyingAudioId, transform);
