@@ -219,7 +219,7 @@ public class Evac_PopupWindowManager : Singleton<Evac_PopupWindowManager>
 	/// </summary>
 	public void CloseAll(float delay =  0.1f)
 	{
-		if(closeMode != CLOSE_MODE.NONE){
+		if(closeMode != CLOSE_MODE.NONE || windowList.Count == 0){
 			return;
 		}
 
@@ -234,7 +234,7 @@ public class Evac_PopupWindowManager : Singleton<Evac_PopupWindowManager>
 	/// </summary>
 	public void CloseOtherAll(Evac_PopupWindow window, float delay =  0.1f)
 	{
-		if(closeMode != CLOSE_MODE.NONE){
+		if(closeMode != CLOSE_MODE.NONE || windowList.Count == 0 || (windowList.Count == 1 && windowList.Contains(window))){
 			return;
 		}
 
@@ -289,7 +289,7 @@ public class Evac_PopupWindowManager : Singleton<Evac_PopupWindowManager>
 	private void SetCollider(bool enable)
 	{
 		if(isFoundScreenCollider){
-			Singleton<ScreenColliderManager>.Instance.SetColliderWithTag("Evac_PopupWindowManager", enable);
+			ScreenColliderManager.SetCollider(enable, "Evac_PopupWindowManager");
 		}
 	}
 
