@@ -59,10 +59,8 @@ public class Evac_SoundData : IDisposable
 
 	~Evac_SoundData()
 	{
-		if(ac != null){
-			if(isResource){
-				Resources.UnloadAsset(ac);
-			}
+		// Runs on the finalizer thread: engine APIs are main-thread only, so only the reference is dropped here.
+		if((object)ac != null){
 			ac =  null;
 		}
 	}
