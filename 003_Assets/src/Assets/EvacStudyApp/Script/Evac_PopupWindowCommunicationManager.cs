@@ -196,6 +196,7 @@ public class Evac_PopupWindowCommunicationManager : Singleton<Evac_PopupWindowCo
 		float time = delay;
 
 		LinkedList<Evac_PopupWindow> tempList = new LinkedList<Evac_PopupWindow>( this.windowList );
+		bool isClosed = false;
 		foreach( Evac_PopupWindow tmpWindow in tempList )
 		{
 			if( tmpWindow == window ){ continue; }
@@ -209,7 +210,13 @@ public class Evac_PopupWindowCommunicationManager : Singleton<Evac_PopupWindowCo
 			}
 
 			tmpWindow.Close();
+			isClosed = true;
 			time = 0;
+		}
+
+		if( !isClosed )
+		{
+			this.closeMode = CLOSE_MODE.NONE;
 		}
 	}
 
