@@ -183,7 +183,7 @@ public class GameMenuMainPageManager : GameMenuPrimaryPage
 		this.supportCrime.text = this.sb.ToString();
 
 		this.supportCrimeTween.from = 0;
-		this.supportCrimeTween.to = supporter.CrimeCoef;
+		this.supportCrimeTween.to = null != supporter ? supporter.CrimeCoef : 0;
 		this.supportCrimeTween.onUpdated = (FTween tween) =>
 		{
 			this.supportCrime.color = GameMenu.GameMenuEvacUtility.GetCrimCoefColor(supporter, this.supportCrimeTween.num);
@@ -266,7 +266,7 @@ public class GameMenuMainPageManager : GameMenuPrimaryPage
 				this.supportCrimeTween.enabled = true;
 				this.supportCrimeTween.startDelay = 0f;
 				this.supportCrimeTween.from = (int)this.supportCrimeTween.to;
-				this.supportCrimeTween.to = supporter.CrimeCoef;
+				this.supportCrimeTween.to = null != supporter ? supporter.CrimeCoef : 0;
 				this.supportCrimeTween.Play();
 
 				for(int i = 0; i < 3; ++i)
@@ -420,6 +420,7 @@ public class GameMenuMainPageManager : GameMenuPrimaryPage
 								num = num % length;
 								if(!this.bannerList[num].goActive)
 								{
+									++num;
 									continue;
 								}
 								this.bannerCenter.CenterOn(this.bannerList[num].cachedTransform);
