@@ -316,6 +316,7 @@ public class GameMenuTutorialManager : Singleton<GameMenuTutorialManager>
 		else if( nowEntry.exType == GameMenuTutorial.EX_TYPE.CHARA_RELEASE )
 		{
 			isExEffect = true;
+			mode = MODE.NEXT;
 			//
 			// 魂開放時ウインドウ表示.
 			//
