@@ -34,7 +34,7 @@ namespace GameMenu
 
 		void OnDestroy() {
 
-			if (banner != null && banner.mainTexture != null) {
+			if (banner != null && banner.mainTexture != null && banner.mainTexture != Texture2D.whiteTexture) {
 				DestroyImmediate(banner.mainTexture);
 				banner.mainTexture = null;
 			}
