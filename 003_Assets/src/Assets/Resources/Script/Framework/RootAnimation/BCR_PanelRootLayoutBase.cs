@@ -29,7 +29,7 @@ public class BCR_PanelRootLayoutBase<LAYOUT_TYPE> : BCR_RootLayoutBase<LAYOUT_TY
         if( IsAnimation() )return true;
         
         AnimationPlay( _next );
-        m_move.gameObject.SetActive( true );
+        if( m_move != null ) m_move.gameObject.SetActive( true );
 
         if( m_active == null || m_move == null )
         {
