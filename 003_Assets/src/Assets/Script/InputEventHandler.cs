@@ -75,7 +75,7 @@ public class InputEventHandler : MonoBehaviour
 	
 	private void OnPress(bool isPressed)
 	{
-		if(this.enabled && isPressed && trigger == Trigger.OnPress)
+		if(this.enabled && ( ( isPressed && trigger == Trigger.OnPress ) || ( !isPressed && trigger == Trigger.OnRelease ) ))
 		{
 			TriggerEvent();
 		}
