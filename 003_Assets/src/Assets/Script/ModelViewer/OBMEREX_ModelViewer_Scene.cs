@@ -25,7 +25,7 @@ public class OBMEREX_ModelViewer_Scene : MonoBehaviour
 
     void OnDestroy()
     {
-        if (s_lastLoadedScene != this)
+        if (s_lastLoadedScene == this)
         {
             s_lastLoadedScene = null;
         }
