@@ -1810,6 +1810,9 @@ public class PlayerDataManager : Singleton<PlayerDataManager>
 					if (instance.systemType == typeof(int)) {
 						int parseValue = int.Parse (dec);
 						instance.data = parseValue;
+					} else if (instance.systemType == typeof(long)) {
+						long parseValue = long.Parse (dec);
+						instance.data = parseValue;
 					} else if (instance.systemType == typeof(string)) {
 						string parseValue = ReverseToUniCode (dec);
 						instance.data = parseValue;
@@ -1993,6 +1996,7 @@ public class PlayerDataManager : Singleton<PlayerDataManager>
 			if(!manual){
 				TextAsset textAsset = asset_bundle.LoadTextAsset(file_name);
 				if(textAsset == null) {
+					running = false;
 					return;
 				}
 				assetText = textAsset.text;
