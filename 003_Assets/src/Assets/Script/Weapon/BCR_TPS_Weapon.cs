@@ -424,7 +424,7 @@ public class BCR_TPS_Weapon : MonoBehaviour
 		}
 		
 		// ジェットのインデックス更新
-		m_nextJetIndex = m_nextMuzzleLocatorIndex % muzzleLocatorList.Length;
+		m_nextJetIndex = (m_jetList != null && m_jetList.Length > 0) ? m_nextMuzzleLocatorIndex % m_jetList.Length : 0;
 	}
 
 	/// <summary>
