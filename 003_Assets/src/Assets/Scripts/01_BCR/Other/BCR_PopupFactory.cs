@@ -48,6 +48,6 @@ public class BCR_PopupFactory : OBMEREX_PopupFactory
 
     private GameObject SearchPrefab(BCR_PopupID _id)
     {
-        return m_prefabs[0];
+        return m_prefabs[(int)_id];
     }
 }
