@@ -81,6 +81,12 @@ public class BCR_TPS_Animation : MonoBehaviour
 
                     Stop(state.clip.name);
                 }
+                else if (state.speed < 0.0f && state.time <= 0.0f)
+                {
+                    state.time = 0.0f;
+
+                    Stop(state.clip.name);
+                }
             }
         }
 
@@ -153,6 +159,12 @@ public class BCR_TPS_Animation : MonoBehaviour
 
 	public void Stop(string a_animName)
 	{
+        if (!m_realTimePlaying)
+        {
+            m_animation.Stop(a_animName);
+            return;
+        }
+
         if (m_playStateTable[a_animName])
         {
             m_animation.Stop(a_animName);
