@@ -50,7 +50,7 @@ public class CommunicationApiConnect : MonoBehaviour
 		WEBAPI_TYPE webapi = WEBAPI_TYPE.GET_USERBASE;
 
 		// URL
-		string url = "api/user/get";
+		string url = GlobalDataManager.GAME_SERVER_PATH + "api/user/get";
 
 		yield return StartCoroutine(WwwConnectManager.Instance.Connect<ParseGetUserBase>(cManager, webapi, url, sendData));
 	}
