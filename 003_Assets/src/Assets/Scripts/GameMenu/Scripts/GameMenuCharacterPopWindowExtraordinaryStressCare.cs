@@ -70,7 +70,7 @@ namespace GameMenu
 			else if(buttonName == "YES" ){
 				
 				//特訓の必要がない人
-				if ( (int)Evac_MenuCharaPageObject.GetParam( Evac_MenuCharaPageObject.SUPPORTCHAR_DATA.crime_coef_lower_limit,Data.CharacterId ) >= Data.CrimeCoef ) {
+				if ( (int)Evac_MenuCharaPageObject.GetParam( Evac_MenuCharaPageObject.SUPPORTCHAR_DATA.crime_coef_lower_limit,( Data.IsPlayer ) ? 11001 : Data.CharacterId ) >= Data.CrimeCoef ) {
 					GameMenuCharacterPopWindowSupportCharInfo.PopupTherapyUnnecessaryMessage(1);
 				}
 				else {
@@ -97,7 +97,7 @@ namespace GameMenu
 		
 		public void AcceptButton()
 		{
-			if ( (int)Evac_MenuCharaPageObject.GetParam( Evac_MenuCharaPageObject.SUPPORTCHAR_DATA.crime_coef_lower_limit,Data.CharacterId ) >= Data.CrimeCoef ) {
+			if ( (int)Evac_MenuCharaPageObject.GetParam( Evac_MenuCharaPageObject.SUPPORTCHAR_DATA.crime_coef_lower_limit,( Data.IsPlayer ) ? 11001 : Data.CharacterId ) >= Data.CrimeCoef ) {
 				
 				GameMenuCharacterPopWindowSupportCharInfo.PopupTherapyUnnecessaryMessage(1);
 			}
