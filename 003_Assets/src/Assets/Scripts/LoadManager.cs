@@ -139,7 +139,7 @@ public class LoadManager : Singleton<LoadManager> {
     public Object GetAssetObject(string fileName)
     {
         LoadObjectInfo li = GetLoadObjectInfo(fileName);
-        return LoadObject(li.name);
+        return LoadObject(li != null ? li.name : fileName);
     }
 
     private IEnumerator Download(LoadObjectInfo info)
