@@ -226,7 +226,7 @@ public class DownloadingLoad : MonoBehaviour
 					continue;
 				}
 				
-				string photoFileName = data.file_name.Substring(0,6);
+				string photoFileName = data.file_name.Length >= 6 ? data.file_name.Substring(0,6) : data.file_name;
 				if( photoFileName.Equals("photo_") ){
 					node = node.Next;
 					allDataCount--;
@@ -275,7 +275,7 @@ public class DownloadingLoad : MonoBehaviour
 					continue;
 				}
 
-				string photoFileName = data.file_name.Substring(0,6);
+				string photoFileName = data.file_name.Length >= 6 ? data.file_name.Substring(0,6) : data.file_name;
 				if( photoFileName.Equals("photo_") ){
 					node = node.Next;
 					continue;
@@ -465,6 +465,7 @@ public class DownloadingLoad : MonoBehaviour
 			case SEQ.GET_ASSETBUNDLE_FILELIST_CHECK:
 				break;
 			case SEQ.FIRST_DOWNALOD:
+				seq = SEQ.FIRST_DOWNALOD_WAIT;
 				StartCoroutine(FirstDownload());
 				if(seq == SEQ.GIVEUP || seq == SEQ.GIVEUP_FADEOUT) break;
 				break;
