@@ -1559,7 +1559,12 @@ public class CommunicationManager : Singleton<CommunicationManager>
         }
         else
         {
-            return sendData.Replace("}", "," + appendParam.ToString());
+            int lastBrace = sendData.LastIndexOf('}');
+            if (lastBrace < 0)
+            {
+                return sendData;
+            }
+            return sendData.Substring(0, lastBrace) + "," + appendParam.ToString() + sendData.Substring(lastBrace + 1);
         }
     }
 
