@@ -188,7 +188,9 @@ public class DialogManager : MonoBehaviour {
 		isClose_ = true;
 		StartCoroutine(EndEvent());
 		seq = SEQ.END;
-		Singleton<GlobalDataManager>.Instance.DialogCountDec();
+		if(isNativeDialog == false){
+			Singleton<GlobalDataManager>.Instance.DialogCountDec();
+		}
 	}
 
 	/// <summary>
