@@ -44,6 +44,9 @@ public class TimeFromDate
 		
 		DateTime finishDate = DateTime.ParseExact(endDate, "yyyy'-'MM'-'dd HH':'mm':'ss", DateTimeFormatInfo.InvariantInfo);
 		TimeSpan timeSpan = finishDate - DateTime.Now;
+		if (timeSpan < TimeSpan.Zero) {
+			return "終了";
+		}
 		int day = (int)timeSpan.TotalHours / 24;
 		if(day >= 999)
 		{
