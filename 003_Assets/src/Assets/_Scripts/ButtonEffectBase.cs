@@ -183,6 +183,13 @@ public class ButtonEffectBase : MonoBehaviour
             return;
         }
         SpriteTweenPosition PostionS = gameObject.AddComponent<SpriteTweenPosition>();
+        PostionS.ignoreTimeScale = BaseObj.ignoreTimeScale;
+        PostionS.tweenType = BaseObj.tweenType;
+        PostionS.duration = BaseObj.duration;
+        PostionS.From = BaseObj.From;
+        PostionS.To = BaseObj.To;
+        PostionS.enabled = BaseObj.enabled;
+        PostionS.autoPlay = BaseObj.autoPlay;
         SetList.Add((SpriteTween)PostionS);
     }
     //ボタン状態設定
@@ -315,14 +322,17 @@ public class ButtonEffectBase : MonoBehaviour
     {
         if (m_Disable)
         {
-            ColorPowerAnim.ignoreTimeScale = true;
-            ColorPowerAnim.tweenType = SpriteTween.TWEENTYPE.EASEIN_QUAD;
-            ColorPowerAnim.duration = 0.01f;
-            ColorPowerAnim.From = new Color(0.5f, 0.5f, 0.5f, 1f);
-            ColorPowerAnim.To = new Color(0.5f, 0.5f, 0.5f, 1f);
-            ColorPowerAnim.enabled = true;
-            ColorPowerAnim.autoPlay = true;
-            ColorPowerAnim.Play();
+            if (ColorPowerAnim)
+            {
+                ColorPowerAnim.ignoreTimeScale = true;
+                ColorPowerAnim.tweenType = SpriteTween.TWEENTYPE.EASEIN_QUAD;
+                ColorPowerAnim.duration = 0.01f;
+                ColorPowerAnim.From = new Color(0.5f, 0.5f, 0.5f, 1f);
+                ColorPowerAnim.To = new Color(0.5f, 0.5f, 0.5f, 1f);
+                ColorPowerAnim.enabled = true;
+                ColorPowerAnim.autoPlay = true;
+                ColorPowerAnim.Play();
+            }
             SetState(ButtonEffectState.CLICKEND);
             UISprite sp = gameObject.GetComponentInChildren<UISprite>();
             if (sp != null)
