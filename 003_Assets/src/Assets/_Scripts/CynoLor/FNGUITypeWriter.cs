@@ -14,7 +14,7 @@ namespace CynoLor
 		//================================
 		//member variables
 		//--------------------------------
-		private StringBuilder sb = new StringBuilder(255, 255);
+		private StringBuilder sb = new StringBuilder(255);
 		private float unitTime;
 		private float procTime = 0f;
 		private float allTime;
@@ -67,10 +67,11 @@ namespace CynoLor
 		
 		public void DispAll()
 		{
-			if( !string.IsNullOrEmpty( label.text) )
+			if( !playing && !string.IsNullOrEmpty( label.text) )
 			{
 				Initialize();
 			}
+			playing = false;
 			label.text = sb.ToString();
 		}
 		
