@@ -140,7 +140,7 @@ namespace CynoLor
 			tweenType = FTWEENTYPE.EASEINOUT_QUBIC;
 			this.size = size;
 			duration = time;
-			prevSize = myCamera.orthographicSize;
+			prevSize = master.orthographicSize;
 			nextSize = 1f / size;
 			prevPos = localPosition;
 			nextPos = screenPosition;
