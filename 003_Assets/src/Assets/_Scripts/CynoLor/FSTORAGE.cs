@@ -29,6 +29,10 @@ namespace CynoLor
 			{
 				return -1;
 			}
+			catch( System.UnauthorizedAccessException )
+			{
+				return -1;
+			}
 		}
 	}
 }
