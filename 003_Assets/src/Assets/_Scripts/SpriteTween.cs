@@ -41,6 +41,7 @@ public abstract class SpriteTween : MonoBehaviour
     {
         time = 0f;
         playing = true;
+        enabled = true;
         OnUpdate();
     }
 
