@@ -129,12 +129,7 @@ public class BCR_TPS_SmokeTrail : BCR_TPS_Trail
         // オブジェクトの移動量を計算
         Vector3 moveVec = transform.position - m_prevPosition;
         float moveDistance = moveVec.magnitude;
-        if (moveDistance == 0)
-        {
-            return;
-        }
-
-        Vector3 normMoveVec = moveVec / moveDistance;
+        Vector3 normMoveVec = (moveDistance == 0) ? Vector3.zero : moveVec / moveDistance;
 
         // 前のフレームのあまりをプラス
         moveDistance += m_carryOverDistance;
