@@ -355,7 +355,7 @@ namespace GameMenu
 				
 				for (int i = 0; i < SAMPLING_LEVEL; i ++)
 				{
-					volume += sampling[i];
+					volume += Mathf.Abs(sampling[i]);
 				}
 				
 				//ボイス音声サンプリングの平均値を算出する
