@@ -638,7 +638,7 @@ public class BCR_TPS_Player : BCR_TPS_Target
 		
 		UpdateAim();
 		
-		m_endurance += (int)(10.0f*dt/3.0f);
+		m_endurance += 10.0f*dt/3.0f;
 		if( m_endurance > 100.0f )
 		{
 			m_endurance = 100.0f;
@@ -1753,7 +1753,10 @@ public class BCR_TPS_Player : BCR_TPS_Target
 				BCR_TPS_Enemy enemy = a_target.GetComponent<BCR_TPS_Enemy>();
 
 				BCR_TPS_EnemySoldier enemy2 = a_target.GetComponent<BCR_TPS_EnemySoldier>();
-				enemy2.CheckTapVisible();	// カメラに映ったらタップされているかを更新しておく
+				if( enemy2 != null )
+				{
+					enemy2.CheckTapVisible();	// カメラに映ったらタップされているかを更新しておく
+				}
 
 				if( enemy != null )
 				{
