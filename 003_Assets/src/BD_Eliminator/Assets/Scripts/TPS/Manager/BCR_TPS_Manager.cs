@@ -1809,8 +1809,14 @@ public class BCR_TPS_Manager
 		foreach( UnityEngine.RaycastHit hit in hits ){
 			BCR_TPS_Target t = hit.collider.GetComponent<BCR_TPS_Target>();
 			
-			if( t.IsIncludeAttribute(a_mask) == true ){
+			if( t == null || t.IsIncludeAttribute(a_mask) == true ){
 				continue;
+			}
+			
+			// 遠くならスキップ
+			if( a_result.target == null || hit.distance < a_result.hitInfo.distance ){
+				a_result.hitInfo = hit;
+				a_result.target = t;
 			}
 		}
 
