@@ -1343,6 +1343,10 @@ public class ResourceManager : Singleton<ResourceManager>
 			
 			SetLoadMonsterIconState(monID, LOADSTATE.LOADING);
 			SetLoadMonsterImageState(monID, LOADSTATE.LOADING);
+
+			LoadAssetBundleImageIconCallback result_callback = callback;
+			bool is_all_success = true;
+			callback = delegate(bool isSuccess, UISprite icon, UISprite image) { is_all_success &= isSuccess; };
 			
 			var start_task = new Task(asset_bundle.Start(), true);
 			var download_task = new Task(asset_bundle.Download(start_task, dir, file_name, version), true);
@@ -1484,6 +1488,11 @@ public class ResourceManager : Singleton<ResourceManager>
 					}
 					SetLoadMonsterIconState(monID, LOADSTATE.FAILED);
 					SetLoadMonsterImageState(monID, LOADSTATE.FAILED);
+				}
+
+				if(result_callback != null)
+				{
+					result_callback(is_all_success, monsterIcon, monsterImage);
 				}
 			};
 		}
@@ -1863,7 +1872,7 @@ public class ResourceManager : Singleton<ResourceManager>
 		}
 		else
 		{
-			if(worldMapObj == null && callback != null)
+			if(worldMapObj != null && callback != null)
 			{
 				callback(true);
 			}
