@@ -139,7 +139,7 @@ public class MissionData
         IsFail = Singleton<MissionDataManager>.Instance.IsClearMission(MissionId, MissionClearType.FAIL);
 
         string[] charaIds = mission.unlock_character_ids.Split(new char[]{ ',' });
-        string[] parameters = mission.unlock_parameters.Split(new char[]{ ',' });
+        string[] parameters = _SplitTopLevel(mission.unlock_parameters);
         for (int i = 0; i < charaIds.Length; i++)
         {
             UnlockMissionCharacter unlockData = new UnlockMissionCharacter();
@@ -152,6 +152,37 @@ public class MissionData
 
         SupportChara = Singleton<CharacterDataManager>.Instance.GetSupportChara(mission.accompany_character_id);
         ZoneNum = mission.zone_num;
+    }
+
+    /// <summary>
+    /// 括弧の外側にあるカンマで分割する
+    /// </summary>
+    /// <param name="src"></param>
+    /// <returns></returns>
+    private static string[] _SplitTopLevel(string src)
+    {
+        List<string> result = new List<string>();
+        int depth = 0;
+        int start = 0;
+        for (int i = 0; i < src.Length; i++)
+        {
+            char c = src[i];
+            if (c == '(')
+            {
+                depth++;
+            }
+            else if (c == ')')
+            {
+                depth--;
+            }
+            else if (c == ',' && depth == 0)
+            {
+                result.Add(src.Substring(start, i - start));
+                start = i + 1;
+            }
+        }
+        result.Add(src.Substring(start));
+        return result.ToArray();
     }
 
     /// <summary>
