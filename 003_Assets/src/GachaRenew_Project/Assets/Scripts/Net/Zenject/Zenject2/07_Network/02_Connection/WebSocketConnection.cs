@@ -361,11 +361,20 @@ namespace OBMEREX.Network
 				return false;
 			}
 			if(mRequestOpenConnection && mConnectionHost == url) {
+				if(mRetryCount >= mMaxRetryCount){
+					mRetryCount = 0;
+				}
 				return true;
+			}
+
+			if(mHandle != null && mConnectionHost != url){
+				mHandle.Close();
+				mHandle = null;
 			}
 
 			mRequestOpenConnection = true;
 			mConnectionHost = url;
+			mRetryCount = 0;
 			
 			return true;
 		}
@@ -413,9 +422,8 @@ namespace OBMEREX.Network
 				return false;
 			}
 
-			//コネクションが開始されていない、ハンドル未設定であれば、エラー. 
-			if(GetConnectionState() != CONNECTION_STATE.CONNECTED
-				|| mHandle == null)
+			//ハンドル未設定であれば、エラー. 
+			if(mHandle == null)
 			{
 				return false;
 			}
