@@ -78,7 +78,7 @@ public class ScreenFader : Singleton<ScreenFader> {
 		{
 			return;
 		}
-		float fadeSpeed = Time.deltaTime;
+		float fadeSpeed = (Event.current.type == EventType.Repaint) ? Time.deltaTime : 0.0f;
 		
 		if (m_CurrentScreenOverlayColor != m_TargetScreenOverlayColor) {
 			if (Mathf.Abs(m_CurrentScreenOverlayColor.a - m_TargetScreenOverlayColor.a)
