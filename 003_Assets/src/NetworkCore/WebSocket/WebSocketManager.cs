@@ -19,6 +19,7 @@ namespace OBMEREX.Network
 		private static bool						mOpenRequest	= false;
 		private static WebSocketConnection		mConnection		= new WebSocketConnection();
 		private static bool						mConnected		= false;
+		private static bool						mHadConnection	= false;
 
 		private static List<WsTaskBase>			mTasks			= new List<WsTaskBase>();
 		private static List<WsTaskBase>			mNotifyTasks	= new List<WsTaskBase>();
@@ -75,6 +76,10 @@ namespace OBMEREX.Network
 			}
 
 			mNotifyTasks.Clear();
+
+			mOpenRequest = false;
+			mConnection.EventHandlerError           -= OnError;	//エラー
+			mConnection.EventHandlerMessageReceived -= OnMessageReceived;	//メッセージ受信
 
 			mInitialized = false;
 			return true;
@@ -152,18 +157,20 @@ namespace OBMEREX.Network
 			//接続状態
 			if ( !HasConnection() ) {
 
+				mConnected		= false;
 				return false;
 			}
 
 			//接続したら
-			if ( mConnected ) {
+			if ( !mConnected ) {
 
-				//再接続
-				ReConnectTask();
-			}
-			else {
+				if ( mHadConnection ) {
 
+					//再接続
+					ReConnectTask();
+				}
 				mConnected		= true;
+				mHadConnection	= true;
 			}
 
 			UpdateTask();
