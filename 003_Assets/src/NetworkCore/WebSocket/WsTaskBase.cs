@@ -280,7 +280,7 @@ namespace OBMEREX.Network.WsTask
 			}
 
 
-			if ( mResponse != null ) {
+			if ( index == 0 && mResponse is T ) {
 
 				return (T)mResponse;
 			}
@@ -298,7 +298,10 @@ namespace OBMEREX.Network.WsTask
 
 				//解析開始
 				res = conn.GetResponse<T>( GetResponseText( index ) );
-				SetStoredResponse( res );
+				if ( index == 0 ) {
+
+					SetStoredResponse( res );
+				}
 
 				//エラーがあるか
 				if ( res.HasError() ) {
