@@ -38,7 +38,7 @@ namespace GameMenu
 		List<long> receiveAllPhotoIdList = new List<long>(10);
 
 		ApiProcess apiProcess = new ApiProcess();
-		StringBuilder stringBuilder = new StringBuilder(255, 255);
+		StringBuilder stringBuilder = new StringBuilder(255);
 		AssetBundleManagerCS.AssetBundleManager assetManager = new AssetBundleManagerCS.AssetBundleManager();
 
 		public override IEnumerator Initialize() {
@@ -260,6 +260,13 @@ namespace GameMenu
 
 			// ページング計算
 			maxPageIndex = Mathf.CeilToInt(boxItems.Count / 10f);
+			if (pageIndex > 0 && pageIndex >= maxPageIndex) {
+				pagePoint[pageIndex].spriteName = "PointBase@sprite";
+				pagePoint[pageIndex].MakePixelPerfect();
+				pageIndex = Mathf.Max(maxPageIndex - 1, 0);
+				pagePoint[pageIndex].spriteName = "PointLight@sprite";
+				pagePoint[pageIndex].MakePixelPerfect();
+			}
 			int basePageIndex = pageIndex - 1;
 			if (basePageIndex < 0) {
 				basePageIndex += maxPageIndex;
