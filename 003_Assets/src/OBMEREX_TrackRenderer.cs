@@ -110,7 +110,9 @@ public class OBMEREX_TracksRenderer : MonoBehaviour {
     // 直前ノードがある場合
     if (m_prevNode != null)
     {
-      m_hasChanged = (a_intensity > 0f || m_prevNode.intensity > 0f);
+      m_hasChanged = (a_intensity > 0f || m_prevNode.intensity > 0f
+        || m_nodeList[m_nodeCount % m_nodeList.Length].intensity > 0f
+        || m_nodeList[(m_nodeCount + 1) % m_nodeList.Length].intensity > 0f);
       m_distance += (a_position - m_prevNode.position).magnitude;
     }
 
