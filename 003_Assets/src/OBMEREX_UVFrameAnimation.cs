@@ -169,7 +169,7 @@ public class OBMEREX_UVFrameAnimation : MonoBehaviour
     {
       a_time = 1 - a_time;
     }
-    int index = (int)((m_frameNum - 1) * a_time);
+    int index = (m_playMode == PlayMode.Loop) ? Mathf.Min((int)(m_frameNum * a_time), m_frameNum - 1) : (int)((m_frameNum - 1) * a_time);
     m_frameX = index % m_frameNumX;
     m_frameY = index / m_frameNumX;
     SetFrameUV(m_frameX, m_frameY);
