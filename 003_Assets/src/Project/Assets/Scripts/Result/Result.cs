@@ -690,7 +690,7 @@ public class Result : MonoBehaviour
 						{
 							// ADVID取得
 							int successId = Singleton<MissionDataManager>.Instance.Adv.GetKaranomoriSuccessId( stageId );
-							string advID = successId.ToString();
+							string advID = ( successId > 0 ) ? successId.ToString() : string.Empty;
 							int battleID = Singleton<MissionDataManager>.Instance.Adv.GetKaranomoriBattleId( stageId );
 
 							Singleton<MissionDataManager>.Instance.Core.SetKaranomoriFlag( true, true );
@@ -711,7 +711,7 @@ public class Result : MonoBehaviour
 						{
 							// ADVID取得
 							int advId = Singleton<MissionDataManager>.Instance.Adv.GetKaranomoriFailId( stageId, reportNum );
-							string advID = advId.ToString();
+							string advID = ( advId > 0 ) ? advId.ToString() : string.Empty;
 
 							Singleton<MissionDataManager>.Instance.Core.SetKaranomoriFlag( true, false );
 
