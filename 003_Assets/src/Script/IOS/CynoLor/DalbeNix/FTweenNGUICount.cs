@@ -53,7 +53,7 @@ namespace CynoLor
 				{
 					if(point > 0)
 					{
-						float f = now * (0.1f * point);
+						float f = now * Mathf.Pow(10f, -point);
 						labels[i].text = f.ToString("f" + point);
 						continue;
 					}
@@ -70,7 +70,7 @@ namespace CynoLor
 			{
 				if(point > 0)
 				{
-					float f = now * (0.1f * point);
+					float f = now * Mathf.Pow(10f, -point);
 					labels[i].text = f.ToString("f" + point);
 					continue;
 				}
@@ -86,7 +86,7 @@ namespace CynoLor
 			{
 				if(point > 0)
 				{
-					float f = now * (0.1f * point);
+					float f = now * Mathf.Pow(10f, -point);
 					labels[i].text = f.ToString("f" + point);
 					continue;
 				}
