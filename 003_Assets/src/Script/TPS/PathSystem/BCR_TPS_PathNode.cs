@@ -634,7 +634,10 @@ public class BCR_TPS_PathNode : MonoBehaviour
 				Move( m_moveDirection, overDistance );
 				OnMove();
 
-				m_targetHandler.OnMoveRelay();
+				if( m_targetHandler != null )
+				{
+					m_targetHandler.OnMoveRelay();
+				}
 				break;
 			case NodeType.Ladder:
 				Move( m_moveDirection, overDistance );
@@ -869,6 +872,11 @@ public class BCR_TPS_PathNode : MonoBehaviour
 			}
 
 			Pause( false );
+
+			if( IsLadderMoving() )
+			{
+				m_ladderMoveState = m_destinationNode.transform.position.y > m_currentNode.transform.position.y ? LadderMoveState.UpStart : LadderMoveState.DownStart;
+			}
 
 			m_totalDistance = m_currentNode.CalcTotalMoveDistance( a_moveDirection );
 
