@@ -3,7 +3,7 @@ using BCR.Panel.RootAnimation;
 
 public class BCR_PanelRootAnimationBase : BCR_RootAnimationBase<ANIMATION_TYPE>
 {
-    readonly Vector3 AnimationValue = new Vector3( Screen.width, 0 , 0 );
+    Vector3 AnimationValue { get { return new Vector3( Screen.width, 0 , 0 ); } }
     protected Vector3 InitializePosition = Vector3.zero;
 
     public override void PlayAnimation( ANIMATION_TYPE _type )
