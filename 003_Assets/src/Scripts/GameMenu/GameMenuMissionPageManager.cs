@@ -439,7 +439,7 @@ public class GameMenuMissionPageManager : GameMenuPrimaryPage
 	public IEnumerator LoadAreaMapAssetBundle(int i_StageId, Action<bool> resultCallback = null)
 	{
 		string objectName = "area_bg_atlas_" + i_StageId;
-		if (m_AreaMapBGAtlas.ContainsKey(i_StageId) && m_AreaMapBGAtlas[i_StageId].name == objectName)
+		if (m_AreaMapBGAtlas.ContainsKey(i_StageId) && m_AreaMapBGAtlas[i_StageId] != null && m_AreaMapBGAtlas[i_StageId].name == objectName)
 		{
 			if (resultCallback != null)
 			{
@@ -452,7 +452,7 @@ public class GameMenuMissionPageManager : GameMenuPrimaryPage
 			int assetBundleVersion = Singleton<AssetBundleDataManager>.Instance.GetAssetBundleVersion(assetName, objectName);
 			yield return StartCoroutine(Singleton<ResourceManager>.Instance.DownloadAndLoadAssetBundle(assetName, objectName, assetBundleVersion, delegate(AssetBundleManagerCS.AssetBundleManager asset_bundle)
 			{
-				m_AreaMapBGAtlas.Add(i_StageId, asset_bundle.LoadAtlas(objectName));
+				m_AreaMapBGAtlas[i_StageId] = asset_bundle.LoadAtlas(objectName);
 				if (resultCallback != null)
 				{
 					resultCallback(m_AreaMapBGAtlas[i_StageId] != null);
