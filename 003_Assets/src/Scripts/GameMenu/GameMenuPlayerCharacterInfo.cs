@@ -26,7 +26,7 @@ namespace GameMenu
 
 		public SupportCharacter SupportData = null;
 
-		private int genderId = 0;
+		private int genderId = -1;
 
 		private void MakeCharPhotSprite()
 		{
@@ -92,6 +92,7 @@ namespace GameMenu
 					if( this.Data.Gender != genderId )
 					{
 						this.MakeCharPhotSprite();
+						genderId = this.Data.Gender;
 					}
 				}
 				
