@@ -116,7 +116,7 @@ public class ShopDataManager : Singleton<ShopDataManager>
 		List<ShopItem> result = new List<ShopItem>();
 		foreach( ShopItem item in shopItemData )
 		{
-			if( item.IsViewList == true )
+			if( item.IsViewList == true && item.ItemId == itemId )
 				result.Add( item );
 		}
 		return result;
