@@ -442,7 +442,7 @@ public class BCR_TPS_Cover : BCR_TPS_Target
 			parts.root.SetActive(false);
 		}
 		
-		if (m_isExplosion) {
+		if (m_isExplosion && m_fireSourceArray != null) {
 			for (int i = 0; i < m_fireSourceArray.Length; ++i) {
 				m_fireSourceArray[i].Initialize();
 				
