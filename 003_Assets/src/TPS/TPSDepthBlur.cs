@@ -23,7 +23,6 @@ public class BCR_TPS_DepthBlur : MonoBehaviour {
 	}
 	
 	void Update() {
-		transform.rotation = Quaternion.Euler(0.0f, Time.time * 10.0f, 0.0f);
 	}
 
 	void OnDestroy() {
