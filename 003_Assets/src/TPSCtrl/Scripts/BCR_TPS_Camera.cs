@@ -592,8 +592,8 @@ public class BCR_TPS_Camera : MonoBehaviour
 	{
 		// 切り替え処理
 
-		// 補間有りの場合は補間切り替え
-		if (a_interpolationTime > 0f)
+		// 補間有りの場合は補間切り替え(ワールドカメラ表示中にワールドカメラへ戻す場合は除く)
+		if (a_interpolationTime > 0f && (a_camera != null || m_demoActiveCamera != null))
 		{
 			// カメラ補間用の値を切り替える
 
