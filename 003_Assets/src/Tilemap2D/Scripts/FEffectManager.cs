@@ -14,6 +14,8 @@ namespace CynoLor
 
 		private System.Collections.Generic.LinkedList<FEffectBehaviour>[] reservedList;
 
+		private GameObject[] containerList;
+
 		private System.Collections.Generic.LinkedList<FEffectBehaviour> activeList = new System.Collections.Generic.LinkedList<FEffectBehaviour>();
 
 		//----
@@ -27,6 +29,7 @@ namespace CynoLor
 
 			int type_num = loaderTable.Length;
 			effectList = new FEffectBehaviour[type_num][];
+			containerList = new GameObject[type_num];
 			reservedList = new System.Collections.Generic.LinkedList<FEffectBehaviour>[type_num];
 			activeList.Clear();
 
@@ -45,6 +48,7 @@ namespace CynoLor
 
 				GameObject resultObject = new GameObject();
 				Transform resultTrans = resultObject.transform;
+				containerList[i] = resultObject;
 				resultObject.name =  loaderTable[i].prefabs.name;
 				resultTrans.SetParent(rootTrans);
 				resultObject.layer = LayerMask.NameToLayer("Effect");
@@ -74,16 +78,24 @@ namespace CynoLor
 
 			for (int i = 0, i_max = effectList.Length; i < i_max; i++)
 			{
+				if (containerList != null && containerList[i] != null)
+				{
+					Object.Destroy(containerList[i]);
+				}
 				if (effectList[i] == null)
 				{
 					continue;
 				}
 				for (int j = 0, j_max = effectList[i].Length; j < j_max; j++)
 				{
-					Object.Destroy(effectList[i][j]);
+					if (effectList[i][j] != null)
+					{
+						Object.Destroy(effectList[i][j].gameObject);
+					}
 				}
 			}
 			effectList = null;
+			containerList = null;
 		}
 
 		public void Proc(float elapsedTime)
