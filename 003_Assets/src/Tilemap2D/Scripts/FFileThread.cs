@@ -114,6 +114,7 @@ namespace CynoLor
 			{
 				Close();
 				result = false;
+				return result;
 			}
 
 			running = true;
