@@ -258,6 +258,9 @@ public class UIBattleItemUsePopup
             {
                 switch (this.m_PopupId)
                 {
+                case eGameObject.USE_CHECK:
+                    this.ButtonClickHandler(eButton.USE_CHECK_CLOSE);
+                    break;
                 case eGameObject.BUY_CHECK:
                     this.ButtonClickHandler(eButton.BUY_CHECK_CLOSE);
                     break;
@@ -277,7 +280,7 @@ public class UIBattleItemUsePopup
 					this.ButtonClickHandler(eButton.AGE_CHECK_CLOSE);
 					break;
                 default:
-                    return;
+                    break;
                 }
             }
             this.m_Bg.ResetState();
