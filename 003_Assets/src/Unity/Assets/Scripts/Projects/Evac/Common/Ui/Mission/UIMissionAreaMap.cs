@@ -140,15 +140,15 @@ public class UIMissionAreaMap : MonoBehaviour
 
 			m_GameObjects[0].SetActive(value);
 			
-			foreach (UIMissionAreaTarget l_AreaTartget in m_AreaTargetList) {
-				l_AreaTartget.Active = value;
+			for (int i = 0; i < m_AreaTargetList.Count; i++) {
+				m_AreaTargetList[i].Active = value && i < m_ActiveAreaTargetNum;
 			}
 			foreach (UIMissionAreaTarget l_AreaTartget in m_PrevAreaTargetList) {
-				l_AreaTartget.Active = value;
+				l_AreaTartget.Active = false;
 			}
 
-			foreach (UIMissionAreaTarget l_AreaTartget in m_EventAreaTargetList) {
-				l_AreaTartget.Active = value;
+			for (int i = 0; i < m_EventAreaTargetList.Count; i++) {
+				m_EventAreaTargetList[i].Active = value && i < m_ActiveEventAreaTargetNum;
 			}
 		}
 	}
@@ -172,6 +172,8 @@ public class UIMissionAreaMap : MonoBehaviour
 	private List<UIMissionAreaTarget> m_AreaTargetList = new List<UIMissionAreaTarget>();
 	private List<UIMissionAreaTarget> m_PrevAreaTargetList = new List<UIMissionAreaTarget>();
 	private List<UIMissionAreaTarget> m_EventAreaTargetList = new List<UIMissionAreaTarget>();
+	private int m_ActiveAreaTargetNum = 0;
+	private int m_ActiveEventAreaTargetNum = 0;
     private UIMissionAreaPopupInfo UIMissionAreaPopupInfo;
 
 	/// <summary>
@@ -222,6 +224,8 @@ public class UIMissionAreaMap : MonoBehaviour
 		SetAreaStressAverageActive( false );
 		SetEventAreaStressAverageActive( false );
 
+		m_ActiveAreaTargetNum = 0;
+		m_ActiveEventAreaTargetNum = 0;
 		// エリアターゲットを非表示にしておく
 		foreach (UIMissionAreaTarget l_AreaTartget in m_AreaTargetList) {
 			l_AreaTartget.Active = false;
@@ -316,6 +320,7 @@ public class UIMissionAreaMap : MonoBehaviour
 
 			l_Count++;
 		}
+		m_ActiveAreaTargetNum = l_Count;
 		// 余ったものは非表示
 		for (int i = l_Count; i < m_AreaTargetList.Count; i++) {
 			m_AreaTargetList[i].Active = false;
@@ -345,6 +350,7 @@ public class UIMissionAreaMap : MonoBehaviour
 			
 			l_Count++;
 		}
+		m_ActiveEventAreaTargetNum = l_Count;
 		// 余ったものは非表示
 		for (int i = l_Count; i < m_EventAreaTargetList.Count; i++) {
 			m_EventAreaTargetList[i].Active = false;
