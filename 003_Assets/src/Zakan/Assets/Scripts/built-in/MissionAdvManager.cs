@@ -84,7 +84,7 @@ public class MissionAdvManager : MonoBehaviour {
 			return 0;
 		}
 
-		return int.Parse (master.karanomori_adv_id);
+		return int.Parse (master.karanomori_adv_id.Split(',')[0]);
 	}
 
     public int GetStageInvestigateRate(int stageId, int connectNum)
