@@ -480,6 +480,8 @@ public class GameMenuCommonPhotoGet : FBehaviour {
 		this.touchColorTween.Stop();
 		foreach(FTween tween in this.levelupOutPositionTween) tween.Stop();
 		foreach(FTween tween in this.levelupOutColorTween) tween.Stop();
+		foreach(FTween tween in this.levelNumOutPositionTween) tween.Stop();
+		foreach(FTween tween in this.levelNumOutColorTween) tween.Stop();
 		foreach(FTweenRotation rotation in this.lineRotateTweens) {
 			rotation.localRotation = Quaternion.Euler(0, 0, UnityEngine.Random.Range(0.0f, 360.0f));
 			this.PlayLine(rotation);
