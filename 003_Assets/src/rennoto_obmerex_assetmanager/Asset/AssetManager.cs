@@ -1479,7 +1479,7 @@ public class OBMEREX_AssetManager : OBMEREX_SingletonMonoBehaviour<OBMEREX_Asset
         {
             OBMEREX_AssetManager.BundleRequest request = pair.Value;
 
-            if (request.IsUnused())
+            if (request.IsUnused() && request.IsDone())
             {
                 request.Unload();
 
@@ -1527,7 +1527,7 @@ public class OBMEREX_AssetManager : OBMEREX_SingletonMonoBehaviour<OBMEREX_Asset
         {
             AssetRequest request = pair.Value;
 
-            if (request.IsUnused())
+            if (request.IsUnused() && request.IsDone())
             {
                 request.Unload();
 
