@@ -87,7 +87,7 @@ namespace GameMenu
                 case "YES":
                     {
                         // パラメータ非表示の場合は、該当キャラクター解禁状況パラメータに依存
-                        if ((int)Evac_MenuCharaPageObject.GetParam(Evac_MenuCharaPageObject.SUPPORTCHAR_DATA.crime_coef_lower_limit, Data.CharacterId) >= Data.CrimeCoef)
+                        if ((int)Evac_MenuCharaPageObject.GetParam(Evac_MenuCharaPageObject.SUPPORTCHAR_DATA.crime_coef_lower_limit, (Data.IsPlayer == true) ? PLAYER_SUPPORTCHARACTER_ID : Data.CharacterId) >= Data.CrimeCoef)
                         {
                             GameMenuCharacterPopWindowSupportCharInfo.PopupTherapyUnnecessaryMessage(0);
                         }
@@ -125,7 +125,7 @@ namespace GameMenu
         public void AcceptButton()
         {
             // パラメータ非表示の場合は、該当キャラクター解禁状況パラメータに依存
-            if ((int)Evac_MenuCharaPageObject.GetParam(Evac_MenuCharaPageObject.SUPPORTCHAR_DATA.crime_coef_lower_limit, Data.CharacterId) >= Data.CrimeCoef)
+            if ((int)Evac_MenuCharaPageObject.GetParam(Evac_MenuCharaPageObject.SUPPORTCHAR_DATA.crime_coef_lower_limit, (Data.IsPlayer == true) ? PLAYER_SUPPORTCHARACTER_ID : Data.CharacterId) >= Data.CrimeCoef)
             {
                 GameMenuCharacterPopWindowSupportCharInfo.PopupTherapyUnnecessaryMessage(0);
             }
