@@ -126,7 +126,7 @@ namespace OBMEREX.Network
 					}
 				}
 
-				if ( num <= mParallelTaskCount )
+				if ( num < mParallelTaskCount )
 				{
 					//接続を求めているタスクに接続許可を与える
 					foreach ( TaskBase task in mTasks ) {
@@ -134,7 +134,7 @@ namespace OBMEREX.Network
 						if ( !task.GetConnectEnabled() ) {
 
 							task.SetConnectEnabled( true );
-							if ( (--num) <= 0 ) {
+							if ( (++num) >= mParallelTaskCount ) {
 
 								break;
 							}
