@@ -25,7 +25,7 @@ public class Binding {
 
          str = string.Copy( cm.Call<string>("getText") );
        } else {
-        str = unityActivity.Call<string>("PastePluginAndroid_");
+        str = unityActivity.CallStatic<string>("PastePluginAndroid_");
         if( string.IsNullOrEmpty(str) ) {
           Debug.Log("null or empty.");
           if( str != null ) {
