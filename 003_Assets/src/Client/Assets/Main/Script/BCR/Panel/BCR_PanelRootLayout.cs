@@ -102,7 +102,7 @@ public class BCR_PanelRootLayout : BCR_PanelRootLayoutBase<BCR.Panel.RootLayout.
 
 	public override void SetLayout(BCR.Panel.RootLayout.LAYOUT_TYPE _type)
 	{
-		m_view.SetActive(m_move.m_use_3dview);
+		if (m_move != null) m_view.SetActive(m_move.m_use_3dview);
 		base.SetLayout(_type);
 	}
 
