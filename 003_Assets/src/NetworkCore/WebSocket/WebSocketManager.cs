@@ -70,7 +70,7 @@ namespace OBMEREX.Network
 				return true;
 			}
 
-			if ( HasConnection() && !mConnection.CloseConnection() ) {
+			if ( mConnection.ConnectionIsValid() && !mConnection.CloseConnection() ) {
 
 				return false;
 			}
