@@ -36,6 +36,21 @@ namespace Tests
 		}
 
 		[Fact]
+		public void ARetryAfterTheFirstBundleFailedFetchesItAgainAndGoesOnToTheMenu()
+		{
+			string bundle = "resource/assetbundle/p/" + Hex("bgm_mission");
+			Downloading();
+			World.Server.Answer(bundle, 404);
+			Evac_PopupWindowGeneral popup = null;
+			Assert.True(World.RunUntil(() => (popup = Singleton<Evac_PopupWindowCommunicationManager>.Instance.GetComponentInChildren<Evac_PopupWindowGeneral>()) != null, 30f));
+			World.Server.Answer(bundle, null);
+			UICamera.Notify(popup.transform.Find("ButtonOK").gameObject, "OnClick", null);
+			Assert.True(World.RunUntil(() => Application.loadedLevelName == "GameMenu", 30f));
+			Assert.Equal(2, System.Linq.Enumerable.Count(World.Asked(), p => p == bundle));
+			Assert.Empty(EngineHost.Exceptions);
+		}
+
+		[Fact]
 		public void ANewerAppOnTheServerSendsThePlayerToTheAppUpdateSceneWithoutAskingForTheBundleList()
 		{
 			Downloading();

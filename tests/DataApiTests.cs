@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 using M = MasterDataManager.MasterDataType;
@@ -91,6 +92,23 @@ namespace Tests
 			Assert.True(mission.IsBestClear && mission.IsNormalClear && !mission.IsFail);
 			Assert.Same(missions.AllEventAreaData[0], missions.GetAreaDataFromAreaId(101));
 			Assert.Equal(10101, missions.GetMissionData(10101).MissionId);
+		}
+
+		[Fact]
+		public void AnUnlockGroupOfSeveralConditionsStaysWithItsCharacter()
+		{
+			World.Resident();
+			DataWorld.Master(M.CHARACTER, """[{"character_id":2001,"name_ja":"Masaoka","type":1},{"character_id":2002,"name_ja":"Ginoza","type":1}]""");
+			DataWorld.Master(M.STAGE, """[{"stage_id":1,"name_ja":"Slum","type":1}]""");
+			DataWorld.Master(M.AREA, """[{"area_id":11,"stage_id":1,"name_ja":"Under","area_no":1,"type":1}]""");
+			DataWorld.Master(M.MISSION, """[{"mission_id":1101,"area_id":11,"unlock_character_ids":"2001,2002","unlock_parameters":"(2<20,3<30),(1>1000)"}]""");
+			DataWorld.Answer(cm => cm.WebApiMissionList(), "api/mission/list", WEBAPI_TYPE.MISSION_LIST, CONNECTION_PROCESS.MISSION_LIST_PROCESS, """
+				{"status_detail_code":2000,"user_mission":[],"stage_list":[{"stage_id":1,"investigate_rate":0,"ave_area_stress":1}],
+				"area_list":[{"stage_id":1,"type":1,"area_id":11,"area_stress":1,"psychohazard":0}],"mission_list":[{"mission_id":1101,"area_id":11}]}
+				""");
+			MissionData mission = MissionDataManager.Instance.GetMissionData(1101);
+			Assert.Equal(new[] { "(2<20,3<30)", "(1>1000)" }, mission.UnlockChara.Select(u => u.RequiredParam));
+			Assert.Equal(3, mission.MissionOrder.Count);
 		}
 
 		[Fact]

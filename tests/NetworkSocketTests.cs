@@ -94,6 +94,17 @@ namespace Tests
 		}
 
 		[Fact]
+		public void AConnectionTerminatedOpensAgainAfterTheNextInitialize()
+		{
+			World.Launch();
+			WebSocketManager.Initialize();
+			WebSocketManager.OpenConnection(World.Server.WebSocketUrl);
+			Assert.True(Frames(WebSocketManager.HasConnection));
+			Assert.True(WebSocketManager.Terminate());
+			Connected(task => Assert.True(Frames(() => task.answer != null)));
+		}
+
+		[Fact]
 		public void AnErrorAnswerOrNoAnswerAfterTheRetriesEndsTheTaskInError()
 		{
 			{

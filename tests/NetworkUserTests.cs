@@ -11,7 +11,7 @@ namespace Tests
 	public class NetworkUserTests
 	{
 		[Fact]
-		public void StartSessionAfterTheLoginReadsTheLoggedInUsersData()
+		public void StartSessionAfterTheLoginReadsTheLoggedInUsersDataAndTasksAddedTogetherConnectOneAtATime()
 		{
 			World.Launch();
 			EngineHost.Step(1f / 30f);
@@ -19,8 +19,11 @@ namespace Tests
 			Assert.True(World.RunUntil(() => World.Login.IsLoggedIn()));
 
 			TaskStartSession.HttpResponseParam session = null;
+			int answered = 0, most = 0;
 			NetworkTaskManager.AddTask(new TaskStartSession(res => session = (TaskStartSession.HttpResponseParam)res, code => { }));
-			Assert.True(World.RunUntil(() => session != null));
+			NetworkTaskManager.AddTask(new TaskStartSession(res => answered++, code => { }));
+			Assert.True(World.RunUntil(() => { most = System.Math.Max(most, NetworkTaskManager.GetTaskNum_Enable()); return session != null && answered == 1; }));
+			Assert.Equal(1, most);
 			UserStatus kept = OBMEREX_SingletonMonoBehaviour<BCR_NetworkVirtualServerDatabase>.Instance.GetUserData(745848587).status;
 			Assert.Equal(1000, session.udata.status.cash);
 			Assert.Equal(kept.ticket_max, session.udata.status.ticket_max);

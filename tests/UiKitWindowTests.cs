@@ -43,6 +43,30 @@ namespace Tests
 		}
 
 		[Fact]
+		public void ClosingAllWithNothingToCloseLeavesTheNextCloseWorking()
+		{
+			GameObject resident = World.Resident();
+			Evac_PopupWindowManager manager = resident.GetComponent<Evac_PopupWindowManager>();
+			Evac_PopupWindowCommunicationManager communication = resident.GetComponentInChildren<Evac_PopupWindowCommunicationManager>();
+			ScreenColliderManager.SetCollider(false);
+
+			manager.CloseAll(0f);
+			communication.CloseAll(0f);
+			Evac_PopupWindow window = manager.OpenFromPrefab(PopupPrefab(), null, null);
+			Evac_PopupWindow other = communication.OpenFromPrefab(PopupPrefab(), null, null);
+			manager.CloseOtherAll(window, 0f);
+			communication.CloseOtherAll(other, 0f);
+			EngineHost.Step(1f / 30f);
+			manager.Close(window);
+			communication.Close(other);
+			EngineHost.Step(1f / 30f);
+			Assert.True(window == null);
+			Assert.True(other == null);
+			Assert.False(manager.isExistWindow);
+			Assert.False(communication.isOpen);
+		}
+
+		[Fact]
 		public void DialogOpensWithItsButtonsTakesTheChoiceAfterItsInputWaitAndCloses()
 		{
 			GlobalDataManager global = World.Resident().GetComponent<GlobalDataManager>();
