@@ -20,7 +20,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void AVoiceDucksTheOtherCategoriesWhileItPlaysAndATriggerPlaysWhereItIs()
+		public void AVoiceDucksTheOtherCategoriesWhileItPlaysFromTheVolumeLastSetAndATriggerPlaysWhereItIs()
 		{
 			TpsAudio();
 			AudioCategory bgm = AudioController.GetCategory("BGM");
@@ -37,6 +37,12 @@ namespace Tests
 			Assert.False(AudioController.IsPlaying("v1"));
 			Assert.Equal(1f, bgm.Volume);
 			Assert.True(AudioController.IsPlaying("bgm"));
+
+			// The battle menu's BGM off holds through the next voice's ducking.
+			BCR_TPS_Audio.Instance.SetVolume("BGM", 0f);
+			BCR_TPS_Audio.Instance.Play("v1");
+			EngineHost.Run(3f);
+			Assert.Equal(0f, bgm.Volume);
 		}
 
 		[Fact]

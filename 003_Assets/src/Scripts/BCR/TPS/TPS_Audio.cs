@@ -100,7 +100,7 @@ public class BCR_TPS_Audio : MonoBehaviour {
 			m_lowPassFilterFadeSpeed = 1.0f / a_fadeTime;
 			m_lowPassFilterFadeEnable = true;
 		} else {
-			_UpdateLowPassFilter(0f);
+			_UpdateLowPassFilter(1.0f);
 		}
 	}
 
@@ -110,7 +110,7 @@ public class BCR_TPS_Audio : MonoBehaviour {
 			m_lowPassFilterFadeSpeed = -1.0f / a_fadeTime;
 			m_lowPassFilterFadeEnable = true;
 		} else {
-			_UpdateLowPassFilter(1.0f);
+			_UpdateLowPassFilter(0f);
 		}
 	}
 
@@ -218,6 +218,7 @@ public class BCR_TPS_Audio : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 		UpdateDucking();
+		UpdateLowPassFilter();
 	}
 
 	private void _UpdateCategory() {
@@ -276,7 +277,7 @@ public class BCR_TPS_Audio : MonoBehaviour {
 		for (int i = 0; i < AudioController.Instance.AudioCategories.Length; ++i) {
 			AudioCategory category = AudioController.Instance.AudioCategories[i];
 			if (category.Name == a_category) {
-                m_categoryVolumeTable[category.Name] = category.Volume;
+                m_categoryVolumeTable[category.Name] = a_volume;
                 category.Volume = a_volume;
 				break;
 			}
