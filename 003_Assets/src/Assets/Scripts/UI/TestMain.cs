@@ -12,6 +12,7 @@ public class TestMain : MonoBehaviour {
 	
 	void Start()
 	{
+		m_UIPlayer = GameObject.Find("UIRoot/UiBattle_Player").GetComponent<UIBattlePlayer>();
 		m_UIPlayer.ButtonClickHandler += OnClickUIPlayer;
 		
 		m_UINegotiation = new UIBattleNegotiation(null);
