@@ -25,7 +25,8 @@ public class BCR_PopupFactory : OBMEREX_PopupFactory
     {
         GameObject prefab = SearchPrefab(BCR_PopupID.Popup003);
         OBMEREX_Popup popup = new OBMEREX_Popup(prefab);
-        return Open(popup);
+        popup.animFinished = _finishAnimDelegate;
+        return Open(popup, new System.Action[] { _onCloseButton });
     }
 
     private OBMEREX_Popup OpenPopup004(
@@ -34,7 +35,8 @@ public class BCR_PopupFactory : OBMEREX_PopupFactory
     {
         GameObject prefab = SearchPrefab(BCR_PopupID.Popup004);
         OBMEREX_Popup popup = new OBMEREX_Popup(prefab);
-        return Open(popup);
+        popup.animFinished = _finishAnimDelegate;
+        return Open(popup, new System.Action[] { _onCloseButton });
     }
 
     private OBMEREX_Popup OpenPopup005(
@@ -43,7 +45,8 @@ public class BCR_PopupFactory : OBMEREX_PopupFactory
     {
         GameObject prefab = SearchPrefab(BCR_PopupID.Popup005);
         OBMEREX_Popup popup = new OBMEREX_Popup(prefab);
-        return Open(popup);
+        popup.animFinished = _finishAnimDelegate;
+        return Open(popup, new System.Action[] { _onCloseButton });
     }
 
     private GameObject SearchPrefab(BCR_PopupID _id)
